@@ -1,0 +1,12 @@
+using System;
+
+namespace TalvaZa.Exceptions
+{
+    /// <summary>
+    /// Carries no message or inner exception; the type alone names the failure.
+    /// </summary>
+    public class NotInJobFolderException : Exception
+    {
+        public NotInJobFolderException() { }
+    }
+}

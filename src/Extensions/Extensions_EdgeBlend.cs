@@ -1,0 +1,63 @@
+using NXOpen;
+using NXOpen.Features;
+
+using System.Linq;
+
+namespace TalvaZa.Extensions
+    {
+    public static class Extensions_EdgeBlend
+        {
+        public static Edge[] _DefingingEdges(this EdgeBlend edgeBlend)
+            {
+            var workPart = (Part)edgeBlend.OwningPart;
+            // The builder is used only for reading and is destroyed in finally, even when reading
+            // throws.
+            var edgeBlendBuilder = workPart.Features.CreateEdgeBlendBuilder(edgeBlend);
+
+            try
+                {
+                // Only chainset 0 is read, so edges from any later chainsets are left out.
+                edgeBlendBuilder.GetChainset(0, out var smartCollector, out var expRadius);
+                // The edges of all rules in the collector are flattened into one array.
+                return smartCollector._Rules().SelectMany(rule => rule._Edges()).ToArray();
+                }
+            finally
+                {
+                edgeBlendBuilder.Destroy();
+                }
+            }
+        
+        public static Edge[] _DefingingEdges(this Chamfer chamfer)
+            {
+            var workPart = (Part)chamfer.OwningPart;
+            var chamferBuilder = workPart.Features.CreateChamferBuilder(chamfer);
+
+            try
+                {
+                // Only Edge objects are kept; any other objects in the collector are dropped.
+                return chamferBuilder.SmartCollector.GetObjects().OfType<Edge>().ToArray();
+                }
+            finally
+                {
+                chamferBuilder.Destroy();
+                }
+            }
+        public static string _Radius(this EdgeBlend edgeBlend)
+            {
+            var workPart = (Part)edgeBlend.OwningPart;
+            var edgeBlendBuilder = workPart.Features.CreateEdgeBlendBuilder(edgeBlend);
+
+            try
+                {
+                edgeBlendBuilder.GetChainset(0, out var smartCollector, out var expRadius);
+                // Returns the unevaluated expression text of the first chainset, such as "5" or a
+                // formula.
+                return expRadius.RightHandSide;
+                }
+            finally
+                {
+                edgeBlendBuilder.Destroy();
+                }
+            }
+        }
+    }

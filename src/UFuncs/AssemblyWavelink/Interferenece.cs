@@ -1,0 +1,12 @@
+namespace TalvaZa.UFuncs.AssemblyWavelink
+{
+    /// <summary>
+    /// Same values as AddFasteners.Interference; 0 is not a member.
+    /// </summary>
+    public enum Interferenece
+    {
+        True = 1,
+        False = 2,
+        Touching = 3
+    }
+}

@@ -1,0 +1,109 @@
+using TalvaZa.Extensions;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using TalvaZa;
+using NXOpen;
+using NXOpen.Assemblies;
+using NXOpen.Features;
+using NXOpen.GeometricUtilities;
+using Component = NXOpen.Assemblies.Component;
+
+namespace TalvaZa.UFuncs.AssemblyWavelink
+{
+    /// <summary>
+    ///     First Select Targets
+    ///     Then Select Tools
+    ///     Then Select the Reference Set for the Tools
+    /// </summary>
+    public class LinkBoolean : LinkNoAssemblies
+    {
+        public LinkBoolean(NXOpen.GeometricUtilities.BooleanOperation.BooleanType booleanType, bool blankTools) : base(blankTools)
+        {
+            this.BooleanType = booleanType;
+        }
+
+        public LinkBoolean(bool blankTools) : base(blankTools)
+        {
+        }
+
+        protected override string TargetPrompt { get; } = "Select Boolean Targets";
+        protected override string ToolPrompt { get; } = "Select Boolean Tools";
+
+        protected override Predicate<Body> TargetFilter =>
+            body => base.TargetFilter(body) && !body.OwningComponent._IsFastener();
+
+        public NXOpen.GeometricUtilities.BooleanOperation.BooleanType BooleanType { get; }
+
+        public bool Execute(NXOpen.GeometricUtilities.BooleanOperation.BooleanType booleanType)
+        {
+            try
+            {
+                Body[] snapTargetBodies = this.SelectTargets().ToArray();
+                Component[] snapToolComponents = this.SelectTools(snapTargetBodies).ToArray();
+                // Snapshots each tool's current reference set so it can be put back after the
+                // boolean has run with the chosen one.
+                var referenceSetCounts = snapToolComponents
+                    .Select(snapComponent => new { snapComponent, snapComponent.ReferenceSet })
+                    .ToList();
+                var rsForm = new RefSetForm(snapToolComponents);
+                // BODY is offered only for Create; every other boolean type hides it from the
+                // choice.
+                if (booleanType != BooleanOperation.BooleanType.Create)
+                {
+                    rsForm.RemoveReferenceSet("BODY");
+                }
+                rsForm.ShowDialog();
+                if (!rsForm.IsSelected)
+                {
+                    return false;
+                }
+
+                string refsetName = rsForm.SelectedReferenceSetName;
+                rsForm.Dispose();
+
+                // Tools must show the chosen reference set before Perform, because the boolean
+                // links whatever the set currently exposes.
+                Globals._DisplayPart.ComponentAssembly.ReplaceReferenceSetInOwners(refsetName, snapToolComponents.Select(x => x).ToArray());
+                this.Perform(booleanType, snapTargetBodies, snapToolComponents);
+                // Reached only when Perform returns normally; an exception skips this restore and
+                // leaves the chosen set in place.
+                foreach (var component in referenceSetCounts)
+                {
+                    component.snapComponent.DirectOwner.ReplaceReferenceSet(component.snapComponent, component.ReferenceSet);
+                }
+
+                return true;
+            }
+            catch (Exception exc)
+            {
+                exc._PrintException();
+                return false;
+            }
+        }
+
+        public override bool Execute()
+        {
+            // With the one-argument constructor BooleanType is left at its default enum value.
+            return this.Execute(this.BooleanType);
+        }
+
+        /// <summary>
+        /// Returns the reference set names present in every component's prototype, e.g. {BODY, TAP}
+        /// and {BODY} give {BODY}. An empty input throws on components[0].
+        /// </summary>
+        protected static IEnumerable<string> MergeStrings(IEnumerable<Snap.NX.Component> snapComponents)
+        {
+            Snap.NX.Component[] components = snapComponents.ToArray();
+            var referenceSetNames = components[0].Prototype.NXOpenPart.GetAllReferenceSets().Select(str => str.Name);
+            for (int i = 1; i < components.Length; i++)
+            {
+                List<string> refSets = components[i].Prototype.NXOpenPart.GetAllReferenceSets()
+                    .Select(str => str.Name).ToList();
+                referenceSetNames = referenceSetNames.Select(x => x).Intersect(refSets).ToList();
+            }
+
+            return referenceSetNames;
+        }
+    }
+}

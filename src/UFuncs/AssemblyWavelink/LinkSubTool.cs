@@ -1,0 +1,72 @@
+using TalvaZa.Extensions;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using NXOpen.GeometricUtilities;
+using Snap;
+
+namespace TalvaZa.UFuncs.AssemblyWavelink
+{
+    public class LinkSubTool : LinkNoAssemblies
+    {
+        protected override string TargetPrompt => "Select Sub Tool Targets";
+        protected override string ToolPrompt => "Select Sub Tool Tools";
+
+        public LinkSubTool(bool blankTools) : base(blankTools)
+        {
+        }
+
+        /// <summary>
+        /// Also rejects null bodies, unlike the base target filter.
+        /// </summary>
+        protected override Predicate<NXOpen.Body> TargetFilter => body => body != null && body.IsOccurrence &&
+                                                                          body.OwningComponent != null && IsNotAssemblyHolder(body.OwningComponent);
+
+        /// <summary>
+        /// Tools must pass both tests: not an assembly holder, and owning a sub-tool reference set.
+        /// </summary>
+        protected override Predicate<NXOpen.Assemblies.Component> ToolFilter => component => IsNotAssemblyHolder(component) && HasSubToolRefset(component);
+
+        protected static bool HasSubToolRefset(NXOpen.Assemblies.Component snapComp)
+        {
+            // Checks the reference sets of the prototype part, not the occurrence. Names must
+            // match one of SubToolNames exactly, including case.
+            return Extensions_Component._Prototype(snapComp).GetAllReferenceSets().Any(referenceSet => SubToolNames.Contains(referenceSet.Name));
+        }
+        /// <summary>
+        /// A new array is built on each access. The four spellings are treated as equivalent.
+        /// </summary>
+        public static IEnumerable<string> SubToolNames => new []{"SUBTOOL", "SUB_TOOL", "SUB TOOL", "SUB-TOOL"};
+
+        public void ReplaceInitialSubtoolRefset(IEnumerable<NXOpen.Assemblies.Component> snapComponents)
+        {
+            if (snapComponents == null) throw new ArgumentNullException(nameof(snapComponents));
+            var nxComponents = snapComponents.Select(component => component).ToArray();
+            // Each spelling is tried in turn on the same components.
+            SubToolNames.ToList().ForEach(name => Globals._WorkPart.ComponentAssembly.ReplaceReferenceSetInOwners(name, nxComponents));
+        }
+
+		public override bool Execute()
+		{
+			try
+			{
+				var targets = SelectTargets().ToArray();
+				var tools = SelectTools(targets).ToArray();
+				// Tools are switched to the sub-tool reference set before the subtract, so the
+				// subtract works on those bodies.
+				ReplaceInitialSubtoolRefset(tools);
+				Perform(BooleanOperation.BooleanType.Subtract, targets, tools);
+				// The tools go back to "BODY" only if the subtract succeeds. An exception skips
+				// this line and leaves them on the sub-tool set.
+				Globals._WorkPart.ComponentAssembly.ReplaceReferenceSetInOwners("BODY", tools.Select(component => component).ToArray());
+				return true;
+			}
+			catch (Exception ex)
+			{
+				ex._PrintException();
+			}
+
+			return false;
+		}
+    }
+}

@@ -1,0 +1,10 @@
+using NXOpen;
+using Snap;
+using Snap.NX;
+using Snap.Geom;
+
+namespace TalvaZa {
+    public static partial class Create {
+
+    }
+}
