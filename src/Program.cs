@@ -96,6 +96,7 @@ public static class Program
         // call from running the function twice.
         if (!_ufunc.IsExecuted)
         {
+            _ufunc.IsExecuted = true;
             _ufunc.Execute();
         }
 

@@ -13,7 +13,7 @@ namespace TalvaZa.UFuncs
     /// <summary>
     /// Interaface class for UFunc. Required for rebasing the entirety of the UFunc assembly.
     /// </summary>
-    public interface IUFunc
+    public partial interface IUFunc
     {
         /// <summary>
         /// Event for when ufunc is executed, mainly for if unload is requested.

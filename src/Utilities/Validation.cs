@@ -61,7 +61,7 @@ namespace TalvaZa.Utilities
           {
             currentLine = sr.ReadLine();
             if (currentLine == null) { endFound = false; break; }
-            CheckDelimeter(path, start, end);
+            CheckDelimeter(path, start, currentLine);
             if (currentLine != end) returnString.Add(currentLine);
             else endFound = false;
           } while (currentLine != end);

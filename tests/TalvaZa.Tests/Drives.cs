@@ -1,0 +1,28 @@
+using System;
+using System.IO;
+using Xunit;
+
+// One host session per process, as in the host: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace TalvaZa.Tests
+{
+    /// <summary>
+    /// Gives a test its own drives: a new folder as DRIVES_ROOT, which the drive stand-in reads on
+    /// every call, so G:\..., U:\... and H:\... are folders under it.
+    /// </summary>
+    public abstract class Drives
+    {
+        protected Drives()
+        {
+            Root = Path.Combine(Path.GetTempPath(), "drives-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Root);
+            Environment.SetEnvironmentVariable("DRIVES_ROOT", Root);
+        }
+
+        protected string Root { get; }
+
+        /// <summary>The folder on this machine that holds a drive path such as G:\ATS.</summary>
+        protected string OnDisk(string drivePath) => Path.Combine(Root, drivePath.Replace('\\', '/'));
+    }
+}
