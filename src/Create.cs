@@ -675,9 +675,8 @@ namespace TalvaZa
                 linkBuilder.FixAtCurrentTimestamp = false;
                 linkBuilder.InheritDisplayProperties = inheritDisplayProperties;
                 linkBuilder.MakePositionIndependent = makePositionIndependent;
-                // The bodies parameter is never passed to the builder, so no bodies are selected
-                // before the commit.
                 linkBuilder.ParentPart = ExtractFaceBuilder.ParentPartType.OtherPart;
+                linkBuilder.ExtractBodyCollector.ReplaceRules(new SelectionIntentRule[] { BodyDumbRule(part, bodies) }, false);
 
                 // Commit and return
                 _ = linkBuilder.Commit();

@@ -101,7 +101,7 @@ namespace TalvaZa.Extensions
         /// <summary>Returns all cad files in the layout folder and its subfolders.</summary>
         public static IEnumerable<string> _MathdataFolderPartFiles(this WelbeLia folder)
         {
-            foreach (string file in Directory.GetFiles(folder.LayoutFolder, "*.prt", SearchOption.AllDirectories))
+            foreach (string file in Directory.GetFiles(folder.MathDataFolder, "*.prt", SearchOption.AllDirectories))
                 yield return file;
         }
 

@@ -1,5 +1,6 @@
 using NXOpen;
 using System;
+using System.Linq;
 using Snap;
 using NXOpen.UF;
 
@@ -127,11 +128,8 @@ namespace TalvaZa.Extensions
                    (c1_start._IsEqualTo(c2_end, tolerance) && c1_end._IsEqualTo(c2_start, tolerance));
         }
 
-        /// <summary>
-        /// gapTolerance is not passed on; the call always uses 0.01.
-        /// </summary>
         public static TSource[] _ChainCurves<TSource>(this TSource seedCurve, double gapTolerance) where TSource : ICurve
-            => seedCurve._ChainCurves<TSource>(seedCurve, true, 0.01);
+            => seedCurve._ChainCurves<TSource>(seedCurve, true, gapTolerance);
 
         public static TSource[] _ChainCurves<TSource>(this TSource seedCurve) where TSource : ICurve
             => seedCurve._ChainCurves<TSource>(gapTolerance: 0.01);
@@ -155,22 +153,11 @@ namespace TalvaZa.Extensions
             }
         }
         
-        /// <summary>
-        /// The transform is not applied; this returns the same result as _Copy(curve).
-        /// </summary>
         public static Curve _Copy(this Curve curve, Snap.Geom.Transform transform)
         {
-            switch (curve)
-            {
-                case Line line: return line._Copy();
-                case Arc arc: return arc._Copy();
-                case Ellipse ellipse: return ellipse._Copy();
-                case Parabola parabola: return parabola._Copy();
-                case Hyperbola hyperbola: return hyperbola._Copy();
-                case Spline spline: return spline._Copy();
-                // Curves of any other type throw.
-                default: throw new ArgumentOutOfRangeException();
-            }
+            var copy = curve._Copy();
+            Snap.NX.Curve.Wrap(copy.Tag).Move(transform);
+            return copy;
         }
         
         public static Curve _Copy(this Curve curve)
@@ -204,6 +191,37 @@ namespace TalvaZa.Extensions
             line.SetEndpoints(newStart, newEnd);
             // Updates the model so the new end points take effect at once.
             Globals.Update();
+        }
+
+        /// <summary>
+        /// The seed and the curves of its part chained to it, up to the end curve, within the gap tolerance.
+        /// </summary>
+        public static TSource[] _ChainCurves<TSource>(this TSource seedCurve, TSource endCurve, bool isFromSeedStart, double gapTolerance) where TSource : ICurve
+        {
+            var part = ((NXObject)(object)seedCurve)._OwningPart();
+            var collector = Create.ScCollector(part, Create.CurveChainRule(part, seedCurve, endCurve, isFromSeedStart, gapTolerance));
+            return collector.GetObjects().Cast<TSource>().ToArray();
+        }
+
+        public static Arc _Copy(this Arc arc)
+        {
+            if (arc.IsOccurrence)
+                throw new ArgumentException("Cannot copy arc that is an occurrence.", nameof(arc));
+            return arc._OwningPart().Curves.CreateArc(arc.CenterPoint, arc.Matrix._Copy(), arc.Radius, arc.StartAngle, arc.EndAngle);
+        }
+
+        public static Ellipse _Copy(this Ellipse ellipse)
+        {
+            if (ellipse.IsOccurrence)
+                throw new ArgumentException("Cannot copy ellipse that is an occurrence.", nameof(ellipse));
+            return ellipse._OwningPart().Curves.CreateEllipse(ellipse.CenterPoint, ellipse.MajorRadius, ellipse.MinorRadius, ellipse.StartAngle, ellipse.EndAngle, ellipse.RotationAngle, ellipse.Matrix._Copy());
+        }
+
+        public static Hyperbola _Copy(this Hyperbola hyperbola)
+        {
+            if (hyperbola.IsOccurrence)
+                throw new ArgumentException("Cannot copy hyperbola that is an occurrence.", nameof(hyperbola));
+            return hyperbola._OwningPart().Curves.CreateHyperbola(hyperbola.CenterPoint, hyperbola.SemiTransverseLength, hyperbola.SemiConjugateLength, hyperbola.MinimumDY, hyperbola.MaximumDY, hyperbola.RotationAngle, hyperbola.Matrix._Copy());
         }
     }
 }

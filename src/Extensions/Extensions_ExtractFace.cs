@@ -196,12 +196,11 @@ namespace TalvaZa.Extensions
         }
 
         //extractFace._ParentPartType()
-        public static bool _ParentPartType(this ExtractFace extractFace)
+        public static ExtractFaceBuilder.ParentPartType _ParentPartType(this ExtractFace extractFace)
         {
-            // This reads the Associative flag, so it always gives the same result as _Associative.
             var builder = extractFace._ExtractFaceBuilder();
             using (new Destroyer(builder))
-                return builder.Associative;
+                return builder.ParentPart;
         }
 
         //extractFace._MakePositionIndependent()

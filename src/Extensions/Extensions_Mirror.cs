@@ -80,5 +80,50 @@ namespace TalvaZa.Extensions
 				newEndCurve = endCurve._Mirror(plane);
 			return part.ScRuleFactory.CreateRuleCurveChain(newStartCurve, newEndCurve, isChainClosed, gapTolerance);
 		}
+	
+		public static Position _Mirror(this Position position, Plane plane) => position.Copy(plane._CreateMirrorTransformation());
+
+		public static Vector _Mirror(this Vector vector, Plane plane) => vector.Copy(plane._CreateMirrorTransformation());
+
+		public static Orientation _Mirror(this Orientation orientation, Plane plane) => Create.Mirror(orientation, plane);
+
+		public static CartesianCoordinateSystem _Mirror(this CartesianCoordinateSystem original, Plane plane, bool isTemporary)
+		{
+			NXMatrix matrix = original._OwningPart().NXMatrices.Create(original.Orientation._Orientation()._Mirror(plane));
+			return Create.CoordinateSystem(((Position)original.Origin)._Mirror(plane), matrix, isTemporary);
+		}
+
+		public static Line _Mirror(this Line line, Plane plane) =>
+			line._OwningPart().Curves.CreateLine(line._StartPoint()._Mirror(plane), line._EndPoint()._Mirror(plane));
+
+		/// <summary>
+		/// The mirrored orientation swaps the X and Y axes (see Create.Mirror), so an angle t from X
+		/// becomes pi/2 - t, and the arc runs from the mirrored end to the mirrored start.
+		/// </summary>
+		public static Arc _Mirror(this Arc arc, Plane plane)
+		{
+			NXMatrix matrix = arc._OwningPart().NXMatrices.Create(arc.Matrix._Orientation()._Mirror(plane));
+			return arc._OwningPart().Curves.CreateArc(((Position)arc.CenterPoint)._Mirror(plane), matrix, arc.Radius, Math.PI / 2 - arc.EndAngle, Math.PI / 2 - arc.StartAngle);
+		}
+
+		/// <summary>
+		/// With the axes swapped, the rotation becomes pi/2 - rotation and the parameter t becomes -t.
+		/// </summary>
+		public static Ellipse _Mirror(this Ellipse ellipse, Plane plane)
+		{
+			NXMatrix matrix = ellipse._OwningPart().NXMatrices.Create(ellipse.Matrix._Orientation()._Mirror(plane));
+			return ellipse._OwningPart().Curves.CreateEllipse(((Position)ellipse.CenterPoint)._Mirror(plane), ellipse.MajorRadius, ellipse.MinorRadius,
+				-ellipse.EndAngle, -ellipse.StartAngle, Math.PI / 2 - ellipse.RotationAngle, matrix);
+		}
+
+		/// <summary>
+		/// With the axes swapped, the rotation becomes pi/2 - rotation and the span in Y is negated.
+		/// </summary>
+		public static Parabola _Mirror(this Parabola parabola, Plane plane)
+		{
+			NXMatrix matrix = parabola._OwningPart().NXMatrices.Create(parabola.Matrix._Orientation()._Mirror(plane));
+			return parabola._OwningPart().Curves.CreateParabola(((Position)parabola.CenterPoint)._Mirror(plane), parabola.FocalLength,
+				-parabola.MaximumDY, -parabola.MinimumDY, Math.PI / 2 - parabola.RotationAngle, matrix);
+		}
 	}
 }

@@ -219,7 +219,7 @@ namespace TalvaZa.Extensions
     public static IBasicJobFolder _JobFolderOrNull(this Part part)
     {
       // Only leaves that parse as customer-op-detail are handled. The job folder is the first path
-      // segment that starts with the detail number, and its parent path is rebuilt from the
+      // segment that starts with the job number, and its parent path is rebuilt from the
       // earlier segments.
       if (!part.Leaf._TryParseDetail(out string customerNum, out string _, out string detailNum))
         return null;
@@ -231,11 +231,11 @@ namespace TalvaZa.Extensions
       {
         var name = pathSplit[i];
 
-        if (!name.StartsWith(detailNum))
+        if (!name.StartsWith(customerNum))
           continue;
 
         // The folder is rebuilt without a trailing separator. For a part in "U:\A\B\12-x\..." with
-        // detail 12, the folder is "U:\A\B" and the name is "12-x".
+        // job 12, the folder is "U:\A\B" and the name is "12-x".
         var folder = (pathSplit[0] ?? "");
         for (var j = 1; j < i; j++)
           folder += $@"\{pathSplit[j]}";
@@ -572,6 +572,8 @@ namespace TalvaZa.Extensions
     {
       return part.Directions.CreateDirection(conic, sense, updateOption);
     }
+
+    public static Point _CreatePoint(this Part part, Position origin) => part.Points.CreatePoint(origin);
 
     public static Direction _CreateDirection(this Part part, Position origin, Vector normal)
     {

@@ -58,7 +58,7 @@ namespace TalvaZa.Extensions
         {
             if (!Path.IsPathRooted(file)) return false;
             foreach (char c in Path.GetInvalidFileNameChars())
-                if (file.Contains($"{c}")) return false;
+                if (Path.GetFileName(file).Contains($"{c}")) return false;
             return true;
         }
         public static bool _IsNullEmptyOrWhitespace(this string str) => string.IsNullOrEmpty(str) || string.IsNullOrWhiteSpace(str);

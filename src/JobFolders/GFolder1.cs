@@ -87,6 +87,8 @@ namespace TalvaZa.JobFolders
 
         public string OutgoingFolder => GetPath("Outgoing");
 
+        public string MathDataFolder => GetPath("MathData");
+
         public string StripControl => LayoutFolder + "\\" + JobNumber + "-strip-control.prt";
 
         #endregion
@@ -97,6 +99,8 @@ namespace TalvaZa.JobFolders
 
         public string Simulation => SimulationFolder + @"\" + JobNumber + "-simulation.prt";
         public string SurfacesFolder => SimulationFolder + @"\" + "surfaces";
+
+        public string Master => MathDataFolder + @"\" + JobNumber + "-Master.prt";
 
         public string StockListFolder => GetPath("Stocklist");
 

@@ -1,5 +1,4 @@
 using NXOpen;
-using NXOpen.CAM;
 using Snap;
 using NXOpen.Features;
 using System.Collections.Generic;

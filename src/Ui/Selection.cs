@@ -43,6 +43,16 @@ namespace TalvaZa.Ui
         }
 
         /// <summary>
+        /// Filter for the selection started with InitialProcess: every object the mask lets through is accepted.
+        /// </summary>
+        static int FilterProcess(Tag _object, int[] type, IntPtr user_data, IntPtr select_) => (int)SelFilterResponse.Accept;
+
+        /// <summary>
+        /// Selection callback for InitialProcess: the dialog goes on after each pick.
+        /// </summary>
+        static int CallbackProcess(int num_selected, Tag[] selected_objects, int num_deselected, Tag[] deselected_objects, IntPtr user_data, IntPtr select_) => (int)SelCbResponse.Continue;
+
+        /// <summary>
         /// Returns the raw Snap result instead of a face. The caller must check Response and
         /// Objects itself, because Cancel and Back are not mapped to null here as they are in
         /// SelectFace.
@@ -542,6 +552,17 @@ namespace TalvaZa.Ui
                     view_pt,
                     out Tag view);
             }
+            /// <summary>
+            /// Accepts only objects of TSource.
+            /// </summary>
+            static int FilterProc(Tag _object, int[] type, IntPtr user_data, IntPtr select_) =>
+                (int)(NXOpen.Utilities.NXObjectManager.Get(_object) is TSource ? SelFilterResponse.Accept : SelFilterResponse.Reject);
+
+            /// <summary>
+            /// The dialog goes on after each pick.
+            /// </summary>
+            static int CallbackProc(int num_selected, Tag[] selected_objects, int num_deselected, Tag[] deselected_objects, IntPtr user_data, IntPtr select_) => (int)SelCbResponse.Continue;
+
             /// <summary>
             /// Sets the mask first and then the filter and callback. Both use the same select_
             /// handle that the dialog supplied for this run.

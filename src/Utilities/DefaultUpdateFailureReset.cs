@@ -1,5 +1,5 @@
 using NXOpen;
-using NXOpen.Update;
+using static NXOpen.Update;
 using System;
 
 namespace TalvaZa.Utilities

@@ -1,9 +1,16 @@
 namespace TalvaZa.Utilities
 {
   /// <summary>
-  /// Declares no members, so an instance carries no state.
+  /// Times a run of a ufunc.
   /// </summary>
   public class StopWatch
   {
+    private static readonly System.Diagnostics.Stopwatch Watch = new System.Diagnostics.Stopwatch();
+
+    public static void Start() => Watch.Restart();
+
+    public static void Stop() => Watch.Stop();
+
+    public static string GetTime() => Watch.Elapsed.ToString();
   }
 }

@@ -1,7 +1,10 @@
-// Stand-in for the host CAD system's API (namespace NXOpen): objects, tags and the object manager,
-// plain and in memory. Written only from how src/ calls it.
+// Stand-in for the host CAD system's API (namespace NXOpen): objects, tags, attributes and the
+// object manager, plain and in memory. Written only from how src/ calls it.
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using NXOpen.Assemblies;
+using NXOpen.Utilities;
 
 namespace NXOpen
 {
@@ -19,50 +22,163 @@ namespace NXOpen
         }
     }
 
+    public struct Vector3d
+    {
+        public double X, Y, Z;
+
+        public Vector3d(double x, double y, double z)
+        {
+            X = x;
+            Y = y;
+            Z = z;
+        }
+    }
+
+    /// <summary>The rows are the X, Y and Z axes.</summary>
+    public struct Matrix3x3
+    {
+        public double Xx, Xy, Xz, Yx, Yy, Yz, Zx, Zy, Zz;
+    }
+
+    public class NXException : Exception
+    {
+        private NXException(int errorCode) : base("NX error " + errorCode + ".") => ErrorCode = errorCode;
+
+        public int ErrorCode { get; }
+
+        public static NXException Create(int errorCode) => new NXException(errorCode);
+
+        public static NXException CreateWithoutUndoMark(int errorCode) => new NXException(errorCode);
+    }
+
     /// <summary>Every object gets a unique tag when made and is registered under it.</summary>
     public abstract class TaggedObject
     {
         protected TaggedObject() => Tag = NXObjectManager.Register(this);
 
-        public Tag Tag { get; }
+        public Tag Tag { get; private set; }
+
+        internal TaggedObject Retag()
+        {
+            Tag = NXObjectManager.Register(this);
+            return this;
+        }
+
+        public override string ToString() => GetType().Name + " " + (uint)Tag;
     }
 
-    public class NXObject : TaggedObject
+    public interface INXObject { }
+
+    public class NXObject : TaggedObject, INXObject
     {
-        /// <summary>The part that holds this object; null for parts themselves.</summary>
+        public enum AttributeType { Invalid, Null, Boolean, Integer, Real, String, Time, Reference, Any }
+
+        public struct AttributeInformation
+        {
+            public string Title;
+            public AttributeType Type;
+            public string StringValue;
+        }
+
+        /// <summary>The part that holds this prototype object; null for parts and for occurrences.</summary>
         internal BasePart Owner { get; set; }
+
+        internal List<AttributeInformation> Attributes { get; private set; } = new List<AttributeInformation>();
+
+        public string Name { get; internal set; } = "";
+
+        public void SetName(string name) => Name = name ?? "";
+
+        public virtual BasePart OwningPart => OwningComponent != null ? OwningComponent.OwningPart : Owner;
+
+        public Component OwningComponent { get; internal set; }
+
+        public virtual bool IsOccurrence => OwningComponent != null;
+
+        /// <summary>For an occurrence, the object in the component's part; else null.</summary>
+        internal NXObject ProtoObject { get; private set; }
+
+        /// <summary>For an occurrence, the object in the component's part; else the object itself.</summary>
+        public virtual INXObject Prototype => ProtoObject ?? this;
+
+        /// <summary>A copy of this object standing for it in a component of an assembly.</summary>
+        internal virtual NXObject MakeOccurrence(Component component)
+        {
+            var occurrence = (NXObject)MemberwiseClone();
+            occurrence.Retag();
+            occurrence.ProtoObject = this;
+            occurrence.OwningComponent = component;
+            return occurrence;
+        }
+
+        /// <summary>The placement of an occurrence in its assembly; identity for a prototype.</summary>
+        internal Snap.Geom.Transform Placement => OwningComponent?.Placement ?? Snap.Geom.Transform.Identity;
+
+        public AttributeInformation[] GetUserAttributes() => Attributes.ToArray();
+
+        public bool HasUserAttribute(string title, AttributeType type, int index) =>
+            Attributes.Any(a => a.Title == title && (type == AttributeType.Any || a.Type == type));
+
+        public string GetUserAttributeAsString(string title, AttributeType type, int index) =>
+            Attributes.Where(a => a.Title == title).Select(a => a.StringValue).FirstOrDefault() ??
+            throw NXException.Create(512008);
+
+        /// <summary>Journal identifiers are not kept here, so no object is found by one.</summary>
+        public virtual NXObject FindObject(string journalIdentifier) => throw NXException.Create(3520016);
+
+        internal void SetAttribute(List<AttributeInformation> attributes, string title, string value)
+        {
+            attributes.RemoveAll(a => a.Title == title);
+            attributes.Add(new AttributeInformation { Title = title, Type = AttributeType.String, StringValue = value });
+        }
     }
 
     public class DisplayableObject : NXObject
     {
         internal bool IsHighlighted { get; set; }
 
+        public int Layer { get; set; } = 1;
+
+        public int Color { get; set; } = 1;
+
+        public int Translucency { get; set; }
+
+        public bool IsBlanked { get; private set; }
+
         public void Highlight() => IsHighlighted = true;
+
+        public void Unhighlight() => IsHighlighted = false;
+
+        public void Blank() => IsBlanked = true;
+
+        public void Unblank() => IsBlanked = false;
+
+        /// <summary>Display only: nothing is drawn here.</summary>
+        public void RedisplayObject() { }
     }
 
-    public class Curve : DisplayableObject { }
-
-    public class Line : Curve
+    public class SmartObject : DisplayableObject
     {
-        internal Line(Point3d start, Point3d end)
-        {
-            StartPoint = start;
-            EndPoint = end;
-        }
-
-        public Point3d StartPoint { get; }
-        public Point3d EndPoint { get; }
+        public enum UpdateOption { DontUpdate, WithinModeling, AfterModeling, AfterParentBody }
     }
+}
 
-    public class CurveCollection
+namespace NXOpen
+{
+    /// <summary>
+    /// In the host, Option is a type of the class Update and FailureOption one of the namespace of
+    /// the same name, which one assembly cannot declare both of: here both are types of the class.
+    /// </summary>
+    public class Update
     {
-        private readonly BasePart _part;
+        public enum Option { Now, Later }
 
-        internal CurveCollection(BasePart part) => _part = part;
-
-        public Line CreateLine(Point3d start, Point3d end) => _part.Add(new Line(start, end));
+        public enum FailureOption { Interrupt, AcceptAll, RollBack }
     }
+}
 
+namespace NXOpen.Utilities
+{
     public static class NXObjectManager
     {
         private static readonly Dictionary<Tag, TaggedObject> Objects = new Dictionary<Tag, TaggedObject>();
@@ -79,9 +195,11 @@ namespace NXOpen
         internal static void Delete(Tag tag)
         {
             if (Objects.TryGetValue(tag, out TaggedObject taggedObject) && taggedObject is NXObject nxObject)
-                nxObject.Owner?.Objects.Remove(nxObject);
+                nxObject.Owner?.Remove(nxObject);
             Objects.Remove(tag);
         }
+
+        internal static bool IsAlive(Tag tag) => Objects.ContainsKey(tag);
 
         internal static IEnumerable<TaggedObject> All => Objects.Values.ToArray();
 

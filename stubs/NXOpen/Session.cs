@@ -1,26 +1,111 @@
-// Stand-in for the host CAD system's API (namespace NXOpen): the session, its parts and the UI,
-// one of each per process, plain and in memory. Written only from how src/ calls it.
+// Stand-in for the host CAD system's API (namespace NXOpen): the session, its parts, undo marks,
+// updates and the UI, one of each per process, plain and in memory. Written only from how src/
+// calls it.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using NXOpen.Assemblies;
+using NXOpen.Utilities;
 
 namespace NXOpen
 {
     public class Session
     {
         private static readonly Session TheSession = new Session();
+        private readonly List<UndoMarkId> _marks = new List<UndoMarkId>();
+        private int _lastMark;
 
         public enum LibraryUnloadOption { Explicitly, Immediately, AtTermination }
+
+        public enum MarkVisibility { Invisible, Visible, AnyVisibility }
+
+        public struct UndoMarkId
+        {
+            internal int Id;
+            internal string Name;
+        }
 
         public static Session GetSession() => TheSession;
 
         public PartCollection Parts { get; } = new PartCollection();
 
+        public UpdateManager UpdateManager { get; } = new UpdateManager();
+
+        public Preferences.SessionPreferences Preferences { get; } = new Preferences.SessionPreferences();
+
+        public ListingWindow ListingWindow { get; } = new ListingWindow();
+
+        public DexManager DexManager { get; } = new DexManager();
+
         public PartCleanup NewPartCleanup() => new PartCleanup();
+
+        public DisplayManager DisplayManager { get; } = new DisplayManager();
 
         /// <summary>There are no applications here: the switch does nothing.</summary>
         public void ApplicationSwitchImmediate(string application) { }
+
+        public NXObjectManagerHandle GetObjectManager() => new NXObjectManagerHandle();
+
+        public UndoMarkId SetUndoMark(MarkVisibility visibility, string name)
+        {
+            var mark = new UndoMarkId { Id = ++_lastMark, Name = name };
+            _marks.Add(mark);
+            return mark;
+        }
+
+        public void SetUndoMarkName(UndoMarkId mark, string name)
+        {
+            int index = _marks.FindIndex(m => m.Id == mark.Id);
+            if (index >= 0) _marks[index] = new UndoMarkId { Id = mark.Id, Name = name };
+        }
+
+        public void DeleteUndoMark(UndoMarkId mark, string name) => _marks.RemoveAll(m => m.Id == mark.Id);
+
+        internal IEnumerable<string> UndoMarkNames => _marks.Select(m => m.Name);
+    }
+
+    public class NXObjectManagerHandle
+    {
+        public TaggedObject GetTaggedObject(Tag tag) => NXObjectManager.Get(tag);
+    }
+
+    public class UpdateManager
+    {
+        private readonly List<TaggedObject> _deleteList = new List<TaggedObject>();
+        private Update.FailureOption _failureOption = Update.FailureOption.Interrupt;
+
+        public int AddToDeleteList(TaggedObject taggedObject)
+        {
+            _deleteList.Add(taggedObject);
+            return 0;
+        }
+
+        public int AddToDeleteList(TaggedObject[] taggedObjects)
+        {
+            _deleteList.AddRange(taggedObjects);
+            return 0;
+        }
+
+        /// <summary>Deletes what was put on the delete list; features are made with their results at once.</summary>
+        public int DoUpdate(Session.UndoMarkId mark)
+        {
+            foreach (TaggedObject taggedObject in _deleteList) NXObjectManager.Delete(taggedObject.Tag);
+            _deleteList.Clear();
+            return 0;
+        }
+
+        public Update.FailureOption GetDefaultUpdateFailureAction() => _failureOption;
+
+        public void SetDefaultUpdateFailureAction(Update.FailureOption option) => _failureOption = option;
+    }
+
+    public class ListingWindow
+    {
+        /// <summary>The listing window prints to standard output.</summary>
+        public void Open() { }
+
+        public void WriteLine(string line) => Console.WriteLine(line);
     }
 
     public class PartLoadStatus : IDisposable
@@ -28,61 +113,7 @@ namespace NXOpen
         public void Dispose() { }
     }
 
-    public class BasePart : NXObject
-    {
-        internal BasePart(string fullPath)
-        {
-            FullPath = fullPath;
-            Curves = new CurveCollection(this);
-        }
-
-        internal List<NXObject> Objects { get; } = new List<NXObject>();
-
-        internal T Add<T>(T nxObject) where T : NXObject
-        {
-            nxObject.Owner = this;
-            Objects.Add(nxObject);
-            return nxObject;
-        }
-
-        public string FullPath { get; }
-
-        /// <summary>The file name without folder and extension, whichever separator the path uses.</summary>
-        public string Leaf
-        {
-            get
-            {
-                string name = FullPath.Substring(FullPath.LastIndexOfAny(new[] { '\\', '/' }) + 1);
-                return name.EndsWith(".prt", StringComparison.OrdinalIgnoreCase) ? name.Substring(0, name.Length - 4) : name;
-            }
-        }
-
-        public CurveCollection Curves { get; }
-
-        public LayerManager Layers { get; } = new LayerManager();
-
-        public ModelingViewCollection Views { get; } = new ModelingViewCollection();
-
-        internal Snap.Orientation WcsOrientation { get; set; } = Snap.Orientation.Identity;
-    }
-
-    public class Part : BasePart
-    {
-        internal Part(string fullPath) : base(fullPath) { }
-    }
-
-    public class LayerManager
-    {
-        public int WorkLayer { get; set; } = 1;
-    }
-
-    public class ModelingViewCollection
-    {
-        /// <summary>Display only: nothing is drawn here.</summary>
-        public void Regenerate() { }
-    }
-
-    public class PartCollection
+    public class PartCollection : IEnumerable
     {
         private readonly List<BasePart> _parts = new List<BasePart>();
 
@@ -98,6 +129,17 @@ namespace NXOpen
             return part;
         }
 
+        internal void Remove(BasePart part)
+        {
+            _parts.Remove(part);
+            if (Display == part) Display = null;
+            if (Work == part) SetWork(Display);
+        }
+
+        public IEnumerator GetEnumerator() => _parts.ToArray().GetEnumerator();
+
+        public BasePart[] ToArray() => _parts.ToArray();
+
         /// <summary>The loaded part whose full path or leaf name is the given name, else null.</summary>
         public BasePart FindObject(string name) => _parts.FirstOrDefault(part => part.FullPath == name || part.Leaf == name);
 
@@ -106,6 +148,10 @@ namespace NXOpen
             loadStatus = new PartLoadStatus();
             return Add(new Part(path));
         }
+
+        public BasePart OpenBase(string path, out PartLoadStatus loadStatus) => Open(path, out loadStatus);
+
+        public FileNew FileNew() => new FileNew();
 
         /// <summary>As in the host, the new display part is also the work part.</summary>
         public void SetDisplay(Part part, bool makeVisible, bool fitAll, out PartLoadStatus loadStatus)
@@ -128,7 +174,14 @@ namespace NXOpen
             Work = component == null ? Display : (Part)component.Prototype;
             WorkComponent = component;
         }
+
+        public void CloseAll(BasePart.CloseModified closeModified, PartCloseResponses responses)
+        {
+            foreach (BasePart part in _parts.ToArray()) Remove(part);
+        }
     }
+
+    public class PartCloseResponses { }
 
     public class PartCleanup : IDisposable
     {
@@ -148,20 +201,40 @@ namespace NXOpen
     {
         private static readonly UI TheUI = new UI();
 
+        public enum Status { Unlocked, Locked }
+
         public static UI GetUI() => TheUI;
 
-        internal bool IsLocked { get; private set; }
+        private Status _status = Status.Unlocked;
 
-        public void LockAccess() => IsLocked = true;
+        public Status AskLockStatus() => _status;
 
-        public void UnlockAccess() => IsLocked = false;
+        public void LockAccess() => _status = Status.Locked;
+
+        public void UnlockAccess() => _status = Status.Unlocked;
     }
 }
 
-namespace NXOpen.Assemblies
+namespace NXOpen.Preferences
 {
-    public class Component : DisplayableObject
+    public class SessionPreferences
     {
-        public NXObject Prototype { get; internal set; }
+        public SessionModeling Modeling { get; } = new SessionModeling();
+
+        public SessionAssemblies Assemblies { get; } = new SessionAssemblies();
+    }
+
+    public class SessionModeling
+    {
+        public bool InterruptUpdateOnError { get; set; } = true;
+
+        public bool InterruptUpdateOnWarning { get; set; } = true;
+
+        public bool UpdatePending { get; set; }
+    }
+
+    public class SessionAssemblies
+    {
+        public bool InterpartPositioning { get; set; }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using NXOpen;
 using NXOpen.UF;
+using NXOpen.Utilities;
 using Xunit;
 
 namespace TalvaZa.Tests

@@ -1,0 +1,22 @@
+using NXOpen;
+using Snap;
+using TalvaZa.Equality;
+
+namespace TalvaZa.Extensions
+{
+    public static class Extensions_Position
+    {
+        /// <summary>
+        /// Each coordinate within the tolerance, as <see cref="EqualityPosition"/> compares them.
+        /// </summary>
+        public static bool _IsEqualTo(this Position position1, Position position2, double tolerance = EqualityPosition.DefaultTolerance) =>
+            new EqualityPosition(tolerance).Equals(position1, position2);
+
+        public static bool _IsEqualTo(this Vector vector1, Vector vector2, double tolerance = EqualityPosition.DefaultTolerance) =>
+            new Position(vector1.Array)._IsEqualTo(new Position(vector2.Array), tolerance);
+
+        public static Position _MidPoint(this Position position1, Position position2) => position1 + (position2 - position1) / 2;
+
+        public static Position _MidPoint(this Point3d point1, Point3d point2) => ((Position)point1)._MidPoint(point2);
+    }
+}

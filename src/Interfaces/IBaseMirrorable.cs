@@ -1,0 +1,6 @@
+namespace TalvaZa.Interfaces
+{
+    public interface IBaseMirrorable<T>
+    {
+    }
+}

@@ -1,0 +1,228 @@
+// Stand-in for the host CAD system's API (namespace NXOpen.Assemblies): components, their
+// occurrences, reference sets and instance attributes, plain and in memory. A component names its
+// part by full path; it is loaded while a part of that path is in the session. Written only from
+// how src/ calls it.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using NXOpen.Utilities;
+using Snap;
+
+namespace NXOpen.Assemblies
+{
+    public class ComponentAssembly
+    {
+        private readonly BasePart _part;
+        private Component _root;
+
+        public enum OpenOption { WholeAssembly, ComponentOnly, Entire, Immediately }
+
+        public enum CloseModified { CloseModified, DontCloseModified }
+
+        public struct OpenComponentStatus { }
+
+        internal ComponentAssembly(BasePart part)
+        {
+            _part = part;
+            Positioner = new Positioning.ComponentPositioner(part);
+        }
+
+        public Positioning.ComponentPositioner Positioner { get; }
+
+        public OrdersSet OrdersSet => new OrdersSet(this);
+
+        internal ComponentOrder ActiveOrder { get; set; }
+
+        public Arrangement ActiveArrangement { get; } = new Arrangement();
+
+        public ArrangementCollection Arrangements => new ArrangementCollection(ActiveArrangement);
+
+        /// <summary>Components whose part is not in the session but whose file exists are opened.</summary>
+        public PartLoadStatus OpenComponents(OpenOption option, Component[] components, out OpenComponentStatus[] statuses)
+        {
+            statuses = components.Select(c => new OpenComponentStatus()).ToArray();
+            foreach (Component component in components.SelectMany(c => new[] { c }.Concat(c.GetDescendants())).ToArray())
+                if (component.Prototype == null && System.IO.File.Exists(component.PartPath))
+                    Session.GetSession().Parts.Open(component.PartPath, out PartLoadStatus _);
+            return new PartLoadStatus();
+        }
+
+        /// <summary>Closes the components' parts, and with the whole tree those of their descendants.</summary>
+        public PartLoadStatus CloseComponents(Component[] components, BasePart.CloseWholeTree closeWholeTree, CloseModified closeModified)
+        {
+            foreach (Component component in components.ToArray())
+            {
+                Component[] closing = closeWholeTree == BasePart.CloseWholeTree.True ? new[] { component }.Concat(component.GetDescendants()).ToArray() : new[] { component };
+                foreach (BasePart part in closing.Select(c => c.Prototype).OfType<BasePart>().ToArray())
+                    Session.GetSession().Parts.Remove(part);
+            }
+            return new PartLoadStatus();
+        }
+
+        /// <summary>Null while the part has no components.</summary>
+        public Component RootComponent => _part.OfType<Component>().Any() ? _root ?? (_root = new Component(_part)) : null;
+
+        public Component AddComponent(BasePart part, string referenceSet, string componentName, Point3d origin, Matrix3x3 orientation, int layer, out PartLoadStatus loadStatus)
+        {
+            loadStatus = new PartLoadStatus();
+            Component root = RootComponent ?? (_root = new Component(_part));
+            var component = new Component(root, part.FullPath, origin, orientation) { ReferenceSet = referenceSet, Layer = layer };
+            component.SetName(componentName.ToUpper());
+            return _part.Add(component);
+        }
+
+        public void ReplaceReferenceSet(Component component, string referenceSet) => component.ReferenceSet = referenceSet;
+
+        public void ReplaceReferenceSetInOwners(string referenceSet, Component[] components)
+        {
+            foreach (Component component in components) component.ReferenceSet = referenceSet;
+        }
+    }
+
+    public class Component : DisplayableObject
+    {
+        private readonly Dictionary<NXObject, NXObject> _occurrences = new Dictionary<NXObject, NXObject>();
+        private readonly BasePart _top;
+        private string _partPath;
+        private readonly Component _childInPart;
+        private Position _origin;
+        private Orientation _orientation;
+
+        /// <summary>The root component of a part.</summary>
+        internal Component(BasePart part)
+        {
+            _top = part;
+            _partPath = part.FullPath;
+            _orientation = Orientation.Identity;
+        }
+
+        /// <summary>A component added to the part whose root is given.</summary>
+        internal Component(Component root, string partPath, Position origin, Orientation orientation)
+        {
+            _top = root._top;
+            _partPath = partPath;
+            _origin = origin;
+            _orientation = orientation;
+            OwningComponent = root;
+        }
+
+        /// <summary>The occurrence under a parent of a component of the parent's part.</summary>
+        private Component(Component parent, Component childInPart)
+        {
+            _top = parent._top;
+            _partPath = childInPart._partPath;
+            _childInPart = childInPart;
+            OwningComponent = parent;
+            SetName(childInPart.Name);
+            ReferenceSet = childInPart.ReferenceSet;
+            Layer = childInPart.Layer;
+            IsSuppressed = childInPart.IsSuppressed;
+            Attributes.AddRange(childInPart.Attributes);
+            InstanceAttributes.AddRange(childInPart.InstanceAttributes);
+        }
+
+        /// <summary>Where this component stands in its owning part; an occurrence follows its parent.</summary>
+        private Position Origin => _childInPart == null ? _origin : Parent.Placement.Apply(_childInPart.Origin);
+        private Orientation Orientation => _childInPart == null ? _orientation : Parent.Placement.Apply(_childInPart.Orientation);
+
+        internal new Snap.Geom.Transform Placement => Snap.Geom.Transform.FromCsys(Origin, Orientation);
+
+        /// <summary>Moves a component of the owning part by the vector.</summary>
+        internal void Translate(Vector vector) => _origin = _origin + vector;
+
+        internal List<AttributeInformation> InstanceAttributes { get; } = new List<AttributeInformation>();
+
+        /// <summary>Components are occurrences, but for the root of a part.</summary>
+        public override bool IsOccurrence => Parent != null;
+
+        public override BasePart OwningPart => _top;
+
+        /// <summary>The loaded part of this component, else null.</summary>
+        public override INXObject Prototype => Session.GetSession().Parts.ToArray().FirstOrDefault(p => p.FullPath == _partPath);
+
+        public string DisplayName => BasePart.LeafOf(_partPath);
+
+        public Component Parent => OwningComponent;
+
+        public ComponentAssembly DirectOwner => _top.ComponentAssembly;
+
+        public string ReferenceSet { get; internal set; } = "Entire Part";
+
+        public bool IsSuppressed { get; internal set; }
+
+        public void GetPosition(out Point3d position, out Matrix3x3 orientation)
+        {
+            position = Origin;
+            orientation = Orientation;
+        }
+
+        internal string PartPath
+        {
+            get => _partPath;
+            set => _partPath = value;
+        }
+
+        /// <summary>The component of its parent's part that this occurrence stands for.</summary>
+        internal Component Instance => _childInPart ?? this;
+
+        internal IEnumerable<Component> GetDescendants() => GetChildren().SelectMany(c => new[] { c }.Concat(c.GetDescendants()));
+
+        public Component[] GetChildren()
+        {
+            if (Parent == null)
+                return _top.OfType<Component>().ToArray();
+            if (!(Prototype is BasePart part) || part.ComponentAssembly.RootComponent == null)
+                return new Component[0];
+            return part.ComponentAssembly.RootComponent.GetChildren().Select(child => (Component)FindOccurrence(child)).ToArray();
+        }
+
+        /// <summary>The occurrence in this component of an object of its part (the same one each time).</summary>
+        public NXObject FindOccurrence(NXObject proto)
+        {
+            if (!_occurrences.TryGetValue(proto, out NXObject occurrence))
+                _occurrences[proto] = occurrence = proto is Component child ? new Component(this, child) : proto.MakeOccurrence(this);
+            return occurrence;
+        }
+
+        /// <summary>The occurrences of the objects its reference set shows; all of them for "Entire Part".</summary>
+        internal IEnumerable<NXObject> Members()
+        {
+            if (!(Prototype is BasePart part) || ReferenceSet == "Empty") return new NXObject[0];
+            IEnumerable<NXObject> members = ReferenceSet == "Entire Part"
+                ? part.OfType<DisplayableObject>().Where(o => !(o is Component))
+                : part.GetAllReferenceSets().Where(r => r.Name == ReferenceSet).SelectMany(r => r.AskMembersInReferenceSet());
+            return members.Select(FindOccurrence).ToArray();
+        }
+
+        public void SetInstanceUserAttribute(string title, int index, string value, Update.Option option) => SetAttribute(InstanceAttributes, title, value);
+
+        public AttributeInformation[] GetInstanceUserAttributes() => InstanceAttributes.ToArray();
+
+        public void DeleteInstanceUserAttribute(AttributeType type, string title, bool deleteEntireArray, Update.Option option) =>
+            InstanceAttributes.RemoveAll(a => a.Title == title);
+
+        /// <summary>A child by its journal identifier, "COMPONENT name n": the n-th child of that display name.</summary>
+        public override NXObject FindObject(string journalIdentifier)
+        {
+            foreach (IGrouping<string, Component> group in GetChildren().GroupBy(c => c.DisplayName))
+                for (int i = 0; i < group.Count(); i++)
+                    if (journalIdentifier == $"COMPONENT {group.Key} {i + 1}")
+                        return group.ElementAt(i);
+            return base.FindObject(journalIdentifier);
+        }
+    }
+}
+
+namespace NXOpen.Assemblies
+{
+    public class Arrangement : NXObject { }
+
+    public class ArrangementCollection
+    {
+        private readonly Arrangement _arrangement;
+
+        internal ArrangementCollection(Arrangement arrangement) => _arrangement = arrangement;
+
+        public Arrangement FindObject(string name) => _arrangement;
+    }
+}

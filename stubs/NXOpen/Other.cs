@@ -1,0 +1,346 @@
+// Stand-in for the host CAD system's API: new part files, component builders, navigator orders,
+// copy and paste of features, drawing sheets, and the exports. Nothing is rendered, translated
+// or printed here: an export writes a plain text file naming what it was given. Written only from
+// how src/ calls it.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using NXOpen.Assemblies;
+using NXOpen.Features;
+using Snap;
+
+namespace NXOpen
+{
+    public enum FileNewTemplateType { Item, Part, Drawing }
+
+    /// <summary>Commits a new, empty part at the new file name.</summary>
+    public class FileNew : Builder
+    {
+        public string TemplateFileName { get; set; }
+        public bool UseBlankTemplate { get; set; }
+        public string ApplicationName { get; set; }
+        public BasePart.Units Units { get; set; }
+        public string RelationType { get; set; }
+        public string UsesMasterModel { get; set; }
+        public FileNewTemplateType TemplateType { get; set; }
+        public string TemplatePresentationName { get; set; }
+        public string ItemType { get; set; }
+        public string Specialization { get; set; }
+        public string NewFileName { get; set; }
+        public string MasterFileName { get; set; }
+        public bool MakeDisplayedPart { get; set; }
+
+        public void SetCanCreateAltrep(bool canCreateAltrep) { }
+
+        internal override NXObject CommitObject()
+        {
+            PartCollection parts = Session.GetSession().Parts;
+            Part part = parts.Add(new Part(NewFileName, Units));
+            if (MakeDisplayedPart) parts.SetDisplay(part, false, false, out PartLoadStatus _);
+            return part;
+        }
+    }
+
+    public class DisplayModification : System.IDisposable
+    {
+        public bool ApplyToAllFaces { get; set; }
+        public bool ApplyToOwningParts { get; set; }
+        public int NewColor { get; set; }
+
+        public void Apply(DisplayableObject[] objects)
+        {
+            foreach (DisplayableObject o in objects) o.Color = NewColor;
+        }
+
+        public void Dispose() { }
+    }
+
+    public class DisplayManager
+    {
+        public DisplayModification NewDisplayModification() => new DisplayModification();
+    }
+
+    public class PlotManager
+    {
+        public PrintPDFBuilder CreatePrintPdfbuilder() => new PrintPDFBuilder();
+    }
+
+    public class PlotSourceBuilder
+    {
+        internal NXObject[] Sheets { get; private set; } = new NXObject[0];
+
+        public void SetSheets(NXObject[] sheets) => Sheets = sheets;
+    }
+
+    public class PrintPDFBuilder : Builder
+    {
+        public enum SizeOption { ScaleFactor, Specify }
+        public enum OutputTextOption { Text, Polylines }
+        public enum UnitsOption { English, Metric }
+        public enum Color { AsDisplayed, Mono, BlackOnWhite }
+
+        public double Scale { get; set; }
+        public SizeOption Size { get; set; }
+        public OutputTextOption OutputText { get; set; }
+        public UnitsOption Units { get; set; }
+        public double XDimension { get; set; }
+        public double YDimension { get; set; }
+        public bool RasterImages { get; set; }
+        public Color Colors { get; set; }
+        public string Watermark { get; set; }
+        public string Filename { get; set; }
+        public PlotSourceBuilder SourceBuilder { get; } = new PlotSourceBuilder();
+
+        internal override NXObject CommitObject()
+        {
+            File.WriteAllLines(Filename, SourceBuilder.Sheets.Select(sheet => $"sheet {sheet.Name} of {sheet.OwningPart.Leaf}"));
+            return null;
+        }
+    }
+
+    public class DxfdwgCreator : Builder
+    {
+        public enum ExportDataOption { Display, File }
+        public enum AutoCADRevisionOptions { R2013 }
+        public enum ExportFromOption { Modeling, Drawings }
+        public enum OutputFileTypeOption { DXF, DWG }
+        public enum WidthfactorMethodOptions { WidthFactorFromFile }
+
+        public class ObjectTypesBuilder
+        {
+            public bool Curves { get; set; }
+            public bool Annotations { get; set; }
+            public bool Structures { get; set; }
+        }
+
+        public ExportDataOption ExportData { get; set; }
+        public AutoCADRevisionOptions AutoCADRevision { get; set; }
+        public bool ViewEditMode { get; set; }
+        public bool FlattenAssembly { get; set; }
+        public string SettingsFile { get; set; }
+        public ExportFromOption ExportFrom { get; set; }
+        public OutputFileTypeOption OutputFileType { get; set; }
+        public string OutputFile { get; set; }
+        public ObjectTypesBuilder ObjectTypes { get; } = new ObjectTypesBuilder();
+        public string InputFile { get; set; }
+        public WidthfactorMethodOptions WidthFactorMode { get; set; }
+        public string LayerMask { get; set; }
+        public string DrawingList { get; set; }
+
+        internal override NXObject CommitObject()
+        {
+            File.WriteAllText(OutputFile, $"{OutputFileType} of {InputFile}, drawings {DrawingList}, layers {LayerMask}");
+            return null;
+        }
+    }
+
+    public class DexManager
+    {
+        public DxfdwgCreator CreateDxfdwgCreator() => new DxfdwgCreator();
+    }
+}
+
+namespace NXOpen.Drawings
+{
+    public class DrawingSheet : NXObject
+    {
+        /// <summary>Display only: opening a sheet draws nothing here.</summary>
+        public void Open() { }
+    }
+}
+
+namespace NXOpen.Assemblies
+{
+    public class Order
+    {
+        public enum Type { UserDefined, Sequential, Chronological, Alphanumeric, Alphabetic }
+    }
+
+    public class ComponentOrder : NXObject
+    {
+        internal ComponentOrder(ComponentAssembly assembly, string name)
+        {
+            Assembly = assembly;
+            SetName(name);
+        }
+
+        internal ComponentAssembly Assembly { get; }
+
+        public void Activate() => Assembly.ActiveOrder = this;
+    }
+
+    public class OrdersSet
+    {
+        private readonly ComponentAssembly _assembly;
+
+        internal OrdersSet(ComponentAssembly assembly) => _assembly = assembly;
+
+        public ComponentOrder FindObject(string name) => new ComponentOrder(_assembly, name);
+    }
+
+    public class CreateNewComponentBuilder : Builder
+    {
+        public enum ComponentReferenceSetType { EntirePartOnly, Named }
+        public enum ComponentOriginType { Work, Absolute }
+        public enum ComponentLayerOptionType { Original, Work, AsSpecified }
+
+        private readonly BasePart _part;
+
+        internal CreateNewComponentBuilder(BasePart part) => _part = part;
+
+        public string NewComponentName { get; set; }
+        public ComponentReferenceSetType ReferenceSet { get; set; }
+        public string ReferenceSetName { get; set; }
+        public ComponentOriginType ComponentOrigin { get; set; }
+        public ComponentLayerOptionType LayerOption { get; set; }
+        public List<DisplayableObject> ObjectForNewComponent { get; } = new List<DisplayableObject>();
+        public bool OriginalObjectsDeleted { get; set; }
+        public FileNew NewFile { get; set; }
+
+        /// <summary>The objects go (or are copied, for curves) into a new part, in the named reference set, added as a component.</summary>
+        internal override NXObject CommitObject()
+        {
+            var part = (Part)NewFile.Commit();
+            var moved = new List<NXObject>();
+            foreach (DisplayableObject o in ObjectForNewComponent)
+            {
+                if (OriginalObjectsDeleted) o.Owner?.Remove(o);
+                moved.Add(part.Add(OriginalObjectsDeleted || !(o is Curve curve) ? o : curve.CopyMoved(Snap.Geom.Transform.Identity)));
+            }
+            if (ReferenceSet == ComponentReferenceSetType.Named)
+            {
+                ReferenceSet set = part.CreateReferenceSet();
+                set.SetName(ReferenceSetName);
+                set.AddObjectsToReferenceSet(moved.ToArray());
+            }
+            string referenceSet = ReferenceSet == ComponentReferenceSetType.Named ? ReferenceSetName : "Entire Part";
+            return _part.ComponentAssembly.AddComponent(part, referenceSet, NewComponentName, new Point3d(), Orientation.Identity, _part.Layers.WorkLayer, out PartLoadStatus _);
+        }
+    }
+
+    public class ReplaceComponentBuilder : Builder
+    {
+        public enum ComponentNameOption { AsSpecified, FromFile, Maintain }
+        public enum ComponentReferenceSet { Maintain, Original, Others }
+
+        public ComponentNameOption ComponentNameType { get; set; }
+        public List<Component> ComponentsToReplace { get; } = new List<Component>();
+        public string ComponentName { get; set; }
+        public string ReplacementPart { get; set; }
+        public bool ReplaceAllOccurrences { get; set; }
+
+        public void SetComponentReferenceSetType(ComponentReferenceSet type, string referenceSet) { }
+
+        public PartLoadStatus RegisterReplacePartLoadStatus() => new PartLoadStatus();
+
+        /// <summary>Each component (with all components of the same part, if asked) now names the replacement part, opened if needed.</summary>
+        internal override NXObject CommitObject()
+        {
+            PartCollection parts = Session.GetSession().Parts;
+            if (parts.FindObject(ReplacementPart) == null) parts.Open(ReplacementPart, out PartLoadStatus _);
+            IEnumerable<Component> replacing = ComponentsToReplace;
+            if (ReplaceAllOccurrences)
+                replacing = ComponentsToReplace.SelectMany(c => c.OwningPart.ComponentAssembly.RootComponent.GetDescendants().Where(d => d.PartPath == c.PartPath)).ToArray();
+            Component last = null;
+            foreach (Component component in replacing.Distinct())
+            {
+                component.PartPath = ReplacementPart;
+                component.SetName((ComponentNameType == ComponentNameOption.AsSpecified ? ComponentName : BasePart.LeafOf(ReplacementPart)).ToUpper());
+                last = component;
+            }
+            return last;
+        }
+    }
+
+    /// <summary>The selected components' parts are copied to the names their parts were given to be made unique.</summary>
+    public class MakeUniquePartBuilder : Builder
+    {
+        public List<Component> SelectedComponents { get; } = new List<Component>();
+
+        internal override NXObject CommitObject()
+        {
+            foreach (Component component in SelectedComponents)
+            {
+                var prototype = (BasePart)component.Prototype;
+                prototype.CopyTo(prototype.MakeUniqueName);
+                component.PartPath = prototype.MakeUniqueName;
+            }
+            return null;
+        }
+    }
+
+    public class AssemblyManager
+    {
+        private readonly BasePart _part;
+
+        internal AssemblyManager(BasePart part) => _part = part;
+
+        public CreateNewComponentBuilder CreateNewComponentBuilder() => new CreateNewComponentBuilder(_part);
+
+        public ReplaceComponentBuilder CreateReplaceComponentBuilder() => new ReplaceComponentBuilder();
+
+        public MakeUniquePartBuilder CreateMakeUniquePartBuilder() => new MakeUniquePartBuilder();
+    }
+}
+
+namespace NXOpen.Features
+{
+    public class MatchedReferenceBuilder
+    {
+        public enum ResolvedStatus { MustUse, MustGetCleanAreaAfterReroute, Optional }
+
+        public ResolvedStatus MatchedStatus { get; set; }
+
+        public NXObject MatchedEntity { get; set; }
+    }
+
+    public class FeatureReferencesBuilder
+    {
+        private readonly MatchedReferenceBuilder[] _references = { new MatchedReferenceBuilder() };
+
+        public MatchedReferenceBuilder[] GetMatchedReferences() => _references;
+    }
+
+    /// <summary>Pastes a copy of the feature with the values of its builder; a matched section or collector takes the place of the original's.</summary>
+    public class CopyPasteBuilder : Builder
+    {
+        public enum ExpressionTransferOption { None, NoExpr, LinkToOriginal }
+        public enum ParentSelectOption { PasteNoSelect, InputForOriginalParents }
+        public enum BuilderVersion { Nx7 }
+
+        private readonly Feature _feature;
+        private readonly FeatureReferencesBuilder _references = new FeatureReferencesBuilder();
+
+        internal CopyPasteBuilder(Feature feature) => _feature = feature;
+
+        public ExpressionTransferOption ExpressionOption { get; set; }
+        public ParentSelectOption SelectOption { get; set; }
+        public bool CopyResolveGeometry { get; set; }
+
+        public void SetBuilderVersion(BuilderVersion version) { }
+
+        public FeatureReferencesBuilder GetFeatureReferences() => _references;
+
+        internal override NXObject CommitObject()
+        {
+            var copy = (FeatureBuilder)_feature.Spec.Clone();
+            copy.Feature = null;
+            copy.Match(_references.GetMatchedReferences()[0].MatchedEntity);
+            return copy.Commit();
+        }
+    }
+
+    public class EditWithRollbackManager : TaggedObject
+    {
+        public void UpdateFeature(bool updateFlag) { }
+
+        public void Stop() { }
+
+        public void Destroy() { }
+    }
+}
+
+namespace NXOpen.Selection
+{
+    public enum SelectionScope { AnyInAssembly, WorkPart, WorkPartAndOccurrence }
+}

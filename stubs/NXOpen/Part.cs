@@ -1,0 +1,373 @@
+// Stand-in for the host CAD system's API (namespace NXOpen): parts and the collections they hold,
+// plain and in memory. Written only from how src/ calls it.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using NXOpen.Assemblies;
+using NXOpen.Features;
+using NXOpen.Utilities;
+
+namespace NXOpen
+{
+    public class BasePart : NXObject
+    {
+        public enum Units { Inches, Millimeters }
+
+        public enum SaveComponents { False, True }
+
+        public enum CloseAfterSave { False, True }
+
+        public enum CloseModified { UseResponses, CloseModified, DontCloseModified }
+
+        public enum CloseWholeTree { False, True }
+
+        internal BasePart(string fullPath, Units units = Units.Inches)
+        {
+            FullPath = fullPath;
+            PartUnits = units;
+            Curves = new CurveCollection(this);
+            Features = new FeatureCollection(this);
+            ComponentAssembly = new ComponentAssembly(this);
+            WCS = new WCS(this);
+        }
+
+        internal List<NXObject> Objects { get; } = new List<NXObject>();
+
+        internal T Add<T>(T nxObject) where T : NXObject
+        {
+            IsModified = true;
+            nxObject.Owner = this;
+            Objects.Add(nxObject);
+            return nxObject;
+        }
+
+        internal virtual void Remove(NXObject nxObject) => IsModified |= Objects.Remove(nxObject);
+
+        internal bool IsModified { get; set; }
+
+        internal IEnumerable<T> OfType<T>() => Objects.OfType<T>();
+
+        public string FullPath { get; private set; }
+
+        /// <summary>The file name without folder and extension, whichever separator the path uses.</summary>
+        public string Leaf => LeafOf(FullPath);
+
+        internal static string LeafOf(string path)
+        {
+            string name = path.Substring(path.LastIndexOfAny(new[] { '\\', '/' }) + 1);
+            return name.EndsWith(".prt", StringComparison.OrdinalIgnoreCase) ? name.Substring(0, name.Length - 4) : name;
+        }
+
+        public override BasePart OwningPart => this;
+
+        public Units PartUnits { get; }
+
+        public CurveCollection Curves { get; }
+
+        public FeatureCollection Features { get; }
+
+        public FeatureCollection BaseFeatures => Features;
+
+        public ComponentAssembly ComponentAssembly { get; }
+
+        public BodyCollection Bodies => new BodyCollection(this);
+
+        public CoordinateSystemCollection CoordinateSystems => new CoordinateSystemCollection(this);
+
+        public NXMatrixCollection NXMatrices => new NXMatrixCollection(this);
+
+        public WCS WCS { get; }
+
+        public ScCollectorCollection ScCollectors => new ScCollectorCollection(this);
+
+        public ScRuleFactory ScRuleFactory { get; } = new ScRuleFactory();
+
+        public SectionCollection Sections => new SectionCollection(this);
+
+        public DirectionCollection Directions => new DirectionCollection(this);
+
+        public PlaneCollection Planes => new PlaneCollection(this);
+
+        public DatumCollection Datums => new DatumCollection(this);
+
+        public PointCollection Points => new PointCollection(this);
+
+        public ExpressionCollection Expressions => new ExpressionCollection(this);
+
+        public PartObjects<Positioning.DisplayedConstraint> DisplayedConstraints => new PartObjects<Positioning.DisplayedConstraint>(this);
+
+        public GeometricUtilities.FaceSetOffsetCollection FaceSetOffsets { get; } = new GeometricUtilities.FaceSetOffsetCollection();
+
+        public LayerManager Layers { get; } = new LayerManager();
+
+        public ViewCollection Views { get; } = new ViewCollection();
+
+        public ModelingViewCollection ModelingViews => new ModelingViewCollection(this);
+
+        public PartObjects<Drawings.DrawingSheet> DrawingSheets => new PartObjects<Drawings.DrawingSheet>(this);
+
+        public AssemblyManager AssemblyManager => new AssemblyManager(this);
+
+        public PlotManager PlotManager { get; } = new PlotManager();
+
+        public UnitCollection UnitCollection => new UnitCollection(this);
+
+        internal string MakeUniqueName { get; private set; }
+
+        public void SetMakeUniqueName(string name) => MakeUniqueName = name;
+
+        /// <summary>A copy of this part under another path, in the session (it starts empty: parts are not copied yet).</summary>
+        internal void CopyTo(string path) => Session.GetSession().Parts.Add(new Part(path, PartUnits));
+
+        public ReferenceSet[] GetAllReferenceSets() => OfType<ReferenceSet>().ToArray();
+
+        public ReferenceSet CreateReferenceSet() => Add(new ReferenceSet());
+
+        /// <summary>Nothing is written yet: the part only stops counting as modified.</summary>
+        public void Save(SaveComponents saveComponents, CloseAfterSave closeAfterSave) => IsModified = false;
+
+        public override string ToString() => Leaf;
+    }
+
+    public class Part : BasePart
+    {
+        internal Part(string fullPath, Units units = Units.Inches) : base(fullPath, units) { }
+    }
+
+    public class LayerManager
+    {
+        private readonly Dictionary<int, Layer.State> _states = new Dictionary<int, Layer.State>();
+        private int _workLayer = 1;
+
+        /// <summary>Setting the work layer makes the one before it selectable.</summary>
+        public int WorkLayer
+        {
+            get => _workLayer;
+            set
+            {
+                _states[_workLayer] = Layer.State.Selectable;
+                _workLayer = value;
+                _states[value] = Layer.State.WorkLayer;
+            }
+        }
+
+        public Layer.State GetState(int layer) => layer == _workLayer ? Layer.State.WorkLayer : _states.TryGetValue(layer, out Layer.State state) ? state : Layer.State.Selectable;
+
+        public void SetState(int layer, Layer.State state)
+        {
+            if (state == Layer.State.WorkLayer) WorkLayer = layer;
+            else if (layer != _workLayer) _states[layer] = state;
+        }
+    }
+
+    public class ViewCollection
+    {
+        /// <summary>Display only: nothing is drawn here.</summary>
+        public void Regenerate() { }
+    }
+
+    /// <summary>The part's modeling views; a part starts with a TOP view as its work view.</summary>
+    public class ModelingViewCollection : PartObjects<ModelingView>
+    {
+        internal ModelingViewCollection(BasePart part) : base(part) { }
+
+        public ModelingView WorkView => ToArray().FirstOrDefault() ?? Part.Add(new ModelingView { Name = "TOP" });
+    }
+
+    public class Unit : NXObject { }
+
+    public class UnitCollection : PartObjects<Unit>
+    {
+        internal UnitCollection(BasePart part) : base(part) { }
+
+        public new Unit FindObject(string name) => ToArray().FirstOrDefault(u => u.Name == name) ?? Part.Add(new Unit { Name = name });
+    }
+
+    /// <summary>The objects of one kind that a part holds.</summary>
+    public class PartObjects<T> : IEnumerable<T> where T : NXObject
+    {
+        internal PartObjects(BasePart part) => Part = part;
+
+        internal BasePart Part { get; }
+
+        public T[] ToArray() => Part.OfType<T>().ToArray();
+
+        public IEnumerator<T> GetEnumerator() => ((IEnumerable<T>)ToArray()).GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        public T FindObject(string name) => Part.OfType<T>().FirstOrDefault(o => o.Name == name) ?? throw NXException.Create(3520016);
+    }
+
+    public class CurveCollection : PartObjects<Curve>
+    {
+        internal CurveCollection(BasePart part) : base(part) { }
+
+        public Line CreateLine(Point3d start, Point3d end) => Part.Add(new Line(start, end));
+
+        /// <summary>Angles in radians from the X axis of the matrix.</summary>
+        public Arc CreateArc(Point3d center, NXMatrix matrix, double radius, double startAngle, double endAngle) =>
+            Part.Add(new Arc(center, matrix.Element, radius, startAngle, endAngle));
+
+        public Ellipse CreateEllipse(Point3d center, double majorRadius, double minorRadius, double startAngle, double endAngle, double rotationAngle, NXMatrix matrix) =>
+            Part.Add(new Ellipse(center, matrix.Element, majorRadius, minorRadius, startAngle, endAngle, rotationAngle));
+
+        public Parabola CreateParabola(Point3d center, double focalLength, double minimumDY, double maximumDY, double rotationAngle, NXMatrix matrix) =>
+            Part.Add(new Parabola(center, focalLength, minimumDY, maximumDY, rotationAngle, matrix.Element));
+
+        public Hyperbola CreateHyperbola(Point3d center, double semiTransverseLength, double semiConjugateLength, double minimumDY, double maximumDY, double rotationAngle, NXMatrix matrix) =>
+            Part.Add(new Hyperbola(center, semiTransverseLength, semiConjugateLength, minimumDY, maximumDY, rotationAngle, matrix.Element));
+    }
+
+    public class BodyCollection : PartObjects<Body>
+    {
+        internal BodyCollection(BasePart part) : base(part) { }
+    }
+
+    public class CoordinateSystemCollection : PartObjects<CoordinateSystem>
+    {
+        internal CoordinateSystemCollection(BasePart part) : base(part) { }
+
+        public CartesianCoordinateSystem CreateCoordinateSystem(Point3d origin, NXMatrix matrix, bool isTemporary) =>
+            Part.Add(new CartesianCoordinateSystem(origin, matrix.Element));
+
+        public CartesianCoordinateSystem CreateCoordinateSystem(Point3d origin, Matrix3x3 matrix, bool isTemporary) =>
+            Part.Add(new CartesianCoordinateSystem(origin, matrix));
+    }
+
+    public class NXMatrixCollection : PartObjects<NXMatrix>
+    {
+        internal NXMatrixCollection(BasePart part) : base(part) { }
+
+        public NXMatrix Create(Matrix3x3 matrix) => Part.Add(new NXMatrix(matrix));
+    }
+
+    /// <summary>The work coordinate system of a part.</summary>
+    public class WCS
+    {
+        private readonly BasePart _part;
+
+        public enum Axis { XAxis, YAxis, ZAxis }
+
+        internal WCS(BasePart part) => _part = part;
+
+        public Point3d Origin { get; set; }
+
+        internal Matrix3x3 Matrix { get; set; } = Snap.Orientation.Identity;
+
+        public CartesianCoordinateSystem CoordinateSystem => new CartesianCoordinateSystem(Origin, Matrix);
+
+        public void SetOriginAndMatrix(Point3d origin, Matrix3x3 matrix)
+        {
+            Origin = origin;
+            Matrix = matrix;
+        }
+
+        /// <summary>Turns the WCS about one of its own axes by the angle in degrees.</summary>
+        public void Rotate(Axis axis, double angle)
+        {
+            var o = new Snap.Orientation(Matrix);
+            double a = angle * Math.PI / 180, c = Math.Cos(a), s = Math.Sin(a);
+            switch (axis)
+            {
+                case Axis.XAxis: Matrix = new Snap.Orientation(o.AxisX, c * o.AxisY + s * o.AxisZ, c * o.AxisZ - s * o.AxisY); break;
+                case Axis.YAxis: Matrix = new Snap.Orientation(c * o.AxisX - s * o.AxisZ, o.AxisY, c * o.AxisZ + s * o.AxisX); break;
+                default: Matrix = new Snap.Orientation(c * o.AxisX + s * o.AxisY, c * o.AxisY - s * o.AxisX, o.AxisZ); break;
+            }
+        }
+
+        /// <summary>A coordinate system in the part where the WCS stands.</summary>
+        public CartesianCoordinateSystem Save() => _part.Add(new CartesianCoordinateSystem(Origin, Matrix));
+    }
+}
+
+namespace NXOpen
+{
+    public class ReferenceSet : NXObject
+    {
+        internal List<NXObject> Members { get; } = new List<NXObject>();
+
+        public void AddObjectsToReferenceSet(NXObject[] objects) => Members.AddRange(objects.Where(o => !Members.Contains(o)));
+
+        public void RemoveObjectsFromReferenceSet(NXObject[] objects) => Members.RemoveAll(objects.Contains);
+
+        public NXObject[] AskMembersInReferenceSet() => Members.Where(m => NXObjectManager.IsAlive(m.Tag)).ToArray();
+    }
+}
+
+namespace NXOpen
+{
+    public class DirectionCollection
+    {
+        private readonly BasePart _part;
+
+        internal DirectionCollection(BasePart part) => _part = part;
+
+        public Direction CreateDirection(Point3d origin, Vector3d vector, SmartObject.UpdateOption update) => _part.Add(new Direction(origin, vector));
+
+        public Direction CreateDirection(Point point, Vector3d vector) => _part.Add(new Direction(point.Coordinates, vector));
+
+        /// <summary>Along the conic's normal, reversed for Sense.Reverse.</summary>
+        public Direction CreateDirection(Conic conic, Sense sense, SmartObject.UpdateOption update) =>
+            _part.Add(new Direction(conic.CenterPoint, (sense == Sense.Forward ? 1 : -1) * conic.PlacedAxes.AxisZ));
+    }
+
+    public class PlaneCollection
+    {
+        private readonly BasePart _part;
+
+        internal PlaneCollection(BasePart part) => _part = part;
+
+        public Plane CreatePlane(Point3d origin, Vector3d normal, SmartObject.UpdateOption update) => _part.Add(new Plane(origin, normal));
+    }
+
+    public class PointCollection
+    {
+        private readonly BasePart _part;
+
+        internal PointCollection(BasePart part) => _part = part;
+
+        public Point CreatePoint(Point3d coordinates) => _part.Add(new Point(coordinates));
+    }
+
+    public class DatumCollection : PartObjects<DisplayableObject>
+    {
+        internal DatumCollection(BasePart part) : base(part) { }
+
+        public DatumAxis CreateFixedDatumAxis(Point3d start, Point3d end) => Part.Add(new DatumAxis(start, (Snap.Position)end - start));
+    }
+
+    public class ExpressionCollection : PartObjects<Expression>
+    {
+        internal ExpressionCollection(BasePart part) : base(part) { }
+
+        public InterpartExpressionsBuilder CreateInterpartExpressionsBuilder() => new InterpartExpressionsBuilder(Part);
+    }
+
+    /// <summary>Makes in the part expressions of the same names and values as those given, linked to them.</summary>
+    public class InterpartExpressionsBuilder : Builder
+    {
+        private readonly BasePart _part;
+        private Expression[] _sources = new Expression[0];
+
+        internal InterpartExpressionsBuilder(BasePart part) => _part = part;
+
+        public void SetExpressions(Expression[] sources, string[] names) => _sources = sources;
+
+        internal override NXObject CommitObject()
+        {
+            foreach (Expression source in _sources)
+            {
+                Expression link = _part.OfType<Expression>().FirstOrDefault(e => e.Name == source.Name) ?? _part.Add(new Expression { Name = source.Name });
+                link.RightHandSide = source.RightHandSide;
+            }
+            return null;
+        }
+    }
+}
+
+namespace NXOpen.Layer
+{
+    public enum State { WorkLayer, Selectable, Visible, Hidden }
+}

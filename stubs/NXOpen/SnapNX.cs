@@ -1,0 +1,391 @@
+// Stand-in for the host CAD system's Snap API (namespaces Snap, Snap.NX, Snap.UI): the globals,
+// the wrappers of host objects and the selection dialog that src/ calls, over the same in-memory
+// session. A wrapper holds its host object; wrapping a tag gives the wrapper of the object's kind.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using NXOpen.Utilities;
+
+namespace Snap
+{
+    public static class Globals
+    {
+        public enum MarkVisibility { Invisible, Visible }
+
+        public enum LayerState { WorkLayer, Selectable, Visible, Hidden }
+
+        public static NX.Part DisplayPart
+        {
+            get => NXOpen.Session.GetSession().Parts.Display;
+            set => NXOpen.Session.GetSession().Parts.SetDisplay(value, false, false, out NXOpen.PartLoadStatus _);
+        }
+
+        public static NX.Part WorkPart
+        {
+            get => NXOpen.Session.GetSession().Parts.Work;
+            set => NXOpen.Session.GetSession().Parts.SetWork(value);
+        }
+
+        public static Orientation WcsOrientation => NXOpen.Session.GetSession().Parts.Display.WCS.Matrix;
+
+        /// <summary>The layer states of the work part.</summary>
+        public static LayerStateArray LayerStates => new LayerStateArray(NXOpen.Session.GetSession().Parts.Work.Layers);
+
+        public static NXOpen.Session.UndoMarkId SetUndoMark(MarkVisibility visibility, string name) =>
+            NXOpen.Session.GetSession().SetUndoMark((NXOpen.Session.MarkVisibility)visibility, name);
+
+        /// <summary>There is no undo history here: the mark is only dropped.</summary>
+        public static void UndoToMark(NXOpen.Session.UndoMarkId mark, string name) => NXOpen.Session.GetSession().DeleteUndoMark(mark, name);
+
+        public class LayerStateArray
+        {
+            private readonly NXOpen.LayerManager _layers;
+
+            internal LayerStateArray(NXOpen.LayerManager layers) => _layers = layers;
+
+            public LayerState this[int layer]
+            {
+                get => (LayerState)_layers.GetState(layer);
+                set => _layers.SetState(layer, (NXOpen.Layer.State)value);
+            }
+        }
+    }
+
+    public static class Create
+    {
+        public static NX.Feature Subtract(NX.Body target, NX.Body[] tools)
+        {
+            NXOpen.Part part = (NXOpen.Part)target.NXOpenBody.OwningPart;
+            var builder = part.Features.CreateBooleanBuilderUsingCollector(null);
+            builder.Operation = NXOpen.Features.Feature.BooleanType.Subtract;
+            builder.Target = target;
+            builder.ToolBodyCollector.ReplaceRules(new NXOpen.SelectionIntentRule[] { new NXOpen.BodyDumbRule(tools.Select(t => t.NXOpenBody).ToArray(), true) }, false);
+            var feature = (NXOpen.Features.Feature)builder.Commit();
+            builder.Destroy();
+            return new NX.Feature(feature);
+        }
+    }
+}
+
+namespace Snap.NX
+{
+    public static class ObjectTypes
+    {
+        public enum Type { Body, Face, Edge, Line, Arc, Conic, Spline, Feature, Component, Point, CoordinateSystem, DatumPlane, DatumAxis }
+
+        public enum SubType { BodyGeneral, BodySolid, BodySheet, FacePlane, FaceCylinder, FaceOther }
+
+        public class TypeCombo
+        {
+            public TypeCombo(Type type) => Type = type;
+
+            public TypeCombo(Type type, SubType subType) : this(type) => SubType = subType;
+
+            internal Type Type { get; }
+            internal SubType? SubType { get; }
+        }
+    }
+
+    public interface ICurve
+    {
+        NXOpen.ICurve NXOpenICurve { get; }
+    }
+
+    public class NXObject
+    {
+        internal NXObject(NXOpen.NXObject nxObject) => NXOpenTaggedObject = nxObject;
+
+        public NXOpen.NXObject NXOpenTaggedObject { get; }
+
+        public NXOpen.Tag NXOpenTag => NXOpenTaggedObject.Tag;
+
+        public string Name => NXOpenTaggedObject.Name;
+
+        public bool IsOccurrence => NXOpenTaggedObject.IsOccurrence;
+
+        public int Layer
+        {
+            get => ((NXOpen.DisplayableObject)NXOpenTaggedObject).Layer;
+            set => ((NXOpen.DisplayableObject)NXOpenTaggedObject).Layer = value;
+        }
+
+        public void Delete() => NXObjectManager.Delete(NXOpenTag);
+
+        public static void Delete(params NXObject[] objects)
+        {
+            foreach (NXObject nxObject in objects) nxObject.Delete();
+        }
+
+        /// <summary>The wrapper of the object's kind.</summary>
+        public static NXObject Wrap(NXOpen.Tag tag)
+        {
+            switch (NXObjectManager.Get(tag))
+            {
+                case NXOpen.Part part: return (Part)part;
+                case NXOpen.Assemblies.Component component: return new Component(component);
+                case NXOpen.Body body: return new Body(body);
+                case NXOpen.Face face: return new Face(face);
+                case NXOpen.Edge edge: return new Edge(edge);
+                case NXOpen.Spline spline: return new Spline(spline);
+                case NXOpen.Curve curve: return new Curve(curve);
+                case NXOpen.Point point: return new Point(point);
+                case NXOpen.CoordinateSystem csys: return new CoordinateSystem(csys);
+                case NXOpen.Features.Feature feature: return new Feature(feature);
+                case NXOpen.NXObject nxObject: return new NXObject(nxObject);
+                default: throw NXOpen.NXException.Create(3520016);
+            }
+        }
+
+        public static implicit operator NXObject(NXOpen.NXObject nxObject) => nxObject == null ? null : Wrap(nxObject.Tag);
+    }
+
+    public class Part : NXObject
+    {
+        private Part(NXOpen.Part part) : base(part) { }
+
+        public NXOpen.Part NXOpenPart => (NXOpen.Part)NXOpenTaggedObject;
+
+        public static new Part Wrap(NXOpen.Tag tag) => (NXOpen.Part)NXObjectManager.Get(tag);
+
+        /// <summary>The loaded part of that full path or leaf name.</summary>
+        public static Part FindByName(string name) => (NXOpen.Part)NXOpen.Session.GetSession().Parts.FindObject(name);
+
+        public void Save() => NXOpenPart.Save(NXOpen.BasePart.SaveComponents.False, NXOpen.BasePart.CloseAfterSave.False);
+
+        public static implicit operator Part(NXOpen.Part part) => part == null ? null : new Part(part);
+
+        public static implicit operator NXOpen.Part(Part part) => part?.NXOpenPart;
+    }
+
+    public class Component : NXObject
+    {
+        internal Component(NXOpen.Assemblies.Component component) : base(component) { }
+
+        public NXOpen.Assemblies.Component NXOpenComponent => (NXOpen.Assemblies.Component)NXOpenTaggedObject;
+
+        public static new Component Wrap(NXOpen.Tag tag) => new Component((NXOpen.Assemblies.Component)NXObjectManager.Get(tag));
+
+        public Component[] Descendants => new[] { this }.Concat(NXOpenComponent.GetDescendants().Select(c => new Component(c))).ToArray();
+
+        /// <summary>0 for a root component, one more for each level below it.</summary>
+        public int Depth => NXOpenComponent.Parent == null ? 0 : new Component(NXOpenComponent.Parent).Depth + 1;
+
+        /// <summary>The occurrences of the objects of its part that its reference set shows.</summary>
+        public NXObject[] Members => NXOpenComponent.Members().Select(m => Wrap(m.Tag)).ToArray();
+
+        public static implicit operator Component(NXOpen.Assemblies.Component component) => component == null ? null : new Component(component);
+
+        public static implicit operator NXOpen.Assemblies.Component(Component component) => component?.NXOpenComponent;
+    }
+
+    public class Body : NXObject
+    {
+        internal Body(NXOpen.Body body) : base(body) { }
+
+        public NXOpen.Body NXOpenBody => (NXOpen.Body)NXOpenTaggedObject;
+
+        public static new Body Wrap(NXOpen.Tag tag) => new Body((NXOpen.Body)NXObjectManager.Get(tag));
+
+        public Geom.Box3d Box => Geom.Box3d.Of(NXOpenBody.Corners);
+
+        public static implicit operator Body(NXOpen.Body body) => body == null ? null : new Body(body);
+
+        public static implicit operator NXOpen.Body(Body body) => body?.NXOpenBody;
+    }
+
+    public class Face : NXObject
+    {
+        public enum FaceSense { Negative = -1, Positive = 1 }
+
+        internal Face(NXOpen.Face face) : base(face) { }
+
+        public NXOpen.Face NXOpenFace => (NXOpen.Face)NXOpenTaggedObject;
+
+        public static new Face Wrap(NXOpen.Tag tag) => new Face((NXOpen.Face)NXObjectManager.Get(tag));
+
+        public ObjectTypes.SubType ObjectSubType =>
+            NXOpenFace.SolidFaceType == NXOpen.Face.FaceType.Planar ? ObjectTypes.SubType.FacePlane :
+            NXOpenFace.SolidFaceType == NXOpen.Face.FaceType.Cylindrical ? ObjectTypes.SubType.FaceCylinder : ObjectTypes.SubType.FaceOther;
+
+        /// <summary>The normals given are already outward.</summary>
+        public FaceSense Sense => FaceSense.Positive;
+
+        /// <summary>A planar face has the same normal at every (u, v).</summary>
+        public Vector Normal(double[] uv) => NXOpenFace.Normal;
+    }
+
+    public class Edge : NXObject, ICurve
+    {
+        internal Edge(NXOpen.Edge edge) : base(edge) { }
+
+        public NXOpen.Edge NXOpenEdge => (NXOpen.Edge)NXOpenTaggedObject;
+
+        public NXOpen.ICurve NXOpenICurve => NXOpenEdge;
+
+        public static new Edge Wrap(NXOpen.Tag tag) => new Edge((NXOpen.Edge)NXObjectManager.Get(tag));
+
+        public Position StartPoint => NXOpenEdge.Start;
+
+        public Position EndPoint => NXOpenEdge.End;
+
+        public Curve ToCurve()
+        {
+            NXOpen.UF.UFSession.GetUFSession().Modl.CreateCurveFromEdge(NXOpenTag, out NXOpen.Tag curve);
+            return new Curve((NXOpen.Curve)NXObjectManager.Get(curve));
+        }
+    }
+
+    public class Curve : NXObject, ICurve
+    {
+        internal Curve(NXOpen.Curve curve) : base(curve) { }
+
+        public NXOpen.Curve NXOpenCurve => (NXOpen.Curve)NXOpenTaggedObject;
+
+        public NXOpen.ICurve NXOpenICurve => NXOpenCurve;
+
+        public static new Curve Wrap(NXOpen.Tag tag) => (Curve)NXObject.Wrap(tag);
+
+        public Position StartPoint => NXOpenCurve.Start;
+
+        public Position EndPoint => NXOpenCurve.End;
+
+        public void Move(Geom.Transform transform) => NXOpenCurve.Move(transform);
+
+        /// <summary>A copy in the same part, moved by the transform.</summary>
+        public Curve Copy(Geom.Transform transform) => (Curve)Wrap(NXOpenCurve.OwningPart.Add(NXOpenCurve.CopyMoved(transform)).Tag);
+
+        public Curve Copy() => Copy(Geom.Transform.Identity);
+
+        public static implicit operator NXOpen.Curve(Curve curve) => curve?.NXOpenCurve;
+    }
+
+    public class Spline : Curve
+    {
+        internal Spline(NXOpen.Spline spline) : base(spline) { }
+
+        public static new Spline Wrap(NXOpen.Tag tag) => new Spline((NXOpen.Spline)NXObjectManager.Get(tag));
+
+        public static implicit operator NXOpen.Spline(Spline spline) => (NXOpen.Spline)spline?.NXOpenCurve;
+    }
+
+    public class Point : NXObject
+    {
+        internal Point(NXOpen.Point point) : base(point) { }
+
+        public NXOpen.Point NXOpenPoint => (NXOpen.Point)NXOpenTaggedObject;
+
+        public Position Position => NXOpenPoint.Coordinates;
+    }
+
+    public class CoordinateSystem : NXObject
+    {
+        internal CoordinateSystem(NXOpen.CoordinateSystem csys) : base(csys) { }
+
+        public NXOpen.CoordinateSystem NXOpenCoordinateSystem => (NXOpen.CoordinateSystem)NXOpenTaggedObject;
+
+        private Geom.Transform ToAbsolute => Geom.Transform.FromCsys(NXOpenCoordinateSystem.Origin, NXOpenCoordinateSystem.PlacedOrientation);
+
+        /// <summary>A position given in the input system, in the coordinates of the output system.</summary>
+        public static Position MapCsysToCsys(Position position, CoordinateSystem input, CoordinateSystem output) =>
+            output.ToAbsolute.Inverse().Apply(input.ToAbsolute.Apply(position));
+
+        public static Vector MapCsysToCsys(Vector vector, CoordinateSystem input, CoordinateSystem output) =>
+            output.ToAbsolute.Inverse().Apply(input.ToAbsolute.Apply(vector));
+
+        public static implicit operator CoordinateSystem(NXOpen.CoordinateSystem csys) => csys == null ? null : new CoordinateSystem(csys);
+    }
+
+    public class Feature : NXObject
+    {
+        internal Feature(NXOpen.Features.Feature feature) : base(feature) { }
+
+        public NXOpen.Features.Feature NXOpenFeature => (NXOpen.Features.Feature)NXOpenTaggedObject;
+
+        public static new Feature Wrap(NXOpen.Tag tag) => new Feature((NXOpen.Features.Feature)NXObjectManager.Get(tag));
+
+        /// <summary>The feature goes; its bodies stay, as plain bodies of the part.</summary>
+        public void Orphan()
+        {
+            if (NXOpenFeature is NXOpen.Features.BodyFeature bodyFeature)
+                foreach (NXOpen.Body body in bodyFeature.GetBodies()) body.Feature = null;
+            Delete();
+        }
+    }
+}
+
+namespace Snap.UI
+{
+    using Snap.NX;
+
+    public enum Response { Cancel = 1, Back, Ok, ObjectSelected }
+
+    public static class Selection
+    {
+        public static Dialog SelectObject(string cue) => new Dialog { Cue = cue };
+
+        /// <summary>
+        /// What the person picks comes from NXOpen.Answers: objects or an array of them (Ok), a
+        /// Response (Back, Cancel), or nothing (Cancel). Picks the filter does not allow are dropped.
+        /// </summary>
+        public class Dialog
+        {
+            public enum SelectionScope { AnyInAssembly, WorkPart, WorkPartAndOccurrence }
+
+            private ObjectTypes.TypeCombo[] _filter = new ObjectTypes.TypeCombo[0];
+
+            internal string Cue { get; set; }
+
+            public string Title { get; set; }
+
+            public bool AllowMultiple { get; set; }
+
+            public bool IncludeFeatures { get; set; }
+
+            public SelectionScope Scope { get; set; }
+
+            public bool KeepHighlighted { get; set; }
+
+            public void SetFilter(params ObjectTypes.Type[] types) => SetFilter(types.Select(t => new ObjectTypes.TypeCombo(t)).ToArray());
+
+            public void SetFilter(params ObjectTypes.TypeCombo[] typeCombos) => _filter = typeCombos;
+
+            public Result Show()
+            {
+                Console.WriteLine(Cue);
+                object answer = NXOpen.Answers.Next();
+                if (answer is Response response) return new Result(response, new NX.NXObject[0]);
+                NXOpen.NXObject[] picks = (answer as IEnumerable<NXOpen.NXObject> ?? new[] { answer as NXOpen.NXObject }).Where(o => o != null && Allowed(o)).ToArray();
+                if (picks.Length == 0) return new Result(Response.Cancel, new NX.NXObject[0]);
+                return new Result(Response.Ok, (AllowMultiple ? picks : picks.Take(1)).Select(o => NX.NXObject.Wrap(o.Tag)).ToArray());
+            }
+
+            private bool Allowed(NXOpen.NXObject nxObject) => _filter.Length == 0 || _filter.Any(combo => Kind(nxObject) == combo.Type &&
+                (combo.SubType == null || combo.SubType == SubKind(nxObject)));
+
+            internal static ObjectTypes.Type? Kind(NXOpen.NXObject o) =>
+                o is NXOpen.Body ? ObjectTypes.Type.Body : o is NXOpen.Face ? ObjectTypes.Type.Face : o is NXOpen.Edge ? ObjectTypes.Type.Edge :
+                o is NXOpen.Line ? ObjectTypes.Type.Line : o is NXOpen.Arc ? ObjectTypes.Type.Arc : o is NXOpen.Conic ? ObjectTypes.Type.Conic :
+                o is NXOpen.Spline ? ObjectTypes.Type.Spline : o is NXOpen.Features.Feature ? ObjectTypes.Type.Feature :
+                o is NXOpen.Assemblies.Component ? ObjectTypes.Type.Component : o is NXOpen.Point ? ObjectTypes.Type.Point : (ObjectTypes.Type?)null;
+
+            private static ObjectTypes.SubType? SubKind(NXOpen.NXObject o) =>
+                o is NXOpen.Body body ? (body.IsSolidBody ? ObjectTypes.SubType.BodySolid : ObjectTypes.SubType.BodySheet) :
+                o is NXOpen.Face ? new NX.Face((NXOpen.Face)o).ObjectSubType : (ObjectTypes.SubType?)null;
+        }
+
+        public class Result
+        {
+            internal Result(Response response, NX.NXObject[] objects)
+            {
+                Response = response;
+                Objects = objects;
+            }
+
+            public Response Response { get; }
+
+            public NX.NXObject[] Objects { get; }
+
+            public NX.NXObject Object => Objects.FirstOrDefault();
+        }
+    }
+}
