@@ -98,14 +98,14 @@ namespace TalvaZa.Extensions
                 yield return Path.GetFileNameWithoutExtension(file);
         }
 
-        /// <summary>Returns all cad files in the layout folder and its subfolders.</summary>
+        /// <summary>Returns all cad files in the math data folder and its subfolders.</summary>
         public static IEnumerable<string> _MathdataFolderPartFiles(this WelbeLia folder)
         {
             foreach (string file in Directory.GetFiles(folder.MathDataFolder, "*.prt", SearchOption.AllDirectories))
                 yield return file;
         }
 
-        /// <summary>Returns all cad file names in the layout folder and its subfolders.</summary>
+        /// <summary>Returns all cad file names in the math data folder and its subfolders.</summary>
         public static IEnumerable<string> _MathdataFolderPartLeaves(this WelbeLia folder)
         {
             foreach (string file in _MathdataFolderPartFiles(folder))

@@ -159,7 +159,7 @@ namespace TalvaZa.Extensions
       if (part.ComponentAssembly.RootComponent == null)
         return true;
 
-      foreach (var component in part._Descendants())
+      foreach (var component in part._RootComponent()._Descendants(true, false, true))
       {
         if (!(component.Prototype is Part))
           return false;

@@ -171,7 +171,7 @@ namespace Snap.NX
         public int Depth => NXOpenComponent.Parent == null ? 0 : new Component(NXOpenComponent.Parent).Depth + 1;
 
         /// <summary>The occurrences of the objects of its part that its reference set shows.</summary>
-        public NXObject[] Members => NXOpenComponent.Members().Select(m => Wrap(m.Tag)).ToArray();
+        public NXObject[] Members => NXOpenComponent.Members().Select(m => NXObject.Wrap(m.Tag)).ToArray();
 
         public static implicit operator Component(NXOpen.Assemblies.Component component) => component == null ? null : new Component(component);
 

@@ -9,7 +9,7 @@ namespace TalvaZa.Tests
 {
     /// <summary>
     /// Gives a test its own drives: a new folder as DRIVES_ROOT, which the drive stand-in reads on
-    /// every call, so G:\..., U:\... and H:\... are folders under it.
+    /// every call, so G:\..., U:\... and H:\... are folders under it; and a session with no parts.
     /// </summary>
     public abstract class Drives
     {
@@ -18,11 +18,19 @@ namespace TalvaZa.Tests
             Root = Path.Combine(Path.GetTempPath(), "drives-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Root);
             Environment.SetEnvironmentVariable("DRIVES_ROOT", Root);
+            NXOpen.Session.GetSession().Parts.CloseAll(NXOpen.BasePart.CloseModified.CloseModified, null);
         }
 
         protected string Root { get; }
 
         /// <summary>The folder on this machine that holds a drive path such as G:\ATS.</summary>
         protected string OnDisk(string drivePath) => Path.Combine(Root, drivePath.Replace('\\', '/'));
+
+        /// <summary>Lays out a file (with its folders) at a drive path.</summary>
+        protected void Write(string drivePath, params string[] lines)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(OnDisk(drivePath)));
+            File.WriteAllLines(OnDisk(drivePath), lines);
+        }
     }
 }
