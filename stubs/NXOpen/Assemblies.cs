@@ -10,6 +10,7 @@ using Snap;
 
 namespace NXOpen.Assemblies
 {
+    [Serializable]
     public class ComponentAssembly
     {
         private readonly BasePart _part;
@@ -19,6 +20,7 @@ namespace NXOpen.Assemblies
 
         public enum CloseModified { CloseModified, DontCloseModified }
 
+        [Serializable]
         public struct OpenComponentStatus { }
 
         internal ComponentAssembly(BasePart part)
@@ -79,11 +81,14 @@ namespace NXOpen.Assemblies
         }
     }
 
+    [Serializable]
     public class Component : DisplayableObject
     {
-        private readonly Dictionary<NXObject, NXObject> _occurrences = new Dictionary<NXObject, NXObject>();
+        [NonSerialized]
+        private Dictionary<NXObject, NXObject> _occurrences;
         private readonly BasePart _top;
         private string _partPath;
+        [NonSerialized]
         private readonly Component _childInPart;
         private Position _origin;
         private Orientation _orientation;
@@ -113,6 +118,8 @@ namespace NXOpen.Assemblies
             _partPath = childInPart._partPath;
             _childInPart = childInPart;
             OwningComponent = parent;
+            _origin = Origin;
+            _orientation = Orientation;
             SetName(childInPart.Name);
             ReferenceSet = childInPart.ReferenceSet;
             Layer = childInPart.Layer;
@@ -121,7 +128,7 @@ namespace NXOpen.Assemblies
             InstanceAttributes.AddRange(childInPart.InstanceAttributes);
         }
 
-        /// <summary>Where this component stands in its owning part; an occurrence follows its parent.</summary>
+        /// <summary>Where this component stands in its owning part; an occurrence follows its parent (or, read from a file, stays where it was).</summary>
         private Position Origin => _childInPart == null ? _origin : Parent.Placement.Apply(_childInPart.Origin);
         private Orientation Orientation => _childInPart == null ? _orientation : Parent.Placement.Apply(_childInPart.Orientation);
 
@@ -179,6 +186,7 @@ namespace NXOpen.Assemblies
         /// <summary>The occurrence in this component of an object of its part (the same one each time).</summary>
         public NXObject FindOccurrence(NXObject proto)
         {
+            if (_occurrences == null) _occurrences = new Dictionary<NXObject, NXObject>();
             if (!_occurrences.TryGetValue(proto, out NXObject occurrence))
                 _occurrences[proto] = occurrence = proto is Component child ? new Component(this, child) : proto.MakeOccurrence(this);
             return occurrence;
@@ -215,8 +223,10 @@ namespace NXOpen.Assemblies
 
 namespace NXOpen.Assemblies
 {
+    [Serializable]
     public class Arrangement : NXObject { }
 
+    [Serializable]
     public class ArrangementCollection
     {
         private readonly Arrangement _arrangement;

@@ -16,6 +16,7 @@ using Snap;
 
 namespace NXOpen
 {
+    [Serializable]
     public abstract class Builder : TaggedObject
     {
         private NXObject _committed;
@@ -37,6 +38,7 @@ namespace NXOpen
     /// A value given as text, as the host's expressions are: a number, the name of another
     /// expression of the part, or "leaf"::name for one of another loaded part.
     /// </summary>
+    [Serializable]
     public class Expression : NXObject
     {
         public string RightHandSide { get; set; } = "0";
@@ -57,6 +59,7 @@ namespace NXOpen
         }
     }
 
+    [Serializable]
     public class PlaneTypes
     {
         public enum MethodType { Fixed, Distance }
@@ -67,6 +70,7 @@ namespace NXOpen
 
 namespace NXOpen.Features
 {
+    [Serializable]
     public class FeatureCollection : IEnumerable<Feature>
     {
         private readonly BasePart _part;
@@ -163,6 +167,7 @@ namespace NXOpen.Features
         public EditWithRollbackManager StartEditWithRollbackManager(Feature feature, Session.UndoMarkId mark) => new EditWithRollbackManager();
     }
 
+    [Serializable]
     public class Feature : NXObject
     {
         public enum BooleanType { Create, Unite, Subtract, Intersect }
@@ -195,11 +200,13 @@ namespace NXOpen.Features
         public Feature[] GetAllChildren() => GetChildren().SelectMany(c => new[] { c }.Concat(c.GetAllChildren())).Distinct().ToArray();
     }
 
+    [Serializable]
     public class BodyFeature : Feature
     {
         public Body[] GetBodies() => OwningPart.OfType<Body>().Where(b => b.Feature == this).ToArray();
     }
 
+    [Serializable]
     public abstract class FeatureBuilder : Builder
     {
         internal FeatureCollection Features;
@@ -227,8 +234,10 @@ namespace NXOpen.Features
         public Feature GetFeature() => Feature;
     }
 
+    [Serializable]
     public class Block : BodyFeature { }
 
+    [Serializable]
     public class BlockFeatureBuilder : FeatureBuilder
     {
         public enum Types { OriginAndEdgeLengths, TwoPointsAndHeight, TwoDiagonalPoints }
@@ -276,8 +285,10 @@ namespace NXOpen.Features
         internal override void Build() => Body().MakeBox(Origin, new Orientation(_axisX, _axisY), Length.Value, Width.Value, Height.Value);
     }
 
+    [Serializable]
     public class Extrude : BodyFeature { }
 
+    [Serializable]
     public class ExtrudeBuilder : FeatureBuilder
     {
         public Section Section { get; set; }
@@ -309,6 +320,7 @@ namespace NXOpen.Features
     }
 
     /// <summary>A linked body is a copy of its source bodies as placed in the assembly.</summary>
+    [Serializable]
     public class ExtractFace : BodyFeature
     {
         internal override string TypeName
@@ -328,6 +340,7 @@ namespace NXOpen.Features
         internal UF.Xform Xform { get; set; }
     }
 
+    [Serializable]
     public class ExtractFaceBuilder : FeatureBuilder
     {
         public enum ParentPartType { WorkPart, OtherPart }
@@ -379,9 +392,11 @@ namespace NXOpen.Features
         }
     }
 
+    [Serializable]
     public class Chamfer : BodyFeature { }
 
     /// <summary>The edges and values are kept; there is no kernel to cut the corners.</summary>
+    [Serializable]
     public class ChamferBuilder : FeatureBuilder
     {
         public enum ChamferOption { SymmetricOffsets, TwoOffsets, OffsetAndAngle }
@@ -399,9 +414,11 @@ namespace NXOpen.Features
         internal override Feature NewFeature() => new Chamfer();
     }
 
+    [Serializable]
     public class EdgeBlend : BodyFeature { }
 
     /// <summary>The chainsets are kept; there is no kernel to round the edges.</summary>
+    [Serializable]
     public class EdgeBlendBuilder : FeatureBuilder
     {
         private readonly List<Tuple<ScCollector, Expression>> _chainsets = new List<Tuple<ScCollector, Expression>>();
@@ -421,8 +438,10 @@ namespace NXOpen.Features
         internal override Feature NewFeature() => new EdgeBlend();
     }
 
+    [Serializable]
     public class OffsetFace : BodyFeature { }
 
+    [Serializable]
     public class OffsetFaceBuilder : FeatureBuilder
     {
         public Expression Distance { get; } = new Expression();
@@ -439,8 +458,10 @@ namespace NXOpen.Features
         }
     }
 
+    [Serializable]
     public class OffsetSurface : BodyFeature { }
 
+    [Serializable]
     public class OffsetSurfaceBuilder : FeatureBuilder
     {
         public enum OutputOptionType { OneFeatureForAllFaces, OneFeatureForEachFace }
@@ -456,8 +477,10 @@ namespace NXOpen.Features
         internal override Feature NewFeature() => new OffsetSurface();
     }
 
+    [Serializable]
     public class Cylinder : BodyFeature { }
 
+    [Serializable]
     public class CylinderBuilder : FeatureBuilder
     {
         public enum Types { AxisDiameterAndHeight, ArcAndHeight }
@@ -477,8 +500,10 @@ namespace NXOpen.Features
         internal override Feature NewFeature() => new Cylinder();
     }
 
+    [Serializable]
     public class Tube : BodyFeature { }
 
+    [Serializable]
     public class TubeBuilder : FeatureBuilder
     {
         public enum Output { MultipleSegments, SingleSegment }
@@ -496,8 +521,10 @@ namespace NXOpen.Features
         internal override Feature NewFeature() => new Tube();
     }
 
+    [Serializable]
     public class TrimBody2 : BodyFeature { }
 
+    [Serializable]
     public class TrimBody2Builder : FeatureBuilder
     {
         public double Tolerance { get; set; }
@@ -509,8 +536,10 @@ namespace NXOpen.Features
         internal override Feature NewFeature() => new TrimBody2();
     }
 
+    [Serializable]
     public class OffsetRegion : BodyFeature { }
 
+    [Serializable]
     public class AdmOffsetRegionBuilder : FeatureBuilder
     {
         public FaceRecognitionBuilder FaceToOffset { get; } = new FaceRecognitionBuilder();
@@ -521,8 +550,10 @@ namespace NXOpen.Features
     }
 
     /// <summary>The target is kept and the tools recorded; there is no kernel to combine them.</summary>
+    [Serializable]
     public class BooleanFeature : BodyFeature { }
 
+    [Serializable]
     public class BooleanBuilder : FeatureBuilder
     {
         public Feature.BooleanType Operation { get; set; }
@@ -544,13 +575,17 @@ namespace NXOpen.Features
         }
     }
 
+    [Serializable]
     public class DatumCsys : Feature
     {
-        internal Tag CsysTag, OriginTag;
-        internal Tag[] AxisTags, PlaneTags;
+        internal CartesianCoordinateSystem Csys;
+        internal Point Origin;
+        internal DatumAxis[] Axes;
+        internal DatumPlane[] Planes;
     }
 
     /// <summary>Makes a coordinate system with its three axes and three planes (XY, YZ, XZ).</summary>
+    [Serializable]
     public class DatumCsysBuilder : FeatureBuilder
     {
         public CartesianCoordinateSystem Csys { get; set; }
@@ -560,23 +595,24 @@ namespace NXOpen.Features
         internal override void Build()
         {
             var datumCsys = (DatumCsys)Feature;
-            BasePart part = Features == null ? datumCsys.OwningPart : datumCsys.OwningPart;
+            BasePart part = datumCsys.OwningPart;
             Position origin = Csys.Origin;
             Orientation axes = Csys.PlacedOrientation;
-            CartesianCoordinateSystem csys = part.Add(new CartesianCoordinateSystem(origin, axes));
-            datumCsys.CsysTag = csys.Tag;
-            datumCsys.OriginTag = part.Add(new Point(origin)).Tag;
-            datumCsys.AxisTags = new[] { axes.AxisX, axes.AxisY, axes.AxisZ }.Select(a => part.Add(new DatumAxis(origin, a)).Tag).ToArray();
-            datumCsys.PlaneTags = new[] { axes.AxisZ, axes.AxisX, axes.AxisY }.Select(n => part.Add(new DatumPlane(origin, n)).Tag).ToArray();
+            datumCsys.Csys = part.Add(new CartesianCoordinateSystem(origin, axes));
+            datumCsys.Origin = part.Add(new Point(origin));
+            datumCsys.Axes = new[] { axes.AxisX, axes.AxisY, axes.AxisZ }.Select(a => part.Add(new DatumAxis(origin, a))).ToArray();
+            datumCsys.Planes = new[] { axes.AxisZ, axes.AxisX, axes.AxisY }.Select(n => part.Add(new DatumPlane(origin, n))).ToArray();
         }
     }
 
+    [Serializable]
     public class DatumPlaneFeature : Feature
     {
         internal DatumPlane DatumPlane { get; set; }
     }
 
     /// <summary>Makes a datum plane where its plane evaluates to.</summary>
+    [Serializable]
     public class DatumPlaneBuilder : FeatureBuilder
     {
         internal Plane Plane { get; } = new Plane(new Position(), Vector.AxisZ);
@@ -596,8 +632,10 @@ namespace NXOpen.Features
         }
     }
 
+    [Serializable]
     public class WaveDatum : Feature { }
 
+    [Serializable]
     public class WaveDatumBuilder : FeatureBuilder
     {
         public enum ParentPartType { WorkPart, OtherPart }
@@ -611,13 +649,16 @@ namespace NXOpen.Features
         internal override Feature NewFeature() => new WaveDatum();
     }
 
+    [Serializable]
     public class CompositeCurve : Feature { }
 
+    [Serializable]
     public class CompositeCurveBuilder
     {
         public Section Section { get; } = new Section();
     }
 
+    [Serializable]
     public class WaveLinkBuilder : FeatureBuilder
     {
         public enum Types { BodyLink, CurveLink, DatumLink, CompositeCurve }
@@ -631,8 +672,10 @@ namespace NXOpen.Features
         internal override Feature NewFeature() => Type == Types.DatumLink ? (Feature)new WaveDatum() : new CompositeCurve();
     }
 
+    [Serializable]
     public class DeleteFace : BodyFeature { }
 
+    [Serializable]
     public class DeleteFaceBuilder : FeatureBuilder
     {
         public ScCollector FaceCollector { get; } = new ScCollector();
@@ -640,6 +683,7 @@ namespace NXOpen.Features
         internal override Feature NewFeature() => new DeleteFace();
     }
 
+    [Serializable]
     public class SelectNXObjectList
     {
         private readonly List<NXObject> _objects = new List<NXObject>();
@@ -654,6 +698,7 @@ namespace NXOpen.Features
 
 namespace NXOpen.GeometricUtilities
 {
+    [Serializable]
     public class BooleanOperation
     {
         public enum BooleanType { Create, Unite, Subtract, Intersect }
@@ -665,6 +710,7 @@ namespace NXOpen.GeometricUtilities
         public void SetTargetBodies(Body[] bodies) => TargetBodies = bodies.Where(b => b != null).ToArray();
     }
 
+    [Serializable]
     public class Extend
     {
         public enum ExtendType { Value, Symmetric, UntilNext, UntilSelected, ThroughAll }
@@ -674,6 +720,7 @@ namespace NXOpen.GeometricUtilities
         public Expression Value { get; } = new Expression();
     }
 
+    [Serializable]
     public class Limits
     {
         public bool SymmetricOption { get; set; }
@@ -685,11 +732,13 @@ namespace NXOpen.GeometricUtilities
 
     public enum Type { NoOffset, SingleSided, TwoSided, Symmetric }
 
+    [Serializable]
     public class Offset
     {
         public Type Option { get; set; }
     }
 
+    [Serializable]
     public class FeatureOptions
     {
         public enum BodyStyle { Solid, Sheet }
@@ -697,6 +746,7 @@ namespace NXOpen.GeometricUtilities
         public BodyStyle BodyType { get; set; }
     }
 
+    [Serializable]
     public class SimpleDraft
     {
         public enum SimpleDraftType { NoDraft, SimpleFromProfile, SimpleFromStart }
@@ -704,6 +754,7 @@ namespace NXOpen.GeometricUtilities
         public SimpleDraftType DraftOption { get; set; }
     }
 
+    [Serializable]
     public class FaceSetOffset : TaggedObject
     {
         internal FaceSetOffset(string offset, ScCollector faces)
@@ -716,6 +767,7 @@ namespace NXOpen.GeometricUtilities
         internal ScCollector Faces { get; }
     }
 
+    [Serializable]
     public class FaceSetOffsetList
     {
         private readonly List<FaceSetOffset> _faceSets = new List<FaceSetOffset>();
@@ -723,21 +775,25 @@ namespace NXOpen.GeometricUtilities
         public void Append(FaceSetOffset faceSet) => _faceSets.Add(faceSet);
     }
 
+    [Serializable]
     public class FaceSetOffsetCollection
     {
         public FaceSetOffset CreateFaceSet(string offset, ScCollector faces, bool reverseDirection, int index) => new FaceSetOffset(offset, faces);
     }
 
+    [Serializable]
     public class FacePlaneToolBuilder
     {
         public FaceRecognitionBuilder ToolFaces { get; } = new FaceRecognitionBuilder();
     }
 
+    [Serializable]
     public class ExtrudeRevolveToolBuilder
     {
         public Section ToolSection { get; } = new Section();
     }
 
+    [Serializable]
     public class BooleanToolBuilder
     {
         public ExtrudeRevolveToolBuilder ExtrudeRevolveTool { get; } = new ExtrudeRevolveToolBuilder();
@@ -745,6 +801,7 @@ namespace NXOpen.GeometricUtilities
         public FacePlaneToolBuilder FacePlaneTool { get; } = new FacePlaneToolBuilder();
     }
 
+    [Serializable]
     public class FaceRecognitionBuilder
     {
         public int RelationScope { get; set; }

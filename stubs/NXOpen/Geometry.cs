@@ -13,6 +13,7 @@ namespace NXOpen
 
     public interface ICurve : IBaseCurve { }
 
+    [Serializable]
     public abstract class Curve : SmartObject, ICurve
     {
         /// <summary>The curve's geometry in its own part, before any placement.</summary>
@@ -30,6 +31,7 @@ namespace NXOpen
         public virtual double GetLength() => Vector.Norm(End - Start);
     }
 
+    [Serializable]
     public class Line : Curve
     {
         private Position _start, _end;
@@ -57,6 +59,7 @@ namespace NXOpen
         internal override void Move(Snap.Geom.Transform transform) => SetEndpoints(transform.Apply(_start), transform.Apply(_end));
     }
 
+    [Serializable]
     public class NXMatrix : NXObject
     {
         internal NXMatrix(Matrix3x3 element) => Element = element;
@@ -64,10 +67,11 @@ namespace NXOpen
         public Matrix3x3 Element { get; }
     }
 
+    [Serializable]
     public abstract class CoordinateSystem : SmartObject
     {
-        private readonly Position _origin;
-        private readonly Matrix3x3 _matrix;
+        internal Position _origin;
+        internal Matrix3x3 _matrix;
 
         internal CoordinateSystem(Position origin, Matrix3x3 matrix)
         {
@@ -89,6 +93,7 @@ namespace NXOpen
         public NXMatrix Orientation => OwningPart.Add(new NXMatrix(PlacedOrientation));
     }
 
+    [Serializable]
     public class CartesianCoordinateSystem : CoordinateSystem
     {
         internal CartesianCoordinateSystem(Position origin, Matrix3x3 matrix) : base(origin, matrix) { }
@@ -97,6 +102,7 @@ namespace NXOpen
     public enum Sense { Forward, Reverse }
 
     /// <summary>A conic in the plane of its matrix: X and Y are the rows of the matrix.</summary>
+    [Serializable]
     public abstract class Conic : Curve
     {
         internal Position Center;
@@ -136,6 +142,7 @@ namespace NXOpen
         internal override void Move(Snap.Geom.Transform transform) => Moved(this, transform);
     }
 
+    [Serializable]
     public class Arc : Conic
     {
         internal Arc(Position center, Matrix3x3 axes, double radius, double startAngle, double endAngle)
@@ -159,6 +166,7 @@ namespace NXOpen
         internal override Curve CopyMoved(Snap.Geom.Transform transform) => Moved(new Arc(Center, Axes, Radius, StartAngle, EndAngle), transform);
     }
 
+    [Serializable]
     public class Ellipse : Conic
     {
         internal Ellipse(Position center, Matrix3x3 axes, double majorRadius, double minorRadius, double startAngle, double endAngle, double rotation)
@@ -191,6 +199,7 @@ namespace NXOpen
     }
 
     /// <summary>x = y^2 / (4 focal length), for y from the minimum to the maximum DY.</summary>
+    [Serializable]
     public class Parabola : Conic
     {
         internal Parabola(Position center, double focalLength, double minimumDY, double maximumDY, double rotation, Matrix3x3 axes)
@@ -221,6 +230,7 @@ namespace NXOpen
     }
 
     /// <summary>x^2/a^2 - y^2/b^2 = 1 on the branch x > 0, for y from the minimum to the maximum DY.</summary>
+    [Serializable]
     public class Hyperbola : Conic
     {
         internal Hyperbola(Position center, double semiTransverseLength, double semiConjugateLength, double minimumDY, double maximumDY, double rotation, Matrix3x3 axes)
@@ -253,6 +263,7 @@ namespace NXOpen
     }
 
     /// <summary>Held by its poles; it starts at the first and ends at the last.</summary>
+    [Serializable]
     public class Spline : Curve
     {
         internal Position[] Poles;
@@ -267,6 +278,7 @@ namespace NXOpen
         internal override void Move(Snap.Geom.Transform transform) => Poles = Poles.Select(transform.Apply).ToArray();
     }
 
+    [Serializable]
     public class Point : SmartObject
     {
         private readonly Position _coordinates;
@@ -276,6 +288,7 @@ namespace NXOpen
         public Point3d Coordinates => Placement.Apply(((Point)Prototype)._coordinates);
     }
 
+    [Serializable]
     public class Direction : SmartObject
     {
         private readonly Position _origin;
@@ -293,6 +306,7 @@ namespace NXOpen
     }
 
     /// <summary>A plane given outright, or at the distance of its expression from the plane it is given (method Distance).</summary>
+    [Serializable]
     public class Plane : SmartObject
     {
         private PlaneTypes.MethodType _method;
@@ -349,6 +363,7 @@ namespace NXOpen
         }
     }
 
+    [Serializable]
     public class DatumPlane : DisplayableObject
     {
         private readonly Position _origin;
@@ -365,6 +380,7 @@ namespace NXOpen
         public Vector3d Normal => Placement.Apply(((DatumPlane)Prototype)._normal);
     }
 
+    [Serializable]
     public class DatumAxis : DisplayableObject
     {
         private readonly Position _origin;
@@ -381,7 +397,9 @@ namespace NXOpen
         public Vector3d Direction => Placement.Apply(((DatumAxis)Prototype)._direction);
     }
 
+    [Serializable]
     public class View : DisplayableObject { }
 
+    [Serializable]
     public class ModelingView : View { }
 }

@@ -10,6 +10,7 @@ namespace NXOpen
 {
     public enum Tag : uint { Null = 0 }
 
+    [Serializable]
     public struct Point3d
     {
         public double X, Y, Z;
@@ -22,6 +23,7 @@ namespace NXOpen
         }
     }
 
+    [Serializable]
     public struct Vector3d
     {
         public double X, Y, Z;
@@ -35,11 +37,13 @@ namespace NXOpen
     }
 
     /// <summary>The rows are the X, Y and Z axes.</summary>
+    [Serializable]
     public struct Matrix3x3
     {
         public double Xx, Xy, Xz, Yx, Yy, Yz, Zx, Zy, Zz;
     }
 
+    [Serializable]
     public class NXException : Exception
     {
         private NXException(int errorCode) : base("NX error " + errorCode + ".") => ErrorCode = errorCode;
@@ -52,10 +56,16 @@ namespace NXOpen
     }
 
     /// <summary>Every object gets a unique tag when made and is registered under it.</summary>
+    [Serializable]
     public abstract class TaggedObject
     {
         protected TaggedObject() => Tag = NXObjectManager.Register(this);
 
+        /// <summary>An object read from a part file gets a tag of this session.</summary>
+        [System.Runtime.Serialization.OnDeserialized]
+        private void OnRead(System.Runtime.Serialization.StreamingContext context) => Retag();
+
+        [field: NonSerialized]
         public Tag Tag { get; private set; }
 
         internal TaggedObject Retag()
@@ -69,10 +79,12 @@ namespace NXOpen
 
     public interface INXObject { }
 
+    [Serializable]
     public class NXObject : TaggedObject, INXObject
     {
         public enum AttributeType { Invalid, Null, Boolean, Integer, Real, String, Time, Reference, Any }
 
+        [Serializable]
         public struct AttributeInformation
         {
             public string Title;
@@ -95,7 +107,8 @@ namespace NXOpen
 
         public virtual bool IsOccurrence => OwningComponent != null;
 
-        /// <summary>For an occurrence, the object in the component's part; else null.</summary>
+        /// <summary>For an occurrence, the object in the component's part; else null. Not written to part files.</summary>
+        [field: NonSerialized]
         internal NXObject ProtoObject { get; private set; }
 
         /// <summary>For an occurrence, the object in the component's part; else the object itself.</summary>
@@ -108,6 +121,7 @@ namespace NXOpen
             occurrence.Retag();
             occurrence.ProtoObject = this;
             occurrence.OwningComponent = component;
+            occurrence.Owner = null;
             return occurrence;
         }
 
@@ -133,6 +147,7 @@ namespace NXOpen
         }
     }
 
+    [Serializable]
     public class DisplayableObject : NXObject
     {
         internal bool IsHighlighted { get; set; }
@@ -157,6 +172,7 @@ namespace NXOpen
         public void RedisplayObject() { }
     }
 
+    [Serializable]
     public class SmartObject : DisplayableObject
     {
         public enum UpdateOption { DontUpdate, WithinModeling, AfterModeling, AfterParentBody }
@@ -169,6 +185,7 @@ namespace NXOpen
     /// In the host, Option is a type of the class Update and FailureOption one of the namespace of
     /// the same name, which one assembly cannot declare both of: here both are types of the class.
     /// </summary>
+    [Serializable]
     public class Update
     {
         public enum Option { Now, Later }

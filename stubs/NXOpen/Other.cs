@@ -2,6 +2,7 @@
 // copy and paste of features, drawing sheets, and the exports. Nothing is rendered, translated
 // or printed here: an export writes a plain text file naming what it was given. Written only from
 // how src/ calls it.
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -14,6 +15,7 @@ namespace NXOpen
     public enum FileNewTemplateType { Item, Part, Drawing }
 
     /// <summary>Commits a new, empty part at the new file name.</summary>
+    [Serializable]
     public class FileNew : Builder
     {
         public string TemplateFileName { get; set; }
@@ -60,11 +62,13 @@ namespace NXOpen
         public DisplayModification NewDisplayModification() => new DisplayModification();
     }
 
+    [Serializable]
     public class PlotManager
     {
         public PrintPDFBuilder CreatePrintPdfbuilder() => new PrintPDFBuilder();
     }
 
+    [Serializable]
     public class PlotSourceBuilder
     {
         internal NXObject[] Sheets { get; private set; } = new NXObject[0];
@@ -72,6 +76,7 @@ namespace NXOpen
         public void SetSheets(NXObject[] sheets) => Sheets = sheets;
     }
 
+    [Serializable]
     public class PrintPDFBuilder : Builder
     {
         public enum SizeOption { ScaleFactor, Specify }
@@ -98,6 +103,7 @@ namespace NXOpen
         }
     }
 
+    [Serializable]
     public class DxfdwgCreator : Builder
     {
         public enum ExportDataOption { Display, File }
@@ -106,6 +112,7 @@ namespace NXOpen
         public enum OutputFileTypeOption { DXF, DWG }
         public enum WidthfactorMethodOptions { WidthFactorFromFile }
 
+        [Serializable]
         public class ObjectTypesBuilder
         {
             public bool Curves { get; set; }
@@ -142,6 +149,7 @@ namespace NXOpen
 
 namespace NXOpen.Drawings
 {
+    [Serializable]
     public class DrawingSheet : NXObject
     {
         /// <summary>Display only: opening a sheet draws nothing here.</summary>
@@ -151,11 +159,13 @@ namespace NXOpen.Drawings
 
 namespace NXOpen.Assemblies
 {
+    [Serializable]
     public class Order
     {
         public enum Type { UserDefined, Sequential, Chronological, Alphanumeric, Alphabetic }
     }
 
+    [Serializable]
     public class ComponentOrder : NXObject
     {
         internal ComponentOrder(ComponentAssembly assembly, string name)
@@ -169,6 +179,7 @@ namespace NXOpen.Assemblies
         public void Activate() => Assembly.ActiveOrder = this;
     }
 
+    [Serializable]
     public class OrdersSet
     {
         private readonly ComponentAssembly _assembly;
@@ -178,6 +189,7 @@ namespace NXOpen.Assemblies
         public ComponentOrder FindObject(string name) => new ComponentOrder(_assembly, name);
     }
 
+    [Serializable]
     public class CreateNewComponentBuilder : Builder
     {
         public enum ComponentReferenceSetType { EntirePartOnly, Named }
@@ -218,6 +230,7 @@ namespace NXOpen.Assemblies
         }
     }
 
+    [Serializable]
     public class ReplaceComponentBuilder : Builder
     {
         public enum ComponentNameOption { AsSpecified, FromFile, Maintain }
@@ -252,7 +265,8 @@ namespace NXOpen.Assemblies
         }
     }
 
-    /// <summary>The selected components' parts are copied to the names their parts were given to be made unique.</summary>
+    /// <summary>The selected components' parts are written to the names they were given to be made unique, opened, and used.</summary>
+    [Serializable]
     public class MakeUniquePartBuilder : Builder
     {
         public List<Component> SelectedComponents { get; } = new List<Component>();
@@ -262,13 +276,15 @@ namespace NXOpen.Assemblies
             foreach (Component component in SelectedComponents)
             {
                 var prototype = (BasePart)component.Prototype;
-                prototype.CopyTo(prototype.MakeUniqueName);
+                prototype.WriteTo(prototype.MakeUniqueName);
+                Session.GetSession().Parts.Open(prototype.MakeUniqueName, out PartLoadStatus _);
                 component.PartPath = prototype.MakeUniqueName;
             }
             return null;
         }
     }
 
+    [Serializable]
     public class AssemblyManager
     {
         private readonly BasePart _part;
@@ -285,6 +301,7 @@ namespace NXOpen.Assemblies
 
 namespace NXOpen.Features
 {
+    [Serializable]
     public class MatchedReferenceBuilder
     {
         public enum ResolvedStatus { MustUse, MustGetCleanAreaAfterReroute, Optional }
@@ -294,6 +311,7 @@ namespace NXOpen.Features
         public NXObject MatchedEntity { get; set; }
     }
 
+    [Serializable]
     public class FeatureReferencesBuilder
     {
         private readonly MatchedReferenceBuilder[] _references = { new MatchedReferenceBuilder() };
@@ -302,6 +320,7 @@ namespace NXOpen.Features
     }
 
     /// <summary>Pastes a copy of the feature with the values of its builder; a matched section or collector takes the place of the original's.</summary>
+    [Serializable]
     public class CopyPasteBuilder : Builder
     {
         public enum ExpressionTransferOption { None, NoExpr, LinkToOriginal }
@@ -330,6 +349,7 @@ namespace NXOpen.Features
         }
     }
 
+    [Serializable]
     public class EditWithRollbackManager : TaggedObject
     {
         public void UpdateFeature(bool updateFlag) { }
@@ -340,7 +360,94 @@ namespace NXOpen.Features
     }
 }
 
-namespace NXOpen.Selection
+namespace NXOpen
 {
-    public enum SelectionScope { AnyInAssembly, WorkPart, WorkPartAndOccurrence }
+    public class Selection
+    {
+        public enum SelectionScope { AnyInAssembly, WorkPart, WorkPartAndOccurrence }
+    }
+}
+
+namespace NXOpen
+{
+    public enum AxisOrientation { Horizontal, Vertical }
+}
+
+namespace NXOpen.Annotations
+{
+    public enum LineWidth { Thin, Normal, Thick, One, Two, Three }
+
+    [Serializable]
+    public struct LineCfw
+    {
+        public int Color;
+        public int Font;
+        public LineWidth Width;
+    }
+
+    [Serializable]
+    public struct Lettering
+    {
+        public double Size;
+        public double CharacterSpaceFactor;
+        public double AspectRatio;
+        public double LineSpaceFactor;
+        public LineCfw Cfw;
+        public bool Italic;
+    }
+
+    public class LetteringPreferences : System.IDisposable
+    {
+        internal Lettering GeneralText { get; private set; }
+
+        public void SetGeneralText(Lettering lettering) => GeneralText = lettering;
+
+        public void Dispose() { }
+    }
+
+    public class UserSymbolPreferences : System.IDisposable
+    {
+        public enum SizeType { ScaleAspectRatio, LengthHeight }
+
+        public void Dispose() { }
+    }
+
+    public class AnnotationPreferences
+    {
+        public LetteringPreferences GetLetteringPreferences() => new LetteringPreferences();
+    }
+
+    /// <summary>A note: its lines of text at a point, drawn with the lettering given.</summary>
+    [Serializable]
+    public class Note : DisplayableObject
+    {
+        private readonly string[] _text;
+
+        internal Note(string[] text, Point3d origin, Lettering lettering)
+        {
+            _text = text;
+            Origin = origin;
+            Lettering = lettering;
+        }
+
+        internal Point3d Origin { get; }
+
+        internal Lettering Lettering { get; }
+
+        public string[] GetText() => _text.ToArray();
+    }
+
+    public class AnnotationManager
+    {
+        private readonly BasePart _part;
+
+        internal AnnotationManager(BasePart part) => _part = part;
+
+        public AnnotationPreferences Preferences { get; } = new AnnotationPreferences();
+
+        public UserSymbolPreferences NewUserSymbolPreferences(UserSymbolPreferences.SizeType sizeType, double length, double height) => new UserSymbolPreferences();
+
+        public Note CreateNote(string[] text, Point3d origin, AxisOrientation orientation, LetteringPreferences lettering, UserSymbolPreferences symbols) =>
+            _part.Add(new Note(text, origin, lettering.GeneralText));
+    }
 }

@@ -10,6 +10,7 @@ using NXOpen.Utilities;
 
 namespace NXOpen
 {
+    [Serializable]
     public class BasePart : NXObject
     {
         public enum Units { Inches, Millimeters }
@@ -34,9 +35,12 @@ namespace NXOpen
 
         internal List<NXObject> Objects { get; } = new List<NXObject>();
 
+        /// <summary>As in the host, a new displayable object goes on the work layer (components keep the layer given).</summary>
         internal T Add<T>(T nxObject) where T : NXObject
         {
             IsModified = true;
+            if (nxObject is DisplayableObject displayable && !(nxObject is Component))
+                displayable.Layer = (Session.GetSession().Parts.Display ?? this).Layers.WorkLayer;
             nxObject.Owner = this;
             Objects.Add(nxObject);
             return nxObject;
@@ -99,7 +103,13 @@ namespace NXOpen
 
         public GeometricUtilities.FaceSetOffsetCollection FaceSetOffsets { get; } = new GeometricUtilities.FaceSetOffsetCollection();
 
-        public LayerManager Layers { get; } = new LayerManager();
+        public LayerManager Layers => _layers ?? (_layers = new LayerManager(this));
+
+        private LayerManager _layers;
+
+        public PartObjects<Annotations.Note> Notes => new PartObjects<Annotations.Note>(this);
+
+        public Annotations.AnnotationManager Annotations => new Annotations.AnnotationManager(this);
 
         public ViewCollection Views { get; } = new ViewCollection();
 
@@ -117,28 +127,68 @@ namespace NXOpen
 
         public void SetMakeUniqueName(string name) => MakeUniqueName = name;
 
-        /// <summary>A copy of this part under another path, in the session (it starts empty: parts are not copied yet).</summary>
-        internal void CopyTo(string path) => Session.GetSession().Parts.Add(new Part(path, PartUnits));
+        private static readonly System.Runtime.Serialization.DataContractSerializer PartFile = new System.Runtime.Serialization.DataContractSerializer(
+            typeof(BasePart), typeof(BasePart).Assembly.GetTypes().Where(t => t.IsSerializable && !t.ContainsGenericParameters), int.MaxValue, false, true, null);
+
+        /// <summary>Writes the part, with all it holds, as XML text at the path.</summary>
+        internal void WriteTo(string path)
+        {
+            using (var stream = System.IO.File.Create(path)) PartFile.WriteObject(stream, this);
+        }
+
+        internal static BasePart ReadFrom(string path)
+        {
+            using (var stream = System.IO.File.OpenRead(path))
+            {
+                var part = (BasePart)PartFile.ReadObject(stream);
+                part.FullPath = path;
+                part.IsModified = false;
+                return part;
+            }
+        }
 
         public ReferenceSet[] GetAllReferenceSets() => OfType<ReferenceSet>().ToArray();
 
         public ReferenceSet CreateReferenceSet() => Add(new ReferenceSet());
 
-        /// <summary>Nothing is written yet: the part only stops counting as modified.</summary>
-        public void Save(SaveComponents saveComponents, CloseAfterSave closeAfterSave) => IsModified = false;
+        /// <summary>Writes the part file, and those of the loaded parts of its components if asked.</summary>
+        public void Save(SaveComponents saveComponents, CloseAfterSave closeAfterSave)
+        {
+            WriteTo(FullPath);
+            IsModified = false;
+            if (saveComponents == SaveComponents.True && ComponentAssembly.RootComponent != null)
+                foreach (BasePart part in ComponentAssembly.RootComponent.GetDescendants().Select(c => c.Prototype).OfType<BasePart>().Distinct().Where(p => p.IsModified).ToArray())
+                    part.Save(SaveComponents.False, CloseAfterSave.False);
+            if (closeAfterSave == CloseAfterSave.True) Close(CloseWholeTree.False, CloseModified.CloseModified, null);
+        }
+
+        public void Close(CloseWholeTree closeWholeTree, CloseModified closeModified, PartCloseResponses responses)
+        {
+            if (closeWholeTree == CloseWholeTree.True && ComponentAssembly.RootComponent != null)
+                foreach (BasePart part in ComponentAssembly.RootComponent.GetDescendants().Select(c => c.Prototype).OfType<BasePart>().ToArray())
+                    Session.GetSession().Parts.Remove(part);
+            Session.GetSession().Parts.Remove(this);
+        }
 
         public override string ToString() => Leaf;
     }
 
+    [Serializable]
     public class Part : BasePart
     {
         internal Part(string fullPath, Units units = Units.Inches) : base(fullPath, units) { }
     }
 
+    [Serializable]
     public class LayerManager
     {
+        private readonly BasePart _part;
         private readonly Dictionary<int, Layer.State> _states = new Dictionary<int, Layer.State>();
         private int _workLayer = 1;
+
+        internal LayerManager(BasePart part) => _part = part;
+
+        public NXObject[] GetAllObjectsOnLayer(int layer) => _part.OfType<DisplayableObject>().Where(o => o.Layer == layer).ToArray();
 
         /// <summary>Setting the work layer makes the one before it selectable.</summary>
         public int WorkLayer
@@ -161,6 +211,7 @@ namespace NXOpen
         }
     }
 
+    [Serializable]
     public class ViewCollection
     {
         /// <summary>Display only: nothing is drawn here.</summary>
@@ -168,6 +219,7 @@ namespace NXOpen
     }
 
     /// <summary>The part's modeling views; a part starts with a TOP view as its work view.</summary>
+    [Serializable]
     public class ModelingViewCollection : PartObjects<ModelingView>
     {
         internal ModelingViewCollection(BasePart part) : base(part) { }
@@ -175,8 +227,10 @@ namespace NXOpen
         public ModelingView WorkView => ToArray().FirstOrDefault() ?? Part.Add(new ModelingView { Name = "TOP" });
     }
 
+    [Serializable]
     public class Unit : NXObject { }
 
+    [Serializable]
     public class UnitCollection : PartObjects<Unit>
     {
         internal UnitCollection(BasePart part) : base(part) { }
@@ -185,6 +239,7 @@ namespace NXOpen
     }
 
     /// <summary>The objects of one kind that a part holds.</summary>
+    [Serializable]
     public class PartObjects<T> : IEnumerable<T> where T : NXObject
     {
         internal PartObjects(BasePart part) => Part = part;
@@ -200,6 +255,7 @@ namespace NXOpen
         public T FindObject(string name) => Part.OfType<T>().FirstOrDefault(o => o.Name == name) ?? throw NXException.Create(3520016);
     }
 
+    [Serializable]
     public class CurveCollection : PartObjects<Curve>
     {
         internal CurveCollection(BasePart part) : base(part) { }
@@ -220,11 +276,13 @@ namespace NXOpen
             Part.Add(new Hyperbola(center, semiTransverseLength, semiConjugateLength, minimumDY, maximumDY, rotationAngle, matrix.Element));
     }
 
+    [Serializable]
     public class BodyCollection : PartObjects<Body>
     {
         internal BodyCollection(BasePart part) : base(part) { }
     }
 
+    [Serializable]
     public class CoordinateSystemCollection : PartObjects<CoordinateSystem>
     {
         internal CoordinateSystemCollection(BasePart part) : base(part) { }
@@ -236,6 +294,7 @@ namespace NXOpen
             Part.Add(new CartesianCoordinateSystem(origin, matrix));
     }
 
+    [Serializable]
     public class NXMatrixCollection : PartObjects<NXMatrix>
     {
         internal NXMatrixCollection(BasePart part) : base(part) { }
@@ -244,19 +303,33 @@ namespace NXOpen
     }
 
     /// <summary>The work coordinate system of a part.</summary>
+    [Serializable]
     public class WCS
     {
         private readonly BasePart _part;
 
         public enum Axis { XAxis, YAxis, ZAxis }
 
-        internal WCS(BasePart part) => _part = part;
+        internal WCS(BasePart part)
+        {
+            _part = part;
+            CoordinateSystem = new CartesianCoordinateSystem(new Point3d(), Snap.Orientation.Identity) { Owner = part };
+        }
 
-        public Point3d Origin { get; set; }
+        public Point3d Origin
+        {
+            get => CoordinateSystem._origin;
+            set => CoordinateSystem._origin = value;
+        }
 
-        internal Matrix3x3 Matrix { get; set; } = Snap.Orientation.Identity;
+        internal Matrix3x3 Matrix
+        {
+            get => CoordinateSystem._matrix;
+            set => CoordinateSystem._matrix = value;
+        }
 
-        public CartesianCoordinateSystem CoordinateSystem => new CartesianCoordinateSystem(Origin, Matrix);
+        /// <summary>The coordinate system that stands where the WCS does.</summary>
+        public CartesianCoordinateSystem CoordinateSystem { get; }
 
         public void SetOriginAndMatrix(Point3d origin, Matrix3x3 matrix)
         {
@@ -284,6 +357,7 @@ namespace NXOpen
 
 namespace NXOpen
 {
+    [Serializable]
     public class ReferenceSet : NXObject
     {
         internal List<NXObject> Members { get; } = new List<NXObject>();
@@ -293,11 +367,16 @@ namespace NXOpen
         public void RemoveObjectsFromReferenceSet(NXObject[] objects) => Members.RemoveAll(objects.Contains);
 
         public NXObject[] AskMembersInReferenceSet() => Members.Where(m => NXObjectManager.IsAlive(m.Tag)).ToArray();
+
+        internal bool AddComponentsAutomatically { get; private set; }
+
+        public void SetAddComponentsAutomatically(bool addNewComponents, bool addNewComponentsOfNewParts) => AddComponentsAutomatically = addNewComponents;
     }
 }
 
 namespace NXOpen
 {
+    [Serializable]
     public class DirectionCollection
     {
         private readonly BasePart _part;
@@ -313,6 +392,7 @@ namespace NXOpen
             _part.Add(new Direction(conic.CenterPoint, (sense == Sense.Forward ? 1 : -1) * conic.PlacedAxes.AxisZ));
     }
 
+    [Serializable]
     public class PlaneCollection
     {
         private readonly BasePart _part;
@@ -322,6 +402,7 @@ namespace NXOpen
         public Plane CreatePlane(Point3d origin, Vector3d normal, SmartObject.UpdateOption update) => _part.Add(new Plane(origin, normal));
     }
 
+    [Serializable]
     public class PointCollection
     {
         private readonly BasePart _part;
@@ -331,6 +412,7 @@ namespace NXOpen
         public Point CreatePoint(Point3d coordinates) => _part.Add(new Point(coordinates));
     }
 
+    [Serializable]
     public class DatumCollection : PartObjects<DisplayableObject>
     {
         internal DatumCollection(BasePart part) : base(part) { }
@@ -338,6 +420,7 @@ namespace NXOpen
         public DatumAxis CreateFixedDatumAxis(Point3d start, Point3d end) => Part.Add(new DatumAxis(start, (Snap.Position)end - start));
     }
 
+    [Serializable]
     public class ExpressionCollection : PartObjects<Expression>
     {
         internal ExpressionCollection(BasePart part) : base(part) { }
@@ -346,6 +429,7 @@ namespace NXOpen
     }
 
     /// <summary>Makes in the part expressions of the same names and values as those given, linked to them.</summary>
+    [Serializable]
     public class InterpartExpressionsBuilder : Builder
     {
         private readonly BasePart _part;

@@ -1,6 +1,7 @@
 // Stand-in for the host CAD system's API (namespace NXOpen.Positioning): assembly constraints,
 // recorded with their references and shown as displayed constraints of the part. There is no
 // solver: solving moves nothing. Written only from how src/ calls it.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using NXOpen.Assemblies;
@@ -8,6 +9,7 @@ using Snap;
 
 namespace NXOpen.Positioning
 {
+    [Serializable]
     public class ComponentPositioner : NXObject
     {
         private readonly BasePart _part;
@@ -49,6 +51,7 @@ namespace NXOpen.Positioning
         }
     }
 
+    [Serializable]
     public class Network : NXObject
     {
         private readonly List<NXObject> _moving = new List<NXObject>();
@@ -79,6 +82,7 @@ namespace NXOpen.Positioning
         }
     }
 
+    [Serializable]
     public class ComponentNetwork : Network
     {
         public enum ArrangementsMode { Existing, Current }
@@ -86,6 +90,7 @@ namespace NXOpen.Positioning
         public ArrangementsMode NetworkArrangementsMode { get; set; }
     }
 
+    [Serializable]
     public class ConstraintReference : NXObject
     {
         private readonly NXObject _movableObject;
@@ -107,6 +112,7 @@ namespace NXOpen.Positioning
         public NXObject GetMovableObject() => _movableObject;
     }
 
+    [Serializable]
     public class Constraint : NXObject
     {
         public enum Alignment { InferAlign, CoAlign, ContraAlign }
@@ -140,8 +146,10 @@ namespace NXOpen.Positioning
         public DisplayedConstraint GetDisplayedConstraint() => Displayed ?? (Displayed = OwningPart.Add(new DisplayedConstraint(this)));
     }
 
+    [Serializable]
     public class ComponentConstraint : Constraint { }
 
+    [Serializable]
     public class DisplayedConstraint : DisplayableObject
     {
         private readonly Constraint _constraint;

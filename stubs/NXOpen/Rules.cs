@@ -10,6 +10,7 @@ using Snap;
 
 namespace NXOpen
 {
+    [Serializable]
     public abstract class SelectionIntentRule : TaggedObject
     {
         public enum RuleType { EdgeDumb, EdgeChain, EdgeTangent, FaceDumb, FaceTangent, BodyDumb, BodyFeature, CurveDumb, CurveChain, EdgeMultipleSeedTangent, ApparentChaining, EdgeBoundary, FaceDatum }
@@ -21,6 +22,7 @@ namespace NXOpen
         internal static bool Near(Position a, Position b, double tolerance) => Vector.Norm(a - b) <= tolerance;
     }
 
+    [Serializable]
     public class CurveDumbRule : SelectionIntentRule
     {
         private readonly IBaseCurve[] _curves;
@@ -34,6 +36,7 @@ namespace NXOpen
         public void GetData(out Curve[] curves) => curves = _curves.OfType<Curve>().ToArray();
     }
 
+    [Serializable]
     public class EdgeDumbRule : SelectionIntentRule
     {
         private readonly Edge[] _edges;
@@ -47,6 +50,7 @@ namespace NXOpen
         public void GetData(out Edge[] edges) => edges = _edges.ToArray();
     }
 
+    [Serializable]
     public class FaceDumbRule : SelectionIntentRule
     {
         private readonly Face[] _faces;
@@ -60,6 +64,7 @@ namespace NXOpen
         public void GetData(out Face[] faces) => faces = _faces.ToArray();
     }
 
+    [Serializable]
     public class BodyDumbRule : SelectionIntentRule
     {
         private readonly Body[] _bodies;
@@ -78,6 +83,7 @@ namespace NXOpen
         public void GetData(out Body[] bodies) => bodies = _bodies.ToArray();
     }
 
+    [Serializable]
     public class BodyFeatureRule : SelectionIntentRule
     {
         private readonly Feature[] _features;
@@ -98,6 +104,7 @@ namespace NXOpen
             .Select(b => _occurrence == null ? b : (Body)_occurrence.FindOccurrence(b));
     }
 
+    [Serializable]
     public class CurveChainRule : SelectionIntentRule
     {
         private readonly Curve _seed, _end;
@@ -145,6 +152,7 @@ namespace NXOpen
     }
 
     /// <summary>Edges joined end to end to the seeds in the same direction, within the angle tolerance in degrees.</summary>
+    [Serializable]
     public class EdgeMultipleSeedTangentRule : SelectionIntentRule
     {
         private readonly Edge[] _seeds;
@@ -190,6 +198,7 @@ namespace NXOpen
         }
     }
 
+    [Serializable]
     public class EdgeTangentRule : SelectionIntentRule
     {
         private readonly Edge _start;
@@ -207,6 +216,7 @@ namespace NXOpen
     }
 
     /// <summary>The seed and the planar faces next to it facing the same way, within the angle tolerance in degrees.</summary>
+    [Serializable]
     public class FaceTangentRule : SelectionIntentRule
     {
         private readonly Face _seed;
@@ -242,6 +252,7 @@ namespace NXOpen
         }
     }
 
+    [Serializable]
     public class FaceDatumRule : SelectionIntentRule
     {
         private readonly DatumPlane[] _planes;
@@ -253,6 +264,7 @@ namespace NXOpen
         internal override IEnumerable<TaggedObject> Objects => _planes;
     }
 
+    [Serializable]
     public class EdgeChainRule : SelectionIntentRule
     {
         private readonly Edge _start, _end;
@@ -282,6 +294,7 @@ namespace NXOpen
     public enum ApparentChainingRuleSelection { }
 
     /// <summary>The curves chained to the seed end to end within the chaining tolerance, as the view shows them.</summary>
+    [Serializable]
     public class ApparentChainingRule : SelectionIntentRule
     {
         private readonly CurveChainRule _chain;
@@ -293,6 +306,7 @@ namespace NXOpen
         internal override IEnumerable<TaggedObject> Objects => _chain.Objects;
     }
 
+    [Serializable]
     public class ScRuleFactory
     {
         public ApparentChainingRule CreateRuleApparentChaining(ICurve seedCurve, View view, ApparentChainingRuleType method, ApparentChainingRuleSelection selection, double chainingTolerance, double angleTolerance) =>
@@ -335,6 +349,7 @@ namespace NXOpen
     }
 
     /// <summary>The objects the rules name, less the negated ones.</summary>
+    [Serializable]
     public class ScCollector : NXObject
     {
         private SelectionIntentRule[] _rules = new SelectionIntentRule[0];
@@ -353,6 +368,7 @@ namespace NXOpen
         public TaggedObject[] GetObjects() => _rules.SelectMany(r => r.Objects).Distinct().Except(_negated).ToArray();
     }
 
+    [Serializable]
     public class ScCollectorCollection
     {
         private readonly BasePart _part;
@@ -362,6 +378,7 @@ namespace NXOpen
         public ScCollector CreateCollector() => _part.Add(new ScCollector());
     }
 
+    [Serializable]
     public class SectionElementData
     {
         private readonly Curve _curve;
@@ -379,6 +396,7 @@ namespace NXOpen
     }
 
     /// <summary>The rules added to a section in one call.</summary>
+    [Serializable]
     public class SectionData
     {
         private readonly SelectionIntentRule[] _rules;
@@ -391,6 +409,7 @@ namespace NXOpen
             elements = _rules.SelectMany(r => r.Objects).OfType<Curve>().Select(c => new SectionElementData(c)).ToArray();
     }
 
+    [Serializable]
     public class Section : NXObject
     {
         public enum Mode { Create, Edit, Remove }
@@ -416,6 +435,7 @@ namespace NXOpen
         public void SetAllowedEntityTypes(AllowTypes types) { }
     }
 
+    [Serializable]
     public class SectionCollection
     {
         private readonly BasePart _part;

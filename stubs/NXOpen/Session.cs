@@ -20,6 +20,7 @@ namespace NXOpen
 
         public enum MarkVisibility { Invisible, Visible, AnyVisibility }
 
+        [Serializable]
         public struct UndoMarkId
         {
             internal int Id;
@@ -108,6 +109,7 @@ namespace NXOpen
         public void WriteLine(string line) => Console.WriteLine(line);
     }
 
+    [Serializable]
     public class PartLoadStatus : IDisposable
     {
         public void Dispose() { }
@@ -143,10 +145,12 @@ namespace NXOpen
         /// <summary>The loaded part whose full path or leaf name is the given name, else null.</summary>
         public BasePart FindObject(string name) => _parts.FirstOrDefault(part => part.FullPath == name || part.Leaf == name);
 
+        /// <summary>The part read from its file; a path never saved gives an empty part of that name.</summary>
         public Part Open(string path, out PartLoadStatus loadStatus)
         {
             loadStatus = new PartLoadStatus();
-            return Add(new Part(path));
+            if (FindObject(path) != null) throw NXException.Create(-4);
+            return Add(System.IO.File.Exists(path) ? (Part)BasePart.ReadFrom(path) : new Part(path));
         }
 
         public BasePart OpenBase(string path, out PartLoadStatus loadStatus) => Open(path, out loadStatus);
@@ -167,10 +171,11 @@ namespace NXOpen
             WorkComponent = null;
         }
 
-        /// <summary>A null component makes the display part the work part.</summary>
+        /// <summary>A null component makes the display part the work part; any other must be in the displayed assembly.</summary>
         public void SetWorkComponent(Component component, out PartLoadStatus loadStatus)
         {
             loadStatus = new PartLoadStatus();
+            if (component != null && component.OwningPart != Display) throw NXException.Create(3635014);
             Work = component == null ? Display : (Part)component.Prototype;
             WorkComponent = component;
         }
@@ -181,6 +186,7 @@ namespace NXOpen
         }
     }
 
+    [Serializable]
     public class PartCloseResponses { }
 
     public class PartCleanup : IDisposable

@@ -12,6 +12,7 @@ namespace Snap
         public static void WriteLine(string text) => Console.WriteLine(text);
     }
 
+    [Serializable]
     public struct Position
     {
         public double X, Y, Z;
@@ -52,6 +53,7 @@ namespace Snap
         public override string ToString() => $"({X}, {Y}, {Z})";
     }
 
+    [Serializable]
     public struct Vector
     {
         public double X, Y, Z;
@@ -102,6 +104,7 @@ namespace Snap
     }
 
     /// <summary>Three orthonormal axes; the rows of the host's matrix.</summary>
+    [Serializable]
     public class Orientation
     {
         public Orientation(Vector axisX, Vector axisY, Vector axisZ)
@@ -220,6 +223,7 @@ namespace Snap.Geom
         internal Position Apply(Position p) => Position.Origin + Apply(p - Position.Origin) + Translation;
     }
 
+    [Serializable]
     public struct Box3d
     {
         public Box3d(Position min, Position max)
@@ -247,6 +251,7 @@ namespace Snap.Geom
 
 namespace Snap.Geom.Surface
 {
+    [Serializable]
     public class Plane
     {
         public Plane(Position origin, Vector normal)

@@ -10,6 +10,7 @@ using Snap;
 
 namespace NXOpen
 {
+    [Serializable]
     public class Body : DisplayableObject
     {
         internal List<Face> Faces { get; } = new List<Face>();
@@ -18,6 +19,14 @@ namespace NXOpen
         internal Feature Feature { get; set; }
 
         internal Body(bool isSolid = true) => IsSolidBody = isSolid;
+
+        /// <summary>A body read from a part file takes back its faces and edges.</summary>
+        [System.Runtime.Serialization.OnDeserialized]
+        private void OnRead(System.Runtime.Serialization.StreamingContext context)
+        {
+            Faces.ForEach(f => f._body = this);
+            Edges.ForEach(e => e._body = this);
+        }
 
         private Body Proto => (Body)Prototype;
 
@@ -124,13 +133,15 @@ namespace NXOpen
         }
     }
 
+    [Serializable]
     public class Face : DisplayableObject
     {
         public enum FaceType { Undefined, Planar, Cylindrical, Conical, Spherical, ToroidalConvex, ToroidalConcave, Parametric, Blending, Offset, SweptSurface }
 
         internal List<Edge> Edges { get; } = new List<Edge>();
 
-        private readonly Body _body;
+        [NonSerialized]
+        internal Body _body;
         private readonly Position _point;
         private readonly Vector _normal;
 
@@ -155,11 +166,13 @@ namespace NXOpen
         public Edge[] GetEdges() => IsOccurrence ? Proto.Edges.Select(e => (Edge)OwningComponent.FindOccurrence(e)).ToArray() : Edges.ToArray();
     }
 
+    [Serializable]
     public class Edge : DisplayableObject, ICurve
     {
         public enum EdgeType { Undefined, Linear, Circular, Elliptical, Intersection, Spline, SpCurve, Foreign, ConstantParameter, TrimmedCurve, Convergent }
 
-        private readonly Body _body;
+        [NonSerialized]
+        internal Body _body;
         private readonly Curve _shape;
 
         /// <summary>The edge runs along the shape, a curve of no part.</summary>

@@ -56,6 +56,7 @@ namespace NXOpen.UF
     }
 
     /// <summary>The assembly context of a link: where the linked component stands.</summary>
+    [Serializable]
     internal class Xform : NXObject
     {
         internal Xform(Component component) => Component = component;
@@ -65,6 +66,7 @@ namespace NXOpen.UF
 
     public class UFUi
     {
+        [Serializable]
         public struct Mask
         {
             public int object_type;
@@ -74,6 +76,7 @@ namespace NXOpen.UF
 
         public enum SelMaskAction { SelMaskClearAndEnableSpecific, SelMaskEnableSpecific, SelMaskDisableSpecific, SelMaskAllAndDisableSpecific }
 
+        [Serializable]
         public struct MotionCbData { }
 
         public delegate int SelInitFnT(IntPtr select, IntPtr userData);
@@ -258,6 +261,7 @@ namespace NXOpen.UF
 
     public class UFObj
     {
+        [Serializable]
         public struct DispProps
         {
             public bool highlight_status;
@@ -276,6 +280,16 @@ namespace NXOpen.UF
 
         /// <summary>3 for a live object, 0 for a deleted one.</summary>
         public int AskStatus(Tag tag) => NXObjectManager.IsAlive(tag) ? 3 : 0;
+
+        public void AskName(Tag tag, out string name) => name = UFSession.Get<NXObject>(tag).Name;
+
+        /// <summary>The object of the type after the given one in the part (the first after Tag.Null); Tag.Null after the last.</summary>
+        public void CycleObjsInPart(Tag part, int type, ref Tag nxObject)
+        {
+            Tag[] tags = UFSession.Get<BasePart>(part).Objects.Where(o => type == UFConstants.UF_reference_set_type && o is ReferenceSet).Select(o => o.Tag).ToArray();
+            int index = Array.IndexOf(tags, nxObject);
+            nxObject = index + 1 < tags.Length ? tags[index + 1] : Tag.Null;
+        }
 
         public void AskTranslucency(Tag tag, out int translucency) => translucency = UFSession.Get<DisplayableObject>(tag).Translucency;
 
@@ -326,10 +340,10 @@ namespace NXOpen.UF
         public void AskDatumCsysComponents(Tag datumCsys, out Tag csys, out Tag origin, out Tag[] axes, out Tag[] planes)
         {
             var feature = UFSession.Get<DatumCsys>(datumCsys);
-            csys = feature.CsysTag;
-            origin = feature.OriginTag;
-            axes = feature.AxisTags.ToArray();
-            planes = feature.PlaneTags.ToArray();
+            csys = feature.Csys.Tag;
+            origin = feature.Origin.Tag;
+            axes = feature.Axes.Select(a => a.Tag).ToArray();
+            planes = feature.Planes.Select(p => p.Tag).ToArray();
         }
 
         /// <summary>
@@ -360,6 +374,11 @@ namespace NXOpen.UF
         {
             Component root = UFSession.Get<BasePart>(assemblyPart).ComponentAssembly.RootComponent;
             occurrences = root == null ? new Tag[0] : root.GetDescendants().Where(c => c.Prototype == NXObjectManager.Get(part)).Select(c => c.Tag).ToArray();
+        }
+
+        public void ReplaceRefset(int count, Tag[] components, string referenceSet)
+        {
+            foreach (Tag component in components.Take(count)) UFSession.Get<Component>(component).ReferenceSet = referenceSet;
         }
 
         public void AskPartOccSuppressState(Tag component, out bool suppressed, out bool embossed)
@@ -455,6 +474,7 @@ namespace NXOpen.UF
 
     public class UFWave
     {
+        [Serializable]
         public struct LinkedFeatureInfo
         {
             public string source_part_name;

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using TalvaZa.Extensions;
 using Xunit;
 
 // One host session per process, as in the host: tests run one at a time.
@@ -25,6 +26,16 @@ namespace TalvaZa.Tests
 
         /// <summary>The folder on this machine that holds a drive path such as G:\ATS.</summary>
         protected string OnDisk(string drivePath) => Path.Combine(Root, drivePath.Replace('\\', '/'));
+
+        /// <summary>A new part, displayed, as the host makes it.</summary>
+        protected static NXOpen.Part NewPart(string path) => Globals.TheUFSession._CreateNewPart(path, NXOpen.BasePart.Units.Millimeters);
+
+        /// <summary>Runs a command as Program does once the licence is checked.</summary>
+        protected static void Run(UFuncs.IUFunc ufunc)
+        {
+            ufunc.Initialize();
+            ufunc.Execute();
+        }
 
         /// <summary>Lays out a file (with its folders) at a drive path.</summary>
         protected void Write(string drivePath, params string[] lines)

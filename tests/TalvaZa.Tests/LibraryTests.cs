@@ -13,8 +13,6 @@ namespace TalvaZa.Tests
     /// <summary>Rules of the library that rest on the host, through the stand-in.</summary>
     public class LibraryTests : Drives
     {
-        private static Part NewPart(string path) => Globals.TheUFSession._CreateNewPart(path, BasePart.Units.Millimeters);
-
         [Fact]
         public void Block_ReadsBackWhatItWasMadeWith()
         {

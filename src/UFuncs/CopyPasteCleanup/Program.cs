@@ -10,7 +10,7 @@ using NXOpen;
 using NXOpen.Assemblies;
 using NXOpen.Drawings;
 using NXOpen.Features;
-using NXOpen.Update;
+using static NXOpen.Update;
 using Snap;
 using Snap.NX;
 using Component = NXOpen.Assemblies.Component;
@@ -42,7 +42,7 @@ namespace TalvaZa.UFuncs.CopyPasteCleanup
                 Snap.Globals.SetUndoMark(Snap.Globals.MarkVisibility.Visible, "Isolate Component");
                 var jobFolder = GFolder.CreateOrNull(Globals._WorkPart);
                 Globals.TheSession.UpdateManager.SetDefaultUpdateFailureAction((FailureOption)5);
-                var components = Selection.SelectComponents().Select(component => component).ToArray();
+                var components = Ui.Selection.SelectComponents().Select(component => component).ToArray();
                 // An empty selection leaves the parts unchanged; the undo mark has already been
                 // set.
                 if (components.Length == 0) return;

@@ -47,6 +47,7 @@ namespace TalvaZa.UFuncs.DetailNumberNote
                     Point3d dieOrigin = Globals._DisplayPart.WCS.CoordinateSystem.Origin;
                     Matrix3x3 dieOrientation = Globals._DisplayPart.WCS.CoordinateSystem.Orientation.Element;
                     NXOpen.BasePart.Units displayPartUnits = Globals._DisplayPart.PartUnits;
+                    Part diePart = Globals._DisplayPart;
                     // Display refresh is suppressed during the loop; the finally block always
                     // turns it back on.
                     Globals.TheUFSession.Disp.SetDisplay(UFConstants.UF_DISP_SUPPRESS_DISPLAY);
@@ -249,6 +250,8 @@ namespace TalvaZa.UFuncs.DetailNumberNote
 
                             // The work layer goes back to 1 after each component has been handled.
                             Globals._DisplayPart.Layers.WorkLayer = 1;
+                            // The die assembly is displayed again, so the next detail is found in it.
+                            Globals._DisplayPart = diePart;
                         }
                     }
                 }

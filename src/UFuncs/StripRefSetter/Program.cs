@@ -3,7 +3,7 @@ using System.Linq;
 using Snap;
 using NXOpen;
 using UFunc = TalvaZa.UFuncs.UFunc;
-using Globals = TalvaZa.UFuncs.Globals;
+using Globals = TalvaZa.Globals;
 using System.Text.RegularExpressions;
 using TalvaZa.Extensions;
 
