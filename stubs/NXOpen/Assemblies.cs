@@ -39,13 +39,17 @@ namespace NXOpen.Assemblies
 
         public ArrangementCollection Arrangements => new ArrangementCollection(ActiveArrangement);
 
-        /// <summary>Components whose part is not in the session but whose file exists are opened.</summary>
+        /// <summary>The unloaded parts of the components and their descendants are opened where the load options find them.</summary>
         public PartLoadStatus OpenComponents(OpenOption option, Component[] components, out OpenComponentStatus[] statuses)
         {
             statuses = components.Select(c => new OpenComponentStatus()).ToArray();
-            foreach (Component component in components.SelectMany(c => new[] { c }.Concat(c.GetDescendants())).ToArray())
-                if (component.Prototype == null && System.IO.File.Exists(component.PartPath))
-                    Session.GetSession().Parts.Open(component.PartPath, out PartLoadStatus _);
+            PartCollection parts = Session.GetSession().Parts;
+            foreach (Component component in components)
+                foreach (Component unloaded in new[] { component }.Concat(component.GetDescendants()).Where(c => c.Prototype == null).ToArray())
+                {
+                    string file = unloaded.Prototype == null ? parts.LoadOptions.FindFile(unloaded) : null;
+                    if (file != null) parts.Open(file, out PartLoadStatus _);
+                }
             return new PartLoadStatus();
         }
 
@@ -144,8 +148,8 @@ namespace NXOpen.Assemblies
 
         public override BasePart OwningPart => _top;
 
-        /// <summary>The loaded part of this component, else null.</summary>
-        public override INXObject Prototype => Session.GetSession().Parts.ToArray().FirstOrDefault(p => p.FullPath == _partPath);
+        /// <summary>The loaded part of this component (by path, or, as part names are unique in a session, by name), else null.</summary>
+        public override INXObject Prototype => Session.GetSession().Parts.FindObject(_partPath) ?? Session.GetSession().Parts.FindObject(BasePart.LeafOf(_partPath));
 
         public string DisplayName => BasePart.LeafOf(_partPath);
 

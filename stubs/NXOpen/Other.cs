@@ -451,3 +451,9 @@ namespace NXOpen.Annotations
             _part.Add(new Note(text, origin, lettering.GeneralText));
     }
 }
+
+namespace NXOpenUI
+{
+    /// <summary>The host's helpers for forms; src/ only imports the namespace.</summary>
+    public static class FormUtilities { }
+}

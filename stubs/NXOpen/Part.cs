@@ -25,7 +25,7 @@ namespace NXOpen
 
         internal BasePart(string fullPath, Units units = Units.Inches)
         {
-            FullPath = fullPath;
+            FullPath = PartCollection.HostPath(fullPath);
             PartUnits = units;
             Curves = new CurveCollection(this);
             Features = new FeatureCollection(this);
@@ -141,7 +141,7 @@ namespace NXOpen
             using (var stream = System.IO.File.OpenRead(path))
             {
                 var part = (BasePart)PartFile.ReadObject(stream);
-                part.FullPath = path;
+                part.FullPath = PartCollection.HostPath(path);
                 part.IsModified = false;
                 return part;
             }

@@ -125,6 +125,12 @@ namespace NXOpen
 
         public Component WorkComponent { get; private set; }
 
+        public LoadOptions LoadOptions { get; } = new LoadOptions();
+
+        /// <summary>A path as the host reports it: with '\\' throughout when it starts with a drive letter.</summary>
+        internal static string HostPath(string path) =>
+            path.Length > 1 && path[1] == ':' && char.IsLetter(path[0]) ? path.Replace('/', '\\') : path;
+
         internal Part Add(Part part)
         {
             _parts.Add(part);
@@ -143,17 +149,33 @@ namespace NXOpen
         public BasePart[] ToArray() => _parts.ToArray();
 
         /// <summary>The loaded part whose full path or leaf name is the given name, else null.</summary>
-        public BasePart FindObject(string name) => _parts.FirstOrDefault(part => part.FullPath == name || part.Leaf == name);
+        public BasePart FindObject(string name) => _parts.FirstOrDefault(part => part.FullPath == HostPath(name) || part.Leaf == name);
 
-        /// <summary>The part read from its file; a path never saved gives an empty part of that name.</summary>
+        /// <summary>
+        /// The part read from its file (a path never saved gives an empty part of that name), with
+        /// the parts of its components found as the load options say when they ask for all.
+        /// </summary>
         public Part Open(string path, out PartLoadStatus loadStatus)
         {
             loadStatus = new PartLoadStatus();
-            if (FindObject(path) != null) throw NXException.Create(-4);
-            return Add(System.IO.File.Exists(path) ? (Part)BasePart.ReadFrom(path) : new Part(path));
+            path = HostPath(path);
+            if (FindObject(path) != null || FindObject(BasePart.LeafOf(path)) != null) throw NXException.Create(-4);
+            Part part = Add(System.IO.File.Exists(path) ? (Part)BasePart.ReadFrom(path) : new Part(path));
+            if (LoadOptions.ComponentsToLoad == LoadOptions.LoadComponents.All && part.ComponentAssembly.RootComponent != null)
+                part.ComponentAssembly.OpenComponents(ComponentAssembly.OpenOption.WholeAssembly, new[] { part.ComponentAssembly.RootComponent }, out _);
+            return part;
         }
 
         public BasePart OpenBase(string path, out PartLoadStatus loadStatus) => Open(path, out loadStatus);
+
+        public Part OpenDisplay(string path, out PartLoadStatus loadStatus)
+        {
+            Part part = Open(path, out loadStatus);
+            SetDisplay(part, false, false, out loadStatus);
+            return part;
+        }
+
+        public BasePart OpenBaseDisplay(string path, out PartLoadStatus loadStatus) => OpenDisplay(path, out loadStatus);
 
         public FileNew FileNew() => new FileNew();
 
@@ -188,6 +210,76 @@ namespace NXOpen
 
     [Serializable]
     public class PartCloseResponses { }
+
+    /// <summary>Where the parts of components are looked for when they are loaded.</summary>
+    public class LoadOptions
+    {
+        public enum LoadMethod { AsSaved, FromDirectory, SearchDirectories }
+
+        public enum LoadComponents { All, None }
+
+        public enum Parent { Immediate, ImmediateParent, All }
+
+        public enum UpdateSubsetOnLoad { None, FullyLoad }
+
+        public enum BookmarkComponents { VisibleComponents }
+
+        public enum BookmarkRefsets { Ignore }
+
+        private string[] _searchDirectories = new string[0];
+        private bool[] _searchSubdirectories = new bool[0];
+
+        public LoadMethod ComponentLoadMethod { get; set; }
+        public LoadComponents ComponentsToLoad { get; set; }
+        public bool LoadLatest { get; set; }
+        public bool UsePartialLoading { get; set; }
+        public bool UseLightweightRepresentations { get; set; }
+        public bool AllowSubstitution { get; set; }
+        public bool GenerateMissingPartFamilyMembers { get; set; }
+        public bool AbortOnFailure { get; set; }
+        public bool ReferenceSetOverride { get; set; }
+        public UpdateSubsetOnLoad OptionUpdateSubsetOnLoad { get; set; }
+        public BookmarkRefsets BookmarkRefsetLoadBehavior { get; set; }
+
+        public void SetSearchDirectories(string[] directories, bool[] searchSubdirectories)
+        {
+            _searchDirectories = directories;
+            _searchSubdirectories = searchSubdirectories;
+        }
+
+        public void SetInterpartData(bool load, Parent parent) { }
+
+        public void SetDefaultReferenceSets(string[] referenceSets) { }
+
+        public void SetBookmarkComponentsToLoad(bool load, bool loadLatest, BookmarkComponents components) { }
+
+        /// <summary>
+        /// The file of a component's part: as saved, in the folder of its parent's part, or the
+        /// first of its name in the search folders; null when there is none.
+        /// </summary>
+        internal string FindFile(Component component)
+        {
+            string file = BasePart.LeafOf(component.PartPath) + ".prt";
+            switch (ComponentLoadMethod)
+            {
+                case LoadMethod.AsSaved:
+                    return System.IO.File.Exists(component.PartPath) ? component.PartPath : null;
+                case LoadMethod.FromDirectory:
+                    string parentPath = component.Parent?.PartPath ?? component.PartPath;
+                    string candidate = parentPath.Substring(0, parentPath.LastIndexOfAny(new[] { '\\', '/' }) + 1) + file;
+                    return System.IO.File.Exists(candidate) ? candidate : null;
+                default:
+                    for (int i = 0; i < _searchDirectories.Length; i++)
+                    {
+                        if (!System.IO.Directory.Exists(_searchDirectories[i])) continue;
+                        string found = System.IO.Directory.GetFiles(_searchDirectories[i], file,
+                            _searchSubdirectories[i] ? System.IO.SearchOption.AllDirectories : System.IO.SearchOption.TopDirectoryOnly).FirstOrDefault();
+                        if (found != null) return found;
+                    }
+                    return null;
+            }
+        }
+    }
 
     public class PartCleanup : IDisposable
     {

@@ -150,6 +150,8 @@ namespace Snap.NX
         /// <summary>The loaded part of that full path or leaf name.</summary>
         public static Part FindByName(string name) => (NXOpen.Part)NXOpen.Session.GetSession().Parts.FindObject(name);
 
+        public Component RootComponent => NXOpenPart.ComponentAssembly.RootComponent;
+
         public void Save() => NXOpenPart.Save(NXOpen.BasePart.SaveComponents.False, NXOpen.BasePart.CloseAfterSave.False);
 
         public static implicit operator Part(NXOpen.Part part) => part == null ? null : new Part(part);

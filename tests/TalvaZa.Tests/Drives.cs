@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using TalvaZa.Extensions;
 using Xunit;
 
@@ -35,6 +37,46 @@ namespace TalvaZa.Tests
         {
             ufunc.Initialize();
             ufunc.Execute();
+        }
+
+        /// <summary>
+        /// As a person at the file dialog the command is about to show: once it is open, types the
+        /// file name (the dialog joins it to the folder it shows) and presses Open.
+        /// </summary>
+        protected static void AnswerFileDialog(string fileName)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (sender, args) =>
+            {
+                System.Windows.Forms.Form dialog = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>()
+                    .FirstOrDefault(form => ControlsOf(form).OfType<System.Windows.Forms.Button>().Any(button => button.Text == "Open"));
+                if (dialog == null) return;
+                timer.Dispose();
+                ControlsOf(dialog).OfType<System.Windows.Forms.ComboBox>().Where(box => box.GetType() == typeof(System.Windows.Forms.ComboBox))
+                    .OrderBy(box => box.Top).First().Text = fileName;
+                ControlsOf(dialog).OfType<System.Windows.Forms.Button>().First(button => button.Text == "Open").PerformClick();
+            };
+            timer.Start();
+        }
+
+        protected static IEnumerable<System.Windows.Forms.Control> ControlsOf(System.Windows.Forms.Control control) =>
+            control.Controls.Cast<System.Windows.Forms.Control>().SelectMany(child => new[] { child }.Concat(ControlsOf(child)));
+
+        /// <summary>Runs the action and gives what it printed.</summary>
+        protected static string Printed(Action action)
+        {
+            TextWriter console = Console.Out;
+            var output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString();
         }
 
         /// <summary>Lays out a file (with its folders) at a drive path.</summary>

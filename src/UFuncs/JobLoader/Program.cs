@@ -85,7 +85,7 @@ namespace TalvaZa.UFuncs.JobLoader
                 var files = Directory.GetFiles(directory, "*.prt", SearchOption.AllDirectories);
                 // Distinct by display name, so each part name is looked up once, however many
                 // components use it.
-                var components = Globals._DisplayPart._Descendants()
+                var components = Globals._DisplayPart._RootComponent()._Descendants(true, false, true)
                     .Distinct(new EqualityDisplayName()).ToArray();
 
                 var loadedParts = new List<Component>();

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using TalvaZa.UFuncs;
-using TalvaZa.UFuncs.Exceptions;
 
 using NXOpen;
 using NXOpen.Utilities;
@@ -187,7 +186,7 @@ namespace TalvaZa.UFuncs.OpenNXAssembly
 
                 // These are the display names of non-root, unsuppressed components. A file matches
                 // when its name without extension equals one, so "abc.prt" matches "abc".
-                HashSet<string> assyNames = _DisplayPart._RootComponent()._DescendantsAll().Where(descendant => descendant.Parent != null).Where(descendant => !descendant.IsSuppressed).Select(descendant => descendant.DisplayName).ToHashSet();
+                HashSet<string> assyNames = new HashSet<string>(_DisplayPart._RootComponent()._DescendantsAll().Where(descendant => descendant.Parent != null).Where(descendant => !descendant.IsSuppressed).Select(descendant => descendant.DisplayName));
 
                 foreach (string path2 in paths)
                 {
