@@ -79,6 +79,13 @@ namespace NXOpen.Assemblies
 
         public void ReplaceReferenceSet(Component component, string referenceSet) => component.ReferenceSet = referenceSet;
 
+        /// <summary>The components are suppressed while the expression's value is not 0.</summary>
+        public void SuppressComponents(Component[] components, Arrangement[] arrangements, string expression)
+        {
+            var value = new Expression { RightHandSide = expression, Owner = _part };
+            foreach (Component component in components) component.IsSuppressed = value.Value != 0;
+        }
+
         public void ReplaceReferenceSetInOwners(string referenceSet, Component[] components)
         {
             foreach (Component component in components) component.ReferenceSet = referenceSet;

@@ -608,7 +608,7 @@ namespace NXOpen.Features
     [Serializable]
     public class DatumPlaneFeature : Feature
     {
-        internal DatumPlane DatumPlane { get; set; }
+        public DatumPlane DatumPlane { get; internal set; }
     }
 
     /// <summary>Makes a datum plane where its plane evaluates to.</summary>

@@ -398,7 +398,16 @@ namespace NXOpen
     }
 
     [Serializable]
-    public class View : DisplayableObject { }
+    public class View : DisplayableObject
+    {
+        public enum RenderingStyleType { Wireframe, Shaded, ShadedWithEdges }
+
+        /// <summary>Display only: kept, nothing is drawn.</summary>
+        public RenderingStyleType RenderingStyle { get; set; }
+
+        /// <summary>Display only: nothing is drawn here.</summary>
+        public void Fit() { }
+    }
 
     [Serializable]
     public class ModelingView : View { }

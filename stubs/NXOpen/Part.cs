@@ -151,6 +151,13 @@ namespace NXOpen
 
         public ReferenceSet CreateReferenceSet() => Add(new ReferenceSet());
 
+        /// <summary>The part takes the new path, where it is written.</summary>
+        public void SaveAs(string path)
+        {
+            FullPath = PartCollection.HostPath(path);
+            Save(SaveComponents.False, CloseAfterSave.False);
+        }
+
         /// <summary>Writes the part file, and those of the loaded parts of its components if asked.</summary>
         public void Save(SaveComponents saveComponents, CloseAfterSave closeAfterSave)
         {
@@ -203,6 +210,11 @@ namespace NXOpen
         }
 
         public Layer.State GetState(int layer) => layer == _workLayer ? Layer.State.WorkLayer : _states.TryGetValue(layer, out Layer.State state) ? state : Layer.State.Selectable;
+
+        public void ChangeStates(Layer.StateInfo[] states, bool fitAll)
+        {
+            foreach (Layer.StateInfo state in states) SetState(state.Layer, state.State);
+        }
 
         public void SetState(int layer, Layer.State state)
         {
@@ -451,7 +463,23 @@ namespace NXOpen
     }
 }
 
-namespace NXOpen.Layer
+namespace NXOpen
 {
-    public enum State { WorkLayer, Selectable, Visible, Hidden }
+    public class Layer
+    {
+        public enum State { WorkLayer, Selectable, Visible, Hidden }
+
+        [Serializable]
+        public struct StateInfo
+        {
+            public int Layer;
+            public State State;
+
+            public StateInfo(int layer, State state)
+            {
+                Layer = layer;
+                State = state;
+            }
+        }
+    }
 }

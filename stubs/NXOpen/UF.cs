@@ -51,6 +51,7 @@ namespace NXOpen.UF
         public UFCurve CurveLineArc { get; } = new UFCurve();
         public UFDraw Draw { get; } = new UFDraw();
         public UFPs Ps { get; } = new UFPs();
+        public UFClone Clone { get; } = new UFClone();
 
         internal static T Get<T>(Tag tag) where T : class => NXObjectManager.Get(tag) as T;
     }
@@ -376,6 +377,9 @@ namespace NXOpen.UF
             occurrences = root == null ? new Tag[0] : root.GetDescendants().Where(c => c.Prototype == NXObjectManager.Get(part)).Select(c => c.Tag).ToArray();
         }
 
+        /// <summary>The file of the part of the component of the parent's part.</summary>
+        public void AskPartNameOfChild(Tag instance, out string partName) => partName = UFSession.Get<Component>(instance).PartPath;
+
         public void ReplaceRefset(int count, Tag[] components, string referenceSet)
         {
             foreach (Tag component in components.Take(count)) UFSession.Get<Component>(component).ReferenceSet = referenceSet;
@@ -542,5 +546,46 @@ namespace NXOpen.UF
     {
         public void ExportData(Tag[] bodies, string file) =>
             File.WriteAllLines(file, bodies.Select(UFSession.Get<Body>).Select(b => $"body {b.Tag}: {b.GetFaces().Length} faces, {b.GetEdges().Length} edges"));
+    }
+
+    /// <summary>
+    /// Copies the parts added, each to the name given, with their components of parts that are
+    /// copied too pointing at the copies. The copies are written, not opened.
+    /// </summary>
+    public class UFClone
+    {
+        public enum OperationClass { CloneOperation, EditOperation }
+
+        public enum NamingTechnique { DefaultNaming, UserName, Translate }
+
+        public struct NamingFailures { }
+
+        private readonly Dictionary<string, string> _names = new Dictionary<string, string>();
+
+        public void Initialise(OperationClass operation) => _names.Clear();
+
+        public void Terminate() => _names.Clear();
+
+        public void SetDefNaming(NamingTechnique technique) { }
+
+        public void AddPart(string part) => _names[PartCollection.HostPath(part)] = null;
+
+        public void SetNaming(string part, NamingTechnique technique, string newName) => _names[PartCollection.HostPath(part)] = newName;
+
+        public void InitNamingFailures(out NamingFailures failures) => failures = new NamingFailures();
+
+        public void PerformClone(ref NamingFailures failures)
+        {
+            PartCollection parts = Session.GetSession().Parts;
+            foreach (KeyValuePair<string, string> name in _names.Where(n => n.Value != null))
+            {
+                BasePart part = parts.FindObject(name.Key) ?? BasePart.ReadFrom(name.Key);
+                Component[] components = part.OfType<Component>().Where(c => _names.TryGetValue(c.PartPath, out string copy) && copy != null).ToArray();
+                string[] saved = components.Select(c => c.PartPath).ToArray();
+                foreach (Component component in components) component.PartPath = PartCollection.HostPath(_names[component.PartPath]);
+                part.WriteTo(name.Value);
+                for (int i = 0; i < components.Length; i++) components[i].PartPath = saved[i];
+            }
+        }
     }
 }

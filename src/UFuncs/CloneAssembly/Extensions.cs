@@ -8,7 +8,7 @@ using NXOpen.Positioning;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static TalvaZa.Utilities.Globals;
+using static TalvaZa.Globals;
 
 namespace TalvaZa.UFuncs.CloneAssembly
 {
@@ -171,7 +171,7 @@ namespace TalvaZa.UFuncs.CloneAssembly
         /// 1. It returns quietly when the part has no root component or no layer-1 body, and any
         /// exception is printed against the part instead of thrown.
         /// </summary>
-        public static void SubtractHandlingHoles(Part part)
+        public static void SubtractHandlingHoles(this Part part)
         {
             try
             {
@@ -265,7 +265,7 @@ namespace TalvaZa.UFuncs.CloneAssembly
         /// exception instead of throwing. Units are told apart only by "mm" in the display name;
         /// any unit other than millimeters or inches deletes nothing.
         /// </summary>
-        public static void DeleteFasteners(Part part, Part.Units unitToKeep)
+        public static void DeleteFasteners(this Part part, Part.Units unitToKeep)
         {
             try
             {
@@ -318,7 +318,7 @@ namespace TalvaZa.UFuncs.CloneAssembly
         /// SuppressPress&lt;op&gt; in the job's strip-control part. opNumString must parse as an
         /// integer; int.Parse throws otherwise.
         /// </summary>
-        public static void ConstrainPress1(Part assembly000, WelbeLia folder, string layoutFile, string opNumString)
+        public static void ConstrainPress1(this Part assembly000, WelbeLia folder, string layoutFile, string opNumString)
         {
             var opNumInt = int.Parse(opNumString);
 
@@ -376,7 +376,7 @@ namespace TalvaZa.UFuncs.CloneAssembly
         /// SuppressPress1 to SuppressPress10, then the listed position, rotation and shut-height
         /// names. Null values are passed for each expression in both builders.
         /// </summary>
-        public static void LinkWithStripControl1(Part part)
+        public static void LinkWithStripControl1(this Part part)
         {
             var suppressBuilder = part.Expressions.CreateInterpartExpressionsBuilder();
 

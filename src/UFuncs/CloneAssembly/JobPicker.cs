@@ -89,7 +89,7 @@ namespace TalvaZa.UFuncs.CloneAssembly
             foreach(string dir in dirs)
             {
                 // Directories that CreateOrNull rejects are left out.
-                WelbeLia folder = GFolder.CreateOrNull(baseDir: dir);
+                WelbeLia folder = GFolder.CreateOrNull(partPath: dir);
 
                 switch(folder)
                 {

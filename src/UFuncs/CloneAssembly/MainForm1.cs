@@ -52,9 +52,9 @@ namespace TalvaZa.UFuncs.CloneAssembly
         private System.Windows.Forms.RadioButton rdoProgressiveMetric;
         private System.Windows.Forms.TabControl tabControl1;
         private System.Windows.Forms.Button btnReset;
-        private JobPicker1 jobPickerStrip;
-        private JobPicker1 jobPickerTransfer;
-        private JobPicker1 jobPickerProgressive;
+        private JobPicker jobPickerStrip;
+        private JobPicker jobPickerTransfer;
+        private JobPicker jobPickerProgressive;
 
         public MainForm1()
             : this(typeof(Program))
@@ -457,7 +457,7 @@ namespace TalvaZa.UFuncs.CloneAssembly
             this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.sdfToolStripMenuItem = new System.Windows.Forms.ToolStripComboBox();
             this.tabStrip = new System.Windows.Forms.TabPage();
-            this.jobPickerStrip = new TalvaZa.UFuncs.CloneAssembly.JobPicker1();
+            this.jobPickerStrip = new TalvaZa.UFuncs.CloneAssembly.JobPicker();
             this.groupBox3 = new System.Windows.Forms.GroupBox();
             this.rdoStrip900 = new System.Windows.Forms.RadioButton();
             this.rdoStrip010 = new System.Windows.Forms.RadioButton();
@@ -467,13 +467,13 @@ namespace TalvaZa.UFuncs.CloneAssembly
             this.rdoTransferEnglish = new System.Windows.Forms.RadioButton();
             this.rdoTransferMetric = new System.Windows.Forms.RadioButton();
             this.treeView1 = new System.Windows.Forms.TreeView();
-            this.jobPickerTransfer = new TalvaZa.UFuncs.CloneAssembly.JobPicker1();
+            this.jobPickerTransfer = new TalvaZa.UFuncs.CloneAssembly.JobPicker();
             this.tabProgressive = new System.Windows.Forms.TabPage();
             this.flowLayoutPanel1 = new System.Windows.Forms.FlowLayoutPanel();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.rdoProgressiveEnglish = new System.Windows.Forms.RadioButton();
             this.rdoProgressiveMetric = new System.Windows.Forms.RadioButton();
-            this.jobPickerProgressive = new TalvaZa.UFuncs.CloneAssembly.JobPicker1();
+            this.jobPickerProgressive = new TalvaZa.UFuncs.CloneAssembly.JobPicker();
             this.tabControl1 = new System.Windows.Forms.TabControl();
             this.contextMenuStrip1.SuspendLayout();
             this.tabStrip.SuspendLayout();

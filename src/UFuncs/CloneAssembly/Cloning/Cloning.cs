@@ -115,7 +115,7 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
 
             //add strip-control (done)
             var stripControlComponent = part._AddComponent(@"G:\0Library\SeedFiles\Layout\XXXX-strip-control.prt");
-            stripControlComponent._ReplacePart(Folder.StripControl, pickPartOption: true);
+            stripControlComponent._ReplacePart(Folder.StripControl, replaceAllOccurrences: true);
 
             //get rid of intermediate component
             NXObject.Delete(stripControlComponent);
@@ -384,7 +384,7 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
 
 
             var stripControlComponent = holder._AddComponent(@"G:\0Library\SeedFiles\Layout\XXXX-strip-control.prt");
-            stripControlComponent._ReplacePart(Folder.StripControl, pickPartOption: true);
+            stripControlComponent._ReplacePart(Folder.StripControl, replaceAllOccurrences: true);
 
             //get rid of intermediate component
             NXObject.Delete(stripControlComponent);
@@ -476,7 +476,7 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
             holderComponent2._ReferenceSet("ALL_WITH_PRESSES");
 
             var stripControlComponent = holder._AddComponent(@"G:\0Library\SeedFiles\Layout\XXXX-strip-control.prt");
-            stripControlComponent._ReplacePart(Folder.StripControl, pickPartOption: true);
+            stripControlComponent._ReplacePart(Folder.StripControl, replaceAllOccurrences: true);
             //get rid of intermediate component
             NXObject.Delete(stripControlComponent);
 

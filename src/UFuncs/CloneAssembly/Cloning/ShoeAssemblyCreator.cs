@@ -53,12 +53,12 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
             var lshPart = Globals.FindOrLoadPart(@"G:\0Library\SeedFiles\Assembly\seed-lsh.prt");
             // Only loaded descendants whose names start with "seed-" are cloned, one per display
             // name, so shared parts are cloned once.
-            var uniqueParts = new Part[] { ushPart, lshPart }
+            var uniqueParts = new HashSet<Part>(new Part[] { ushPart, lshPart }
                 .SelectMany(t => t._Descendants())
                 .Where(c => c.DisplayName.StartsWith("seed-"))
                 .Where(c => c._Loaded())
-                .Select(c => (Part)c.Prototype)
-                .ToHashSet(new EqualityDisplayName());
+                .Select(c => (Part)c.Prototype),
+                new EqualityDisplayName());
 
             // Any clone operation still open is ended first, because a new one cannot start while
             // one is active.

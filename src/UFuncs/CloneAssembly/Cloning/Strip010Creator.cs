@@ -52,7 +52,7 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
         protected override void Clone()
         {
             // 1) if the strip is already made, just return.
-            if (File.Exists(Folder.Strip("010")))
+            if (File.Exists(JobStrip))
                 return;
 
             // Components load from the part's own directory with interpart data and all

@@ -34,8 +34,7 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
         }
 
         /// <summary>
-        /// Guards on the 900 file; the base guard checks the 010 strip, so an existing 010 strip
-        /// also skips this clone.
+        /// Guards on the 900 file, as the base does on JobStrip.
         /// </summary>
         protected override void Clone()
         {
