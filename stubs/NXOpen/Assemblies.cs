@@ -156,9 +156,9 @@ namespace NXOpen.Assemblies
         public override BasePart OwningPart => _top;
 
         /// <summary>The loaded part of this component (by path, or, as part names are unique in a session, by name), else null.</summary>
-        public override INXObject Prototype => Session.GetSession().Parts.FindObject(_partPath) ?? Session.GetSession().Parts.FindObject(BasePart.LeafOf(_partPath));
+        public override INXObject Prototype => Session.GetSession().Parts.FindObject(PartPath) ?? Session.GetSession().Parts.FindObject(BasePart.LeafOf(PartPath));
 
-        public string DisplayName => BasePart.LeafOf(_partPath);
+        public string DisplayName => BasePart.LeafOf(PartPath);
 
         public Component Parent => OwningComponent;
 
@@ -174,9 +174,10 @@ namespace NXOpen.Assemblies
             orientation = Orientation;
         }
 
+        /// <summary>The path of its part; a root is its part's, and an occurrence follows the component it stands for.</summary>
         internal string PartPath
         {
-            get => _partPath;
+            get => _childInPart?.PartPath ?? (OwningComponent == null ? _top.FullPath : _partPath);
             set => _partPath = value;
         }
 

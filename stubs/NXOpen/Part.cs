@@ -151,10 +151,13 @@ namespace NXOpen
 
         public ReferenceSet CreateReferenceSet() => Add(new ReferenceSet());
 
-        /// <summary>The part takes the new path, where it is written.</summary>
+        /// <summary>The part takes the new path, where it is written; the components of it in the session follow it.</summary>
         public void SaveAs(string path)
         {
+            string oldPath = FullPath;
             FullPath = PartCollection.HostPath(path);
+            foreach (Component component in Session.GetSession().Parts.ToArray().SelectMany(p => p.OfType<Component>()).Where(c => c.PartPath == oldPath))
+                component.PartPath = FullPath;
             Save(SaveComponents.False, CloseAfterSave.False);
         }
 
@@ -438,6 +441,10 @@ namespace NXOpen
         internal ExpressionCollection(BasePart part) : base(part) { }
 
         public InterpartExpressionsBuilder CreateInterpartExpressionsBuilder() => new InterpartExpressionsBuilder(Part);
+
+        /// <summary>A new expression of the part, named as the host names them (p0, p1, ...).</summary>
+        public Expression CreateSystemExpressionWithUnits(string rightHandSide, Unit unit) =>
+            Part.Add(new Expression { Name = "p" + Part.OfType<Expression>().Count(), RightHandSide = rightHandSide, Units = unit });
     }
 
     /// <summary>Makes in the part expressions of the same names and values as those given, linked to them.</summary>
