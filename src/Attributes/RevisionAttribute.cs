@@ -17,12 +17,16 @@ namespace TalvaZa.Attributes
         /// <summary>
         /// Revision message updated to convey the revisionlevel item as a message to make note of what changes or is updated in the program.
         /// </summary>
-        public string RevisionMessage { get; }
+        public string RevisionMessage { get; private set; }
+        /// <summary>
+        /// Named form of the revision message, for revision logs that give the level alone.
+        /// </summary>
+        public string CHANGE { get => RevisionMessage; set => RevisionMessage = value; }
         /// <summary>
         /// Numbered to partition the Revisionlevel message indicated in the codebody and accordingly updated.
         /// </summary>
         public int[] Levels { get; }
-        public RevisionAttribute(string revisionLevel, string revisionMessage)
+        public RevisionAttribute(string revisionLevel, string revisionMessage = null)
         {
             RevisionLevel = revisionLevel;
             RevisionMessage = revisionMessage;

@@ -17,8 +17,14 @@ namespace TalvaZa.Attributes
         public string Year { get; set; }
         public string Month { get; set; }
         public string Day  { get; set; }
+        /// <summary>
+        /// Named forms of the date, for revision logs that give the level alone.
+        /// </summary>
+        public string YEAR { get => Year; set => Year = value; }
+        public string MONTH { get => Month; set => Month = value; }
+        public string DAY { get => Day; set => Day = value; }
 
-        public RevisionEntryAttribute(string revisionLevel, string year, string month, string day)
+        public RevisionEntryAttribute(string revisionLevel, string year = null, string month = null, string day = null)
         {
             RevisionLevel = revisionLevel;
             Year = year;

@@ -77,6 +77,14 @@ namespace NXOpen.Assemblies
             return _part.Add(component);
         }
 
+        /// <summary>The part of the path is opened first when the session does not hold it.</summary>
+        public Component AddComponent(string partToAdd, string referenceSet, string componentName, Point3d origin, Matrix3x3 orientation, int layer, out PartLoadStatus loadStatus)
+        {
+            PartCollection parts = Session.GetSession().Parts;
+            BasePart part = parts.FindObject(partToAdd) ?? parts.FindObject(BasePart.LeafOf(partToAdd)) ?? parts.Open(partToAdd, out _);
+            return AddComponent(part, referenceSet, componentName, origin, orientation, layer, out loadStatus);
+        }
+
         public void ReplaceReferenceSet(Component component, string referenceSet) => component.ReferenceSet = referenceSet;
 
         /// <summary>The components are suppressed while the expression's value is not 0.</summary>

@@ -498,6 +498,10 @@ namespace NXOpen.Features
         public Vector3d Direction { get; set; }
 
         internal override Feature NewFeature() => new Cylinder();
+
+        /// <summary>A circle of the diameter about the origin, normal to the direction, swept along it by the height.</summary>
+        internal override void Build() =>
+            Body().MakeExtrusion(new Curve[] { new Arc(Origin, new Orientation((Vector)Direction), Diameter.Value / 2, 0, 2 * Math.PI) }, Direction, 0, Height.Value);
     }
 
     [Serializable]

@@ -187,10 +187,31 @@ namespace NXOpen
             SetWork(part);
         }
 
+        public delegate void WorkPartChangedHandler(BasePart newWorkPart);
+
+        private readonly Dictionary<int, WorkPartChangedHandler> _workPartChangedHandlers = new Dictionary<int, WorkPartChangedHandler>();
+        private int _nextHandlerId;
+
+        public int AddWorkPartChangedHandler(WorkPartChangedHandler handler)
+        {
+            _workPartChangedHandlers[++_nextHandlerId] = handler;
+            return _nextHandlerId;
+        }
+
+        public void RemoveWorkPartChangedHandler(int handlerId) => _workPartChangedHandlers.Remove(handlerId);
+
+        private void WorkChanged(Part old)
+        {
+            if (old != Work)
+                foreach (WorkPartChangedHandler handler in _workPartChangedHandlers.Values.ToArray()) handler(Work);
+        }
+
         public void SetWork(Part part)
         {
+            Part old = Work;
             Work = part;
             WorkComponent = null;
+            WorkChanged(old);
         }
 
         /// <summary>A null component makes the display part the work part; any other must be in the displayed assembly.</summary>
@@ -198,8 +219,10 @@ namespace NXOpen
         {
             loadStatus = new PartLoadStatus();
             if (component != null && component.OwningPart != Display) throw NXException.Create(3635014);
+            Part old = Work;
             Work = component == null ? Display : (Part)component.Prototype;
             WorkComponent = component;
+            WorkChanged(old);
         }
 
         public void CloseAll(BasePart.CloseModified closeModified, PartCloseResponses responses)

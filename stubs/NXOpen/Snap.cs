@@ -123,11 +123,15 @@ namespace Snap
         }
 
         /// <summary>Z along the vector, X and Y some perpendicular pair.</summary>
-        internal static Orientation FromAxisZ(Vector axisZ)
+        internal static Orientation FromAxisZ(Vector axisZ) => new Orientation(axisZ);
+
+        /// <summary>Z along the vector, X and Y some perpendicular pair.</summary>
+        public Orientation(Vector axisZ)
         {
-            Vector z = axisZ.Unitize(), helper = Math.Abs(z.X) < 0.9 ? Vector.AxisX : Vector.AxisY;
-            Vector x = (helper - (helper * z) * z).Unitize();
-            return new Orientation(x, Vector.Cross(z, x), z);
+            AxisZ = axisZ.Unitize();
+            Vector helper = Math.Abs(AxisZ.X) < 0.9 ? Vector.AxisX : Vector.AxisY;
+            AxisX = (helper - (helper * AxisZ) * AxisZ).Unitize();
+            AxisY = Vector.Cross(AxisZ, AxisX);
         }
 
 

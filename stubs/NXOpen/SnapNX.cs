@@ -127,6 +127,7 @@ namespace Snap.NX
                 case NXOpen.Face face: return new Face(face);
                 case NXOpen.Edge edge: return new Edge(edge);
                 case NXOpen.Spline spline: return new Spline(spline);
+                case NXOpen.Arc arc: return new Arc(arc);
                 case NXOpen.Curve curve: return new Curve(curve);
                 case NXOpen.Point point: return new Point(point);
                 case NXOpen.CoordinateSystem csys: return new CoordinateSystem(csys);
@@ -216,19 +217,18 @@ namespace Snap.NX
         public Vector Normal(double[] uv) => NXOpenFace.Normal;
     }
 
-    public class Edge : NXObject, ICurve
+    /// <summary>An edge is read as a curve: its ends are the edge's.</summary>
+    public class Edge : Curve
     {
         internal Edge(NXOpen.Edge edge) : base(edge) { }
 
         public NXOpen.Edge NXOpenEdge => (NXOpen.Edge)NXOpenTaggedObject;
 
-        public NXOpen.ICurve NXOpenICurve => NXOpenEdge;
-
         public static new Edge Wrap(NXOpen.Tag tag) => new Edge((NXOpen.Edge)NXObjectManager.Get(tag));
 
-        public Position StartPoint => NXOpenEdge.Start;
+        public override Position StartPoint => NXOpenEdge.Start;
 
-        public Position EndPoint => NXOpenEdge.End;
+        public override Position EndPoint => NXOpenEdge.End;
 
         public Curve ToCurve()
         {
@@ -239,17 +239,17 @@ namespace Snap.NX
 
     public class Curve : NXObject, ICurve
     {
-        internal Curve(NXOpen.Curve curve) : base(curve) { }
+        internal Curve(NXOpen.NXObject curve) : base(curve) { }
 
         public NXOpen.Curve NXOpenCurve => (NXOpen.Curve)NXOpenTaggedObject;
 
-        public NXOpen.ICurve NXOpenICurve => NXOpenCurve;
+        public NXOpen.ICurve NXOpenICurve => (NXOpen.ICurve)NXOpenTaggedObject;
 
         public static new Curve Wrap(NXOpen.Tag tag) => (Curve)NXObject.Wrap(tag);
 
-        public Position StartPoint => NXOpenCurve.Start;
+        public virtual Position StartPoint => NXOpenCurve.Start;
 
-        public Position EndPoint => NXOpenCurve.End;
+        public virtual Position EndPoint => NXOpenCurve.End;
 
         public void Move(Geom.Transform transform) => NXOpenCurve.Move(transform);
 
@@ -268,6 +268,27 @@ namespace Snap.NX
         public static new Spline Wrap(NXOpen.Tag tag) => new Spline((NXOpen.Spline)NXObjectManager.Get(tag));
 
         public static implicit operator NXOpen.Spline(Spline spline) => (NXOpen.Spline)spline?.NXOpenCurve;
+    }
+
+    /// <summary>An arc's parameter is its angle in degrees from the X axis of its matrix.</summary>
+    public class Arc : Curve
+    {
+        internal Arc(NXOpen.Arc arc) : base(arc) { }
+
+        public NXOpen.Arc NXOpenArc => (NXOpen.Arc)NXOpenTaggedObject;
+
+        public static new Arc Wrap(NXOpen.Tag tag) => new Arc((NXOpen.Arc)NXObjectManager.Get(tag));
+
+        public double MinU => NXOpenArc.StartAngle * 180 / Math.PI;
+
+        public double MaxU => NXOpenArc.EndAngle * 180 / Math.PI;
+
+        public Position Position(double value)
+        {
+            double angle = value * Math.PI / 180;
+            NXOpenArc.GetOrientation(out NXOpen.Point3d center, out NXOpen.Vector3d axisX, out NXOpen.Vector3d axisY);
+            return (Position)center + NXOpenArc.Radius * (Math.Cos(angle) * (Vector)axisX + Math.Sin(angle) * (Vector)axisY);
+        }
     }
 
     public class Point : NXObject

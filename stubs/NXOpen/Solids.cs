@@ -157,6 +157,8 @@ namespace NXOpen
 
         public FaceType SolidFaceType { get; }
 
+        public override BasePart OwningPart => IsOccurrence ? base.OwningPart : _body?.OwningPart;
+
         /// <summary>A point of a planar face and its outward normal, placed.</summary>
         internal Position PlanePoint => Placement.Apply(Proto._point);
         internal Vector Normal => Placement.Apply(Proto._normal);
@@ -186,6 +188,8 @@ namespace NXOpen
         private Edge Proto => (Edge)Prototype;
 
         public EdgeType SolidEdgeType { get; }
+
+        public override BasePart OwningPart => IsOccurrence ? base.OwningPart : _body?.OwningPart;
 
         /// <summary>The edge's curve as placed.</summary>
         internal Curve Shape => Proto._shape.CopyMoved(Placement);

@@ -8,9 +8,7 @@ using System.Windows.Forms;
 using NXOpen.UF;
 using Snap.NX;
 using TalvaZa.Extensions;
-using TalvaZa.Utilties;
 using Snap;
-using Excel = Microsoft.Office.Interop.Excel;
 using TalvaZa.Attributes;
 
 #endregion
@@ -21,7 +19,7 @@ namespace TalvaZa.UFuncs.AddPierceComponents
     [RevisionLog("AddPierceComponents")]
     [RevisionEntry("10", "2021", "02", "15")]
     [Revision("10.1", "Revision Log Created for NX 1919.")]
-    public class Program : UFuncWithForm<MainForm1>
+    public class Program : UFuncWithForm<PiercedData.MainForm>
     {
         [Singleton]
         public static Program StaticInstance { get; } = new Program();

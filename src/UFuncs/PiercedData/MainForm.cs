@@ -208,7 +208,7 @@ namespace TalvaZa.UFuncs.PiercedData
                     return;
                 }
 
-                var faces = Selection.SelectPlanarFaces();
+                var faces = Ui.Selection.SelectPlanarFaces();
                 // An empty selection ends the command without changes.
                 if (faces.Length == 0) return;
                 // Key1: SlugType, key2: P, key3: W
@@ -269,9 +269,9 @@ namespace TalvaZa.UFuncs.PiercedData
                                 ? Constants.AssemblyUprLwr.Lower
                                 : Constants.AssemblyUprLwr.Upper;
                             var paths = welbeLia._GetNextDetailPaths(toolingPartNumber, 3, upperLower);
-                            retainerPath = paths[0];
+                            buttonPath = paths[0];
                             punchPath = paths[1];
-                            buttonPath = paths[2];
+                            retainerPath = paths[2];
                         }
                         else
                         {

@@ -241,7 +241,7 @@ namespace TalvaZa.UFuncs.PiercedData
             }
             while (true)
             {
-                var face = Selection.SelectPlanarFace();
+                var face = Ui.Selection.SelectPlanarFace();
                 // A null face means the user ended selection, so the loop stops here.
                 if (face == null) return;
                 // Every finder assumes the edges are only lines and arcs, so any other edge type

@@ -17,7 +17,10 @@ namespace TalvaZa.UFuncs.PiercedData.Slugs
         {
             // Must have four edges.
             if (face.GetEdges().Length != 4) return null;
+            // The edge curves are created only for measuring, and they are deleted on every
+            // return.
             var edgeCurves = face._EdgeCurves();
+            using var destroyer = new Utilities.Destroyer(edgeCurves);
             var straightEdges = edgeCurves.OfType<Line>().ToArray();
             // Three of the edges must be lines.
             if (straightEdges.Length != 3) return null;
@@ -62,9 +65,6 @@ namespace TalvaZa.UFuncs.PiercedData.Slugs
             // between that point and the middle of Edge1, which centres it along P.
             var arcCurve = wrappedArc.Position((wrappedArc.MaxU - wrappedArc.MinU) / 2 + wrappedArc.MinU);
             var slug = new SlugPW(face, GetType(), arcCurve._MidPoint(straightEdge1._MidPoint()), orientation, p, w);
-            // The edge curves were created only for measuring, and they are deleted before
-            // returning.
-            Globals.Delete(edgeCurves);
             return slug;
         }
     }

@@ -35,6 +35,7 @@ namespace TalvaZa.UFuncs.PiercedData.Slugs
                 .All(edge => Math.Abs(edge.GetLength() - edgeDictionary[Edge.EdgeType.Linear][0].GetLength()) <
                              TOLERANCE)) return null;
             var curves = face._EdgeCurves();
+            Globals.Delete(curves);
             return null;
         }
     }
