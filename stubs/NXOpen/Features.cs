@@ -373,6 +373,9 @@ namespace NXOpen.Features
 
         public bool MakePositionIndependent { get; set; }
 
+        /// <summary>Display only: the originals are kept as they are.</summary>
+        public bool HideOriginal { get; set; }
+
         public ScCollector ExtractBodyCollector { get; private set; } = new ScCollector();
 
         public ScCollector FaceChain { get; } = new ScCollector();
@@ -673,7 +676,17 @@ namespace NXOpen.Features
 
         public CompositeCurveBuilder CompositeCurveBuilder { get; } = new CompositeCurveBuilder();
 
+        public ExtractFaceBuilder ExtractFaceBuilder { get; } = new ExtractFaceBuilder();
+
         internal override Feature NewFeature() => Type == Types.DatumLink ? (Feature)new WaveDatum() : new CompositeCurve();
+
+        /// <summary>A body link is the linked body its extract-face builder makes.</summary>
+        internal override NXObject CommitObject()
+        {
+            if (Type != Types.BodyLink) return base.CommitObject();
+            ExtractFaceBuilder.Features = Features;
+            return Feature = (Feature)ExtractFaceBuilder.CommitObject();
+        }
     }
 
     [Serializable]

@@ -65,6 +65,9 @@ namespace NXOpen.Positioning
 
         public int AddConstraint(Constraint constraint) => 0;
 
+        /// <summary>The network holds no constraints of its own.</summary>
+        public void RemoveAllConstraints() { }
+
         public void SetMovingGroup(NXObject[] objects) => _moving.AddRange(objects);
 
         public void BeginDrag() => _drag = new Vector();

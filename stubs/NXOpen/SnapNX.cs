@@ -53,6 +53,9 @@ namespace Snap
 
     public static class Create
     {
+        /// <summary>A line in the work part.</summary>
+        public static NX.Line Line(Position start, Position end) => new NX.Line(NXOpen.Session.GetSession().Parts.Work.Curves.CreateLine(start, end));
+
         public static NX.Feature Subtract(NX.Body target, NX.Body[] tools)
         {
             NXOpen.Part part = (NXOpen.Part)target.NXOpenBody.OwningPart;
@@ -99,7 +102,11 @@ namespace Snap.NX
 
         public NXOpen.Tag NXOpenTag => NXOpenTaggedObject.Tag;
 
-        public string Name => NXOpenTaggedObject.Name;
+        public string Name
+        {
+            get => NXOpenTaggedObject.Name;
+            set => NXOpenTaggedObject.SetName(value);
+        }
 
         public bool IsOccurrence => NXOpenTaggedObject.IsOccurrence;
 
@@ -128,6 +135,7 @@ namespace Snap.NX
                 case NXOpen.Edge edge: return new Edge(edge);
                 case NXOpen.Spline spline: return new Spline(spline);
                 case NXOpen.Arc arc: return new Arc(arc);
+                case NXOpen.Line line: return new Line(line);
                 case NXOpen.Curve curve: return new Curve(curve);
                 case NXOpen.Point point: return new Point(point);
                 case NXOpen.CoordinateSystem csys: return new CoordinateSystem(csys);
@@ -213,6 +221,8 @@ namespace Snap.NX
         /// <summary>The normals given are already outward.</summary>
         public FaceSense Sense => FaceSense.Positive;
 
+        public Edge[] Edges => NXOpenFace.GetEdges().Select(edge => new Edge(edge)).ToArray();
+
         /// <summary>A planar face has the same normal at every (u, v).</summary>
         public Vector Normal(double[] uv) => NXOpenFace.Normal;
     }
@@ -268,6 +278,13 @@ namespace Snap.NX
         public static new Spline Wrap(NXOpen.Tag tag) => new Spline((NXOpen.Spline)NXObjectManager.Get(tag));
 
         public static implicit operator NXOpen.Spline(Spline spline) => (NXOpen.Spline)spline?.NXOpenCurve;
+    }
+
+    public class Line : Curve
+    {
+        internal Line(NXOpen.Line line) : base(line) { }
+
+        public NXOpen.Line NXOpenLine => (NXOpen.Line)NXOpenTaggedObject;
     }
 
     /// <summary>An arc's parameter is its angle in degrees from the X axis of its matrix.</summary>
@@ -333,6 +350,15 @@ namespace Snap.NX
                 foreach (NXOpen.Body body in bodyFeature.GetBodies()) body.Feature = null;
             Delete();
         }
+    }
+
+    public class Block : Feature
+    {
+        internal Block(NXOpen.Features.Block block) : base(block) { }
+
+        public static new Block Wrap(NXOpen.Tag tag) => new Block((NXOpen.Features.Block)NXObjectManager.Get(tag));
+
+        public Face[] Faces => ((NXOpen.Features.Block)NXOpenTaggedObject).GetBodies().SelectMany(body => body.GetFaces()).Select(face => new Face(face)).ToArray();
     }
 }
 
