@@ -561,6 +561,14 @@ namespace NXOpen.Features
     public class BooleanFeature : BodyFeature { }
 
     [Serializable]
+    public class FeatureGroup : Feature
+    {
+        internal List<Feature> Members { get; } = new List<Feature>();
+
+        public void AddMembersWithRelocation(Feature[] features, bool relocateToGroup, bool afterGroup) => Members.AddRange(features);
+    }
+
+    [Serializable]
     public class BooleanBuilder : FeatureBuilder
     {
         public Feature.BooleanType Operation { get; set; }

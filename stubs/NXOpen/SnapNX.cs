@@ -375,6 +375,7 @@ namespace Snap.UI
         /// <summary>
         /// What the person picks comes from NXOpen.Answers: objects or an array of them (Ok), a
         /// Response (Back, Cancel), or nothing (Cancel). Picks the filter does not allow are dropped.
+        /// A pair (object, Position) is a pick made by clicking at that point.
         /// </summary>
         public class Dialog
         {
@@ -403,9 +404,15 @@ namespace Snap.UI
                 Console.WriteLine(Cue);
                 object answer = NXOpen.Answers.Next();
                 if (answer is Response response) return new Result(response, new NX.NXObject[0]);
+                var pickedPoint = new Position();
+                if (answer is System.Runtime.CompilerServices.ITuple pick && pick.Length == 2 && pick[1] is Position point)
+                {
+                    answer = pick[0];
+                    pickedPoint = point;
+                }
                 NXOpen.NXObject[] picks = (answer as IEnumerable<NXOpen.NXObject> ?? new[] { answer as NXOpen.NXObject }).Where(o => o != null && Allowed(o)).ToArray();
                 if (picks.Length == 0) return new Result(Response.Cancel, new NX.NXObject[0]);
-                return new Result(Response.Ok, (AllowMultiple ? picks : picks.Take(1)).Select(o => NX.NXObject.Wrap(o.Tag)).ToArray());
+                return new Result(Response.Ok, (AllowMultiple ? picks : picks.Take(1)).Select(o => NX.NXObject.Wrap(o.Tag)).ToArray()) { PickedPoint = pickedPoint };
             }
 
             private bool Allowed(NXOpen.NXObject nxObject) => _filter.Length == 0 || _filter.Any(combo => Kind(nxObject) == combo.Type &&
@@ -435,6 +442,9 @@ namespace Snap.UI
             public NX.NXObject[] Objects { get; }
 
             public NX.NXObject Object => Objects.FirstOrDefault();
+
+            /// <summary>Where the person clicked to pick.</summary>
+            public Position PickedPoint { get; internal set; }
         }
     }
 }

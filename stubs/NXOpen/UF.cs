@@ -312,6 +312,16 @@ namespace NXOpen.UF
         /// <summary>Features are made with their results at once, so there is nothing to update.</summary>
         public void Update() { }
 
+        /// <summary>A feature group of that name holding the features, in the part of the first.</summary>
+        public void CreateSetOfFeature(string name, Tag[] features, int count, int hide, out Tag set)
+        {
+            var members = features.Take(count).Select(UFSession.Get<Features.Feature>).ToArray();
+            var group = new Features.FeatureGroup();
+            group.SetName(name);
+            group.AddMembersWithRelocation(members, false, false);
+            set = members[0].OwningPart.Features.Add(group).Tag;
+        }
+
         /// <summary>A curve along the edge (as placed), in the part that holds the edge.</summary>
         public void CreateCurveFromEdge(Tag edge, out Tag curve)
         {

@@ -59,8 +59,6 @@ namespace TalvaZa.Tests
             Globals.TheSession.Parts.CloseAll(BasePart.CloseModified.CloseModified, null);
         }
 
-        private static Control Named(Control form, string name) => ControlsOf(form).Single(control => control.Name == name);
-
         /// <summary>
         /// Shows the form, picks the job in the tab's picker and presses its Execute. Mono lists the
         /// job folders with '/' before their names, which no job-folder pattern matches, so the
@@ -70,9 +68,9 @@ namespace TalvaZa.Tests
         {
             Run(CloneAssembly.StaticInstance);
             Form form = CloneAssembly.StaticInstance.Form;
-            ((TabControl)Named(form, "tabControl1")).SelectTab(tab);
-            ((RadioButton)Named(form, option)).Checked = true;
-            var jobPicker = (JobPicker)Named(form, picker);
+            Named<TabControl>(form, "tabControl1").SelectTab(tab);
+            Named<RadioButton>(form, option).Checked = true;
+            var jobPicker = Named<JobPicker>(form, picker);
             typeof(JobPicker).GetProperty("SelectedJob").SetValue(jobPicker, GFolder.Create(@"G:\ATS\123456"));
             typeof(JobPicker).GetProperty("IsJobSelected").SetValue(jobPicker, true);
             Button execute = ControlsOf(jobPicker).OfType<Button>().Single(button => button.Text == "Execute");
@@ -125,7 +123,7 @@ namespace TalvaZa.Tests
         {
             LayOutSeeds();
             Run(CloneAssembly.StaticInstance);
-            var tree = (TreeView)Named(CloneAssembly.StaticInstance.Form, "treeView1");
+            var tree = Named<TreeView>(CloneAssembly.StaticInstance.Form, "treeView1");
             MethodInfo click = typeof(TreeView).GetMethod("OnNodeMouseClick", BindingFlags.Instance | BindingFlags.NonPublic);
             click.Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes["Add Shoe"], MouseButtons.Left, 1, 0, 0) });
             click.Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes["shoe"].Nodes["Add Op"], MouseButtons.Left, 1, 0, 0) });

@@ -59,6 +59,10 @@ namespace TalvaZa.Tests
             timer.Start();
         }
 
+        /// <summary>The control of that name on the form.</summary>
+        protected static T Named<T>(System.Windows.Forms.Control form, string name) where T : System.Windows.Forms.Control =>
+            (T)ControlsOf(form).Single(control => control.Name == name);
+
         protected static IEnumerable<System.Windows.Forms.Control> ControlsOf(System.Windows.Forms.Control control) =>
             control.Controls.Cast<System.Windows.Forms.Control>().SelectMany(child => new[] { child }.Concat(ControlsOf(child)));
 

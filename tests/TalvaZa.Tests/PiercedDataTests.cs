@@ -45,8 +45,6 @@ namespace TalvaZa.Tests
             return NewPart(Op010 + "lsp.prt");
         }
 
-        private static T Named<T>(Form form, string name) where T : Control => (T)ControlsOf(form).Single(control => control.Name == name);
-
         /// <summary>
         /// Lays out the seeds and an lsp with two round slugs of one size (diameters 8 and 8.00001)
         /// whose tops are at (10, 20, 5) and (30, 20, 5), shows the form, picks their top faces with

@@ -69,9 +69,16 @@ namespace TalvaZa.UFuncs.DrainHoleCreator
        Revision("1.4.2", "Will not affect drain holes created and are already in a feature group."),
      RevisionEntry("10","2021","02","17"),
         Revision("10.1", "Revision Log Created for NX 1919.")]
-    public class Program: UFuncWithForm<MainForm1>
+    public class Program: UFunc
     {
         [Singleton] public static Program StaticInstance { get; } = new Program();
+
+        // Execute shows the form Execute1 builds, and the library stays loaded while it is open.
+        public Program() : base()
+        {
+            ExecuteUFunc += (sender, args) => Execute1();
+            UnloadOption = (NXOpen.Session.LibraryUnloadOption)GetUnloadOption();
+        }
 
         // Builds the settings first, then opens the form seeded from those same values, so the
         // form and the model start out in agreement.
