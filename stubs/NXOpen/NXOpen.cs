@@ -133,6 +133,8 @@ namespace NXOpen
         public bool HasUserAttribute(string title, AttributeType type, int index) =>
             Attributes.Any(a => a.Title == title && (type == AttributeType.Any || a.Type == type));
 
+        public void SetUserAttribute(string title, int index, string value, Update.Option option) => SetAttribute(Attributes, title, value);
+
         public string GetUserAttributeAsString(string title, AttributeType type, int index) =>
             Attributes.Where(a => a.Title == title).Select(a => a.StringValue).FirstOrDefault() ??
             throw NXException.Create(512008);

@@ -34,10 +34,16 @@ namespace NXOpen
 
         public void SetCanCreateAltrep(bool canCreateAltrep) { }
 
+        /// <summary>The new part, written at its path at once as in the host.</summary>
         internal override NXObject CommitObject()
         {
             PartCollection parts = Session.GetSession().Parts;
-            Part part = parts.Add(new Part(NewFileName, Units));
+            // A template found in the host's template folder (UGII_TEMPLATE_DIR) is the new part's seed.
+            string template = UseBlankTemplate || TemplateFileName == null ? null
+                : System.IO.Path.Combine(Environment.GetEnvironmentVariable("UGII_TEMPLATE_DIR") ?? "", TemplateFileName);
+            Part part = template != null && System.IO.File.Exists(template) ? (Part)BasePart.ReadFrom(template) : new Part(NewFileName, Units);
+            part.FullPath = PartCollection.HostPath(NewFileName);
+            parts.Add(part).Save(BasePart.SaveComponents.False, BasePart.CloseAfterSave.False);
             if (MakeDisplayedPart) parts.SetDisplay(part, false, false, out PartLoadStatus _);
             return part;
         }
@@ -155,6 +161,30 @@ namespace NXOpen.Drawings
         /// <summary>Display only: opening a sheet draws nothing here.</summary>
         public void Open() { }
     }
+
+    public class DrawingSheetCollection : PartObjects<DrawingSheet>
+    {
+        internal DrawingSheetCollection(BasePart part) : base(part) { }
+
+        public DrawingSheetBuilder DrawingSheetBuilder(DrawingSheet drawingSheet) => new DrawingSheetBuilder(Part);
+    }
+
+    /// <summary>A new, empty sheet of the name given.</summary>
+    public class DrawingSheetBuilder : Builder
+    {
+        private readonly BasePart _part;
+
+        internal DrawingSheetBuilder(BasePart part) => _part = part;
+
+        public string Name { get; set; }
+
+        internal override NXObject CommitObject()
+        {
+            var sheet = _part.Add(new DrawingSheet());
+            sheet.SetName(Name);
+            return sheet;
+        }
+    }
 }
 
 namespace NXOpen.Assemblies
@@ -192,9 +222,9 @@ namespace NXOpen.Assemblies
     [Serializable]
     public class CreateNewComponentBuilder : Builder
     {
-        public enum ComponentReferenceSetType { EntirePartOnly, Named }
+        public enum ComponentReferenceSetType { EntirePartOnly, Named, Other }
         public enum ComponentOriginType { Work, Absolute }
-        public enum ComponentLayerOptionType { Original, Work, AsSpecified }
+        public enum ComponentLayerOptionType { Original, Work, AsSpecified, UserDefined }
 
         private readonly BasePart _part;
 
@@ -205,11 +235,12 @@ namespace NXOpen.Assemblies
         public string ReferenceSetName { get; set; }
         public ComponentOriginType ComponentOrigin { get; set; }
         public ComponentLayerOptionType LayerOption { get; set; }
-        public List<DisplayableObject> ObjectForNewComponent { get; } = new List<DisplayableObject>();
+        public int LayerNumber { get; set; }
+        public SelectDisplayableObjectList ObjectForNewComponent { get; } = new SelectDisplayableObjectList();
         public bool OriginalObjectsDeleted { get; set; }
         public FileNew NewFile { get; set; }
 
-        /// <summary>The objects go (or are copied, for curves) into a new part, in the named reference set, added as a component.</summary>
+        /// <summary>The objects go (or are copied, for curves) into a new part, written with them, in the named reference set, added as a component.</summary>
         internal override NXObject CommitObject()
         {
             var part = (Part)NewFile.Commit();
@@ -226,8 +257,32 @@ namespace NXOpen.Assemblies
                 set.AddObjectsToReferenceSet(moved.ToArray());
             }
             string referenceSet = ReferenceSet == ComponentReferenceSetType.Named ? ReferenceSetName : "Entire Part";
-            return _part.ComponentAssembly.AddComponent(part, referenceSet, NewComponentName, new Point3d(), Orientation.Identity, _part.Layers.WorkLayer, out PartLoadStatus _);
+            part.Save(BasePart.SaveComponents.False, BasePart.CloseAfterSave.False);
+            int layer = LayerOption == ComponentLayerOptionType.UserDefined ? LayerNumber : _part.Layers.WorkLayer;
+            return _part.ComponentAssembly.AddComponent(part, referenceSet, NewComponentName, new Point3d(), Orientation.Identity, layer, out PartLoadStatus _);
         }
+    }
+
+    [Serializable]
+    public class SelectDisplayableObjectList : IEnumerable<DisplayableObject>
+    {
+        private readonly List<DisplayableObject> _objects = new List<DisplayableObject>();
+
+        public bool Add(DisplayableObject displayableObject)
+        {
+            _objects.Add(displayableObject);
+            return true;
+        }
+
+        public bool Add(DisplayableObject[] displayableObjects)
+        {
+            _objects.AddRange(displayableObjects);
+            return true;
+        }
+
+        public IEnumerator<DisplayableObject> GetEnumerator() => _objects.GetEnumerator();
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     [Serializable]

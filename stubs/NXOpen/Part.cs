@@ -52,7 +52,7 @@ namespace NXOpen
 
         internal IEnumerable<T> OfType<T>() => Objects.OfType<T>();
 
-        public string FullPath { get; private set; }
+        public string FullPath { get; internal set; }
 
         /// <summary>The file name without folder and extension, whichever separator the path uses.</summary>
         public string Leaf => LeafOf(FullPath);
@@ -115,7 +115,7 @@ namespace NXOpen
 
         public ModelingViewCollection ModelingViews => new ModelingViewCollection(this);
 
-        public PartObjects<Drawings.DrawingSheet> DrawingSheets => new PartObjects<Drawings.DrawingSheet>(this);
+        public Drawings.DrawingSheetCollection DrawingSheets => new Drawings.DrawingSheetCollection(this);
 
         public AssemblyManager AssemblyManager => new AssemblyManager(this);
 

@@ -333,6 +333,16 @@ namespace NXOpen
         public void LockAccess() => _status = Status.Locked;
 
         public void UnlockAccess() => _status = Status.Unlocked;
+
+        public NXMessageBox NXMessageBox { get; } = new NXMessageBox();
+    }
+
+    /// <summary>A message box prints its title and message; nothing waits for a click.</summary>
+    public class NXMessageBox
+    {
+        public enum DialogType { Error, Information, Question, Warning }
+
+        public void Show(string title, DialogType type, string message) => Console.WriteLine($"{title}: {message}");
     }
 }
 

@@ -26,6 +26,11 @@ namespace Snap
             set => NXOpen.Session.GetSession().Parts.SetWork(value);
         }
 
+        public static NXOpen.Part NXOpenWorkPart => NXOpen.Session.GetSession().Parts.Work;
+
+        /// <summary>The unit of the work part.</summary>
+        public static NX.Unit PartUnit => NXOpenWorkPart.PartUnits == NXOpen.BasePart.Units.Millimeters ? NX.Unit.Millimeter : NX.Unit.Inch;
+
         public static Orientation WcsOrientation => NXOpen.Session.GetSession().Parts.Display.WCS.Matrix;
 
         /// <summary>The layer states of the work part.</summary>
@@ -88,6 +93,8 @@ namespace Snap.NX
             internal SubType? SubType { get; }
         }
     }
+
+    public enum Unit { Millimeter, Inch }
 
     public interface ICurve
     {
@@ -175,6 +182,8 @@ namespace Snap.NX
         public NXOpen.Assemblies.Component NXOpenComponent => (NXOpen.Assemblies.Component)NXOpenTaggedObject;
 
         public static new Component Wrap(NXOpen.Tag tag) => new Component((NXOpen.Assemblies.Component)NXObjectManager.Get(tag));
+
+        public Component[] Children => NXOpenComponent.GetChildren().Select(c => new Component(c)).ToArray();
 
         public Component[] Descendants => new[] { this }.Concat(NXOpenComponent.GetDescendants().Select(c => new Component(c))).ToArray();
 
