@@ -87,6 +87,9 @@ namespace NXOpen.Assemblies
 
         public void ReplaceReferenceSet(Component component, string referenceSet) => component.ReferenceSet = referenceSet;
 
+        /// <summary>The component of its parent's part that the occurrence stands for.</summary>
+        public Component MapComponentFromParent(Component component) => component.Instance;
+
         /// <summary>The components are suppressed while the expression's value is not 0.</summary>
         public void SuppressComponents(Component[] components, Arrangement[] arrangements, string expression)
         {

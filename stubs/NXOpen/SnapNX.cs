@@ -183,6 +183,8 @@ namespace Snap.NX
 
         public static new Component Wrap(NXOpen.Tag tag) => new Component((NXOpen.Assemblies.Component)NXObjectManager.Get(tag));
 
+        public Part Prototype => (NXOpen.Part)NXOpenComponent.Prototype;
+
         public Component[] Children => NXOpenComponent.GetChildren().Select(c => new Component(c)).ToArray();
 
         public Component[] Descendants => new[] { this }.Concat(NXOpenComponent.GetDescendants().Select(c => new Component(c))).ToArray();

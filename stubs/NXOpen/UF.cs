@@ -401,11 +401,12 @@ namespace NXOpen.UF
             embossed = false;
         }
 
-        /// <summary>The reference sets of its part that hold the object.</summary>
+        /// <summary>The reference sets of its part that hold the object (for an occurrence, the object it stands for).</summary>
         public void AskRefSets(Tag nxObject, out int count, out Tag[] referenceSets)
         {
             var o = UFSession.Get<NXObject>(nxObject);
-            referenceSets = o.OwningPart.GetAllReferenceSets().Where(r => r.Members.Contains(o)).Select(r => r.Tag).ToArray();
+            NXObject member = o is Component component ? component.Instance : (NXObject)o.Prototype;
+            referenceSets = member.OwningPart.GetAllReferenceSets().Where(r => r.Members.Contains(member)).Select(r => r.Tag).ToArray();
             count = referenceSets.Length;
         }
 

@@ -92,7 +92,7 @@ namespace TalvaZa.UFuncs.AssemblyWavelink
         /// Returns the reference set names present in every component's prototype, e.g. {BODY, TAP}
         /// and {BODY} give {BODY}. An empty input throws on components[0].
         /// </summary>
-        protected static IEnumerable<string> MergeStrings(IEnumerable<Snap.NX.Component> snapComponents)
+        protected internal static IEnumerable<string> MergeStrings(IEnumerable<Snap.NX.Component> snapComponents)
         {
             Snap.NX.Component[] components = snapComponents.ToArray();
             var referenceSetNames = components[0].Prototype.NXOpenPart.GetAllReferenceSets().Select(str => str.Name);

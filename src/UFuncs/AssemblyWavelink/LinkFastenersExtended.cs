@@ -60,17 +60,17 @@ namespace TalvaZa.UFuncs.AssemblyWavelink
 
         public void ReplaceFastenersPreRefset(string screwRefset, string dowelRefset, params Component[] snapToolComponents)
         {
-            // Materialised once so both replacements act on the same components, found before any
-            // reference set changes.
+            // Materialised once so both replacements act on components found before any reference
+            // set changes: the dowels ("dwl") take the dowel set and the rest the screw set.
             Component[] screws = this.GetValidFastenerChildren(snapToolComponents).Select(screw => screw).ToArray();
             // A null or empty name leaves these components on their current reference set.
             if (!String.IsNullOrEmpty(screwRefset))
             {
-                Globals._DisplayPart.ComponentAssembly.ReplaceReferenceSetInOwners(screwRefset, screws); //not BODY
+                Globals._DisplayPart.ComponentAssembly.ReplaceReferenceSetInOwners(screwRefset, screws.Where(screw => !screw.DisplayName.Contains("dwl")).ToArray()); //not BODY
             }
             if (!String.IsNullOrEmpty(dowelRefset))
             {
-                Globals._DisplayPart.ComponentAssembly.ReplaceReferenceSetInOwners(dowelRefset, screws); //not BODY
+                Globals._DisplayPart.ComponentAssembly.ReplaceReferenceSetInOwners(dowelRefset, screws.Where(dowel => dowel.DisplayName.Contains("dwl")).ToArray()); //not BODY
             }
         }
 

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using NXOpen;
 using NXOpen.UF;
 using NXOpen.Utilities;
-using NXOpen.CAE;
 using NXOpen.Assemblies;
 using NXOpenUI;
 using System.Drawing;

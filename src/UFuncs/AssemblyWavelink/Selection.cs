@@ -38,7 +38,7 @@ namespace TalvaZa.UFuncs.AssemblyWavelink
 			// wrapped as a Snap component before it is tested.
 			if (predicate != null) nxPredicate = x => predicate(Snap.NX.Component.Wrap(x.Tag));
 			// The component mask is passed explicitly so that only components can be picked.
-			var nxocmps = TypeMulti<NXOpen.Assemblies.Component>(nxPredicate, scope, keepHighlighed, prompt, Masks.ComponentMask);
+			var nxocmps = TypeMulti<NXOpen.Assemblies.Component>(nxPredicate, scope, keepHighlighed, prompt, Constants.ComponentMask);
 			// Results are wrapped again by tag, so the returned objects are new wrappers.
 			return nxocmps.Select(c => Snap.NX.Component.Wrap(c.Tag)).ToList();
 		}
