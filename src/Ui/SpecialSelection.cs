@@ -55,6 +55,26 @@ namespace TalvaZa
             return objects;
         }
 
+        /// <summary>
+        /// Cancelling gives null.
+        /// </summary>
+        public T SelectSingle()
+        {
+            Tag selected;
+            try
+            {
+                Globals.TheUFSession.Ui.LockUgAccess(UFConstants.UF_UI_FROM_CUSTOM);
+                Globals.TheUFSession.Ui.SelectWithSingleDialog(_prompt, _prompt, _scope, Initialize, IntPtr.Zero, out _, out selected, null, out _);
+            }
+            finally
+            {
+                Globals.TheUFSession.Ui.UnlockUgAccess(UFConstants.UF_UI_FROM_CUSTOM);
+            }
+            var nxObject = selected == Tag.Null ? null : (T)NXObjectManager.Get(selected);
+            if (!_keepHighlighted) nxObject?.Unhighlight();
+            return nxObject;
+        }
+
         private int Initialize(IntPtr select, IntPtr userData)
         {
             if (_masks.Length > 0)

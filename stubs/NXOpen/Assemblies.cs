@@ -229,6 +229,15 @@ namespace NXOpen.Assemblies
 
         public AttributeInformation[] GetInstanceUserAttributes() => InstanceAttributes.ToArray();
 
+        public bool HasInstanceUserAttribute(string title, AttributeType type, int index) => InstanceAttributes.Any(a => a.Title == title);
+
+        public string GetInstanceUserAttributeAsString(string title, AttributeType type, int index) =>
+            InstanceAttributes.Where(a => a.Title == title).Select(a => a.StringValue).FirstOrDefault() ?? throw NXException.Create(512008);
+
+        /// <summary>"COMPONENT name n": the n-th child of that display name of its parent, as FindObject reads it.</summary>
+        public string JournalIdentifier =>
+            $"COMPONENT {DisplayName} {(Parent?.GetChildren() ?? new[] { this }).Where(c => c.DisplayName == DisplayName).ToList().IndexOf(this) + 1}";
+
         public void DeleteInstanceUserAttribute(AttributeType type, string title, bool deleteEntireArray, Update.Option option) =>
             InstanceAttributes.RemoveAll(a => a.Title == title);
 

@@ -376,6 +376,11 @@ namespace NXOpen.Features
         /// <summary>Display only: the originals are kept as they are.</summary>
         public bool HideOriginal { get; set; }
 
+        public double AngleTolerance { get; set; }
+
+        /// <summary>The component occurrences the bodies are linked from; the bodies picked are occurrences already.</summary>
+        public void SetSourcePartOccurrences(TaggedObject[] sourcePartOccurrences) { }
+
         public ScCollector ExtractBodyCollector { get; private set; } = new ScCollector();
 
         public ScCollector FaceChain { get; } = new ScCollector();
@@ -561,6 +566,29 @@ namespace NXOpen.Features
     public class BooleanFeature : BodyFeature { }
 
     [Serializable]
+    public class SelectBodyList : IEnumerable<Body>
+    {
+        private readonly List<Body> _bodies = new List<Body>();
+
+        public bool Add(Body body)
+        {
+            _bodies.Add(body);
+            return true;
+        }
+
+        public IEnumerator<Body> GetEnumerator() => _bodies.GetEnumerator();
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>Which regions of the targets are kept: the whole targets here.</summary>
+    [Serializable]
+    public class BooleanRegionSelectBuilder
+    {
+        public void AssignTargets(TaggedObject[] targets) { }
+    }
+
+    [Serializable]
     public class FeatureGroup : Feature
     {
         internal List<Feature> Members { get; } = new List<Feature>();
@@ -577,7 +605,9 @@ namespace NXOpen.Features
 
         public Body Target { get; set; }
 
-        public List<Body> Targets { get; } = new List<Body>();
+        public SelectBodyList Targets { get; } = new SelectBodyList();
+
+        public BooleanRegionSelectBuilder BooleanRegionSelect { get; } = new BooleanRegionSelectBuilder();
 
         public ScCollector ToolBodyCollector { get; set; } = new ScCollector();
 
@@ -685,6 +715,8 @@ namespace NXOpen.Features
         public CompositeCurveBuilder CompositeCurveBuilder { get; } = new CompositeCurveBuilder();
 
         public ExtractFaceBuilder ExtractFaceBuilder { get; } = new ExtractFaceBuilder();
+
+        public bool CopyThreads { get; set; }
 
         internal override Feature NewFeature() => Type == Types.DatumLink ? (Feature)new WaveDatum() : new CompositeCurve();
 

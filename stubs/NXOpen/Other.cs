@@ -264,6 +264,28 @@ namespace NXOpen.Assemblies
     }
 
     [Serializable]
+    public class SelectComponentList : IEnumerable<Component>
+    {
+        private readonly List<Component> _components = new List<Component>();
+
+        public bool Add(Component component)
+        {
+            _components.Add(component);
+            return true;
+        }
+
+        public bool Add(DisplayableObject[] components)
+        {
+            _components.AddRange(components.Cast<Component>());
+            return true;
+        }
+
+        public IEnumerator<Component> GetEnumerator() => _components.GetEnumerator();
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    [Serializable]
     public class SelectDisplayableObjectList : IEnumerable<DisplayableObject>
     {
         private readonly List<DisplayableObject> _objects = new List<DisplayableObject>();
@@ -288,11 +310,12 @@ namespace NXOpen.Assemblies
     [Serializable]
     public class ReplaceComponentBuilder : Builder
     {
-        public enum ComponentNameOption { AsSpecified, FromFile, Maintain }
+        public enum ComponentNameOption { AsSpecified, FromFile, Maintain, AfterTheReplacementPart }
         public enum ComponentReferenceSet { Maintain, Original, Others }
 
         public ComponentNameOption ComponentNameType { get; set; }
-        public List<Component> ComponentsToReplace { get; } = new List<Component>();
+        public SelectComponentList ComponentsToReplace { get; } = new SelectComponentList();
+        public bool MaintainRelationships { get; set; }
         public string ComponentName { get; set; }
         public string ReplacementPart { get; set; }
         public bool ReplaceAllOccurrences { get; set; }

@@ -111,7 +111,11 @@ namespace NXOpen
 
         public Annotations.AnnotationManager Annotations => new Annotations.AnnotationManager(this);
 
-        public ViewCollection Views { get; } = new ViewCollection();
+        public ViewCollection Views => new ViewCollection(this);
+
+        public LayoutCollection Layouts => new LayoutCollection(this);
+
+        public Preferences.PartPreferences Preferences { get; } = new Preferences.PartPreferences();
 
         public ModelingViewCollection ModelingViews => new ModelingViewCollection(this);
 
@@ -229,8 +233,30 @@ namespace NXOpen
     [Serializable]
     public class ViewCollection
     {
+        private readonly BasePart _part;
+
+        internal ViewCollection(BasePart part) => _part = part;
+
         /// <summary>Display only: nothing is drawn here.</summary>
         public void Regenerate() { }
+
+        /// <summary>A new modeling view of that name, as the view given stands.</summary>
+        public View SaveAs(ModelingView view, string name, bool saveAsFirst, bool fitView) => _part.Add(new ModelingView { Name = name });
+    }
+
+    /// <summary>A layout of views; display only.</summary>
+    [Serializable]
+    public class Layout : NXObject
+    {
+        public void ReplaceView(ModelingView viewToReplace, ModelingView newView, bool adjustView) { }
+    }
+
+    public class LayoutCollection : PartObjects<Layout>
+    {
+        internal LayoutCollection(BasePart part) : base(part) { }
+
+        /// <summary>Every part has its layouts; one is made on first asking.</summary>
+        public new Layout FindObject(string name) => ToArray().FirstOrDefault(l => l.Name == name) ?? Part.Add(new Layout { Name = name });
     }
 
     /// <summary>The part's modeling views; a part starts with a TOP view as its work view.</summary>
@@ -240,6 +266,10 @@ namespace NXOpen
         internal ModelingViewCollection(BasePart part) : base(part) { }
 
         public ModelingView WorkView => ToArray().FirstOrDefault() ?? Part.Add(new ModelingView { Name = "TOP" });
+
+        /// <summary>The standard views are always there: one is made on first asking. Names are matched whatever their case.</summary>
+        public new ModelingView FindObject(string name) =>
+            ToArray().FirstOrDefault(v => string.Equals(v.Name, name, StringComparison.OrdinalIgnoreCase)) ?? Part.Add(new ModelingView { Name = name.ToUpper() });
     }
 
     [Serializable]
@@ -488,5 +518,44 @@ namespace NXOpen
                 State = state;
             }
         }
+    }
+}
+
+namespace NXOpen.Preferences
+{
+    [Serializable]
+    public class PartPreferences
+    {
+        public WorkPlane Workplane { get; } = new WorkPlane();
+    }
+
+    /// <summary>The work plane's grid: kept, nothing is drawn.</summary>
+    [Serializable]
+    public class WorkPlane
+    {
+        [Serializable]
+        public struct GridSize
+        {
+            public GridSize(double majorGridSpacing, int minorLinesPerMajor, int snapPointsPerMinor)
+            {
+                MajorGridSpacing = majorGridSpacing;
+                MinorLinesPerMajor = minorLinesPerMajor;
+                SnapPointsPerMinor = snapPointsPerMinor;
+            }
+
+            public double MajorGridSpacing { get; }
+            public int MinorLinesPerMajor { get; }
+            public int SnapPointsPerMinor { get; }
+        }
+
+        private GridSize _gridSize = new GridSize(1, 1, 1);
+
+        public bool SnapToGrid { get; set; }
+
+        public bool ShowGrid { get; set; }
+
+        public GridSize GetRectangularUniformGridSize() => _gridSize;
+
+        public void SetRectangularUniformGridSize(GridSize gridSize) => _gridSize = gridSize;
     }
 }

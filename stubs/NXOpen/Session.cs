@@ -41,6 +41,9 @@ namespace NXOpen
 
         public PartCleanup NewPartCleanup() => new PartCleanup();
 
+        /// <summary>There is a person at this session (answering from NXOpen.Answers).</summary>
+        public bool IsBatch => false;
+
         public DisplayManager DisplayManager { get; } = new DisplayManager();
 
         /// <summary>There are no applications here: the switch does nothing.</summary>
@@ -75,6 +78,9 @@ namespace NXOpen
     {
         private readonly List<TaggedObject> _deleteList = new List<TaggedObject>();
         private Update.FailureOption _failureOption = Update.FailureOption.Interrupt;
+
+        /// <summary>Features are made with their results at once, so there is nothing to hold back.</summary>
+        public void SetUpdateLock(bool locked) { }
 
         public int AddToDeleteList(TaggedObject taggedObject)
         {

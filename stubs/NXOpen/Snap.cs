@@ -151,6 +151,8 @@ namespace Snap
         };
 
         public static implicit operator Orientation(Matrix3x3 m) => new Orientation(m);
+
+        public Matrix3x3 Element => this;
     }
 }
 

@@ -58,6 +58,10 @@ namespace Snap
 
     public static class Create
     {
+        /// <summary>A coordinate system in the work part.</summary>
+        public static NX.CoordinateSystem CoordinateSystem(Position origin, Orientation orientation) =>
+            NXOpen.Session.GetSession().Parts.Work.CoordinateSystems.CreateCoordinateSystem(origin, orientation, false);
+
         /// <summary>A line in the work part.</summary>
         public static NX.Line Line(Position start, Position end) => new NX.Line(NXOpen.Session.GetSession().Parts.Work.Curves.CreateLine(start, end));
 
@@ -123,6 +127,14 @@ namespace Snap.NX
             set => ((NXOpen.DisplayableObject)NXOpenTaggedObject).Layer = value;
         }
 
+        public int Translucency
+        {
+            get => ((NXOpen.DisplayableObject)NXOpenTaggedObject).Translucency;
+            set => ((NXOpen.DisplayableObject)NXOpenTaggedObject).Translucency = value;
+        }
+
+        public Component OwningComponent => NXOpenTaggedObject.OwningComponent;
+
         public void Delete() => NXObjectManager.Delete(NXOpenTag);
 
         public static void Delete(params NXObject[] objects)
@@ -168,6 +180,14 @@ namespace Snap.NX
 
         public Component RootComponent => NXOpenPart.ComponentAssembly.RootComponent;
 
+        public Body[] Bodies => NXOpenPart.Bodies.ToArray().Select(body => new Body(body)).ToArray();
+
+        public string FullPath => NXOpenPart.FullPath;
+
+        /// <summary>Nothing is asked of the person here: modified parts close too.</summary>
+        public void Close(bool closeWholeTree, bool closeModified) =>
+            NXOpenPart.Close(closeWholeTree ? NXOpen.BasePart.CloseWholeTree.True : NXOpen.BasePart.CloseWholeTree.False, NXOpen.BasePart.CloseModified.CloseModified, null);
+
         public void Save() => NXOpenPart.Save(NXOpen.BasePart.SaveComponents.False, NXOpen.BasePart.CloseAfterSave.False);
 
         public static implicit operator Part(NXOpen.Part part) => part == null ? null : new Part(part);
@@ -184,6 +204,24 @@ namespace Snap.NX
         public static new Component Wrap(NXOpen.Tag tag) => new Component((NXOpen.Assemblies.Component)NXObjectManager.Get(tag));
 
         public Part Prototype => (NXOpen.Part)NXOpenComponent.Prototype;
+
+        public Position Position
+        {
+            get
+            {
+                NXOpenComponent.GetPosition(out NXOpen.Point3d origin, out NXOpen.Matrix3x3 _);
+                return origin;
+            }
+        }
+
+        public Orientation Orientation
+        {
+            get
+            {
+                NXOpenComponent.GetPosition(out NXOpen.Point3d _, out NXOpen.Matrix3x3 orientation);
+                return orientation;
+            }
+        }
 
         public Component[] Children => NXOpenComponent.GetChildren().Select(c => new Component(c)).ToArray();
 
@@ -344,6 +382,8 @@ namespace Snap.NX
             output.ToAbsolute.Inverse().Apply(input.ToAbsolute.Apply(vector));
 
         public static implicit operator CoordinateSystem(NXOpen.CoordinateSystem csys) => csys == null ? null : new CoordinateSystem(csys);
+
+        public static implicit operator NXOpen.CoordinateSystem(CoordinateSystem csys) => csys?.NXOpenCoordinateSystem;
     }
 
     public class Feature : NXObject
@@ -361,6 +401,23 @@ namespace Snap.NX
                 foreach (NXOpen.Body body in bodyFeature.GetBodies()) body.Feature = null;
             Delete();
         }
+    }
+
+    /// <summary>A linked or extracted body.</summary>
+    public class ExtractFace : Feature
+    {
+        internal ExtractFace(NXOpen.Features.ExtractFace extractFace) : base(extractFace) { }
+
+        public static new ExtractFace Wrap(NXOpen.Tag tag) => new ExtractFace((NXOpen.Features.ExtractFace)NXObjectManager.Get(tag));
+
+        public Body Body => ((NXOpen.Features.ExtractFace)NXOpenFeature).GetBodies().FirstOrDefault();
+
+        /// <summary>A builder that edits the feature.</summary>
+        public NXOpen.Features.ExtractFaceBuilder ExtractFaceBuilder => NXOpenFeature.OwningPart.Features.CreateExtractFaceBuilder(NXOpenFeature);
+
+        public static implicit operator ExtractFace(NXOpen.Features.ExtractFace extractFace) => extractFace == null ? null : new ExtractFace(extractFace);
+
+        public static implicit operator NXOpen.Features.ExtractFace(ExtractFace extractFace) => (NXOpen.Features.ExtractFace)extractFace?.NXOpenFeature;
     }
 
     public class Block : Feature
@@ -390,7 +447,7 @@ namespace Snap.UI
         /// </summary>
         public class Dialog
         {
-            public enum SelectionScope { AnyInAssembly, WorkPart, WorkPartAndOccurrence }
+            public enum SelectionScope { UseDefault, AnyInAssembly, WorkPart, WorkPartAndOccurrence }
 
             private ObjectTypes.TypeCombo[] _filter = new ObjectTypes.TypeCombo[0];
 
@@ -409,6 +466,8 @@ namespace Snap.UI
             public void SetFilter(params ObjectTypes.Type[] types) => SetFilter(types.Select(t => new ObjectTypes.TypeCombo(t)).ToArray());
 
             public void SetFilter(params ObjectTypes.TypeCombo[] typeCombos) => _filter = typeCombos;
+
+            public void SetFilter(ObjectTypes.Type type, ObjectTypes.SubType subType) => SetFilter(new ObjectTypes.TypeCombo(type, subType));
 
             public Result Show()
             {
@@ -457,5 +516,68 @@ namespace Snap.UI
             /// <summary>Where the person clicked to pick.</summary>
             public Position PickedPoint { get; internal set; }
         }
+    }
+}
+
+namespace Snap.UI
+{
+    /// <summary>
+    /// A dialog of blocks. What the person does comes from NXOpen.Answers: an item of a list box
+    /// (the pick, then OK), a Response (Back, Cancel), or nothing (Cancel).
+    /// </summary>
+    public class BlockForm
+    {
+        private readonly List<Block.General> _blocks = new List<Block.General>();
+
+        public string Title { get; set; }
+
+        public string Cue { get; set; }
+
+        public void AddBlocks(params Block.General[] blocks) => _blocks.AddRange(blocks);
+
+        public virtual void OnOK() { }
+
+        public virtual void OnApply() { }
+
+        public virtual void OnUpdate(Block.General changedBlock) { }
+
+        public Response Show()
+        {
+            Console.WriteLine(Cue);
+            object answer = NXOpen.Answers.Next();
+            if (answer is Response response) return response;
+            if (!(answer is string item)) return Response.Cancel;
+            foreach (Block.ListBox listBox in _blocks.OfType<Block.ListBox>())
+            {
+                listBox.SelectedItems = new[] { Array.IndexOf(listBox.ListItems, item) };
+                OnUpdate(listBox);
+            }
+            OnOK();
+            return Response.Ok;
+        }
+    }
+}
+
+namespace Snap.UI.Block
+{
+    public class General
+    {
+        public string Label { get; set; }
+
+        public bool Expanded { get; set; }
+    }
+
+    public class ListBox : General
+    {
+        public string[] ListItems { get; set; } = new string[0];
+
+        public bool ResizeHeightWithDialog { get; set; }
+
+        public bool SingleSelect { get; set; }
+
+        public int Height { get; set; }
+
+        /// <summary>The indexes picked; -1 for an item not in the list.</summary>
+        public int[] SelectedItems { get; set; } = new int[0];
     }
 }

@@ -52,6 +52,7 @@ namespace NXOpen.UF
         public UFDraw Draw { get; } = new UFDraw();
         public UFPs Ps { get; } = new UFPs();
         public UFClone Clone { get; } = new UFClone();
+        public UFView View { get; } = new UFView();
 
         internal static T Get<T>(Tag tag) where T : class => NXObjectManager.Get(tag) as T;
     }
@@ -262,6 +263,14 @@ namespace NXOpen.UF
 
     public class UFObj
     {
+        /// <summary>Solid bodies, faces and edges are of the solid type (subtypes 0, 2 and 3); components of the component type.</summary>
+        public void AskTypeAndSubtype(Tag nxObject, out int type, out int subtype)
+        {
+            object o = NXObjectManager.Get(nxObject);
+            type = o is Body || o is Face || o is Edge ? UFConstants.UF_solid_type : o is Component ? UFConstants.UF_component_type : 0;
+            subtype = o is Face ? 2 : o is Edge ? 3 : 0;
+        }
+
         [Serializable]
         public struct DispProps
         {
@@ -378,6 +387,22 @@ namespace NXOpen.UF
         private readonly Dictionary<IntPtr, Tuple<Part, Component>> _contexts = new Dictionary<IntPtr, Tuple<Part, Component>>();
         private int _lastContext;
 
+        /// <summary>An immediate child of the work part (or of the work component).</summary>
+        public void OccIsInWorkPart(Tag component, out bool isInWorkPart)
+        {
+            Component occurrence = UFSession.Get<Component>(component);
+            PartCollection parts = Session.GetSession().Parts;
+            isInWorkPart = occurrence.Parent != null && (parts.WorkComponent != null ? occurrence.Parent == parts.WorkComponent : occurrence.Parent.Parent == null && occurrence.OwningPart == parts.Work);
+        }
+
+        /// <summary>The object after the previous one (the first after Tag.Null) of those the occurrence's reference set shows; Tag.Null after the last.</summary>
+        public Tag CycleEntsInPartOcc(Tag partOccurrence, Tag previous)
+        {
+            List<NXObject> members = UFSession.Get<Component>(partOccurrence).Members().ToList();
+            int next = previous == Tag.Null ? 0 : members.FindIndex(m => m.Tag == previous) + 1;
+            return next < members.Count ? members[next].Tag : Tag.Null;
+        }
+
         /// <summary>The component of the parent's part that the occurrence stands for.</summary>
         public Tag AskInstOfPartOcc(Tag component) => UFSession.Get<Component>(component).Instance.Tag;
 
@@ -476,11 +501,11 @@ namespace NXOpen.UF
             ((Position)origin).Array.CopyTo(point, 0);
         }
 
-        /// <summary>The linked component as seen under the given occurrence: itself under its own root, else its occurrence there.</summary>
+        /// <summary>The linked component as seen under the given occurrence (or the root of a part given): itself under its own root, else its occurrence there.</summary>
         public void AskAssyCtxtPartOcc(Tag xform, Tag partOccurrence, out Tag component)
         {
             Component linked = UFSession.Get<Xform>(xform).Component;
-            var under = UFSession.Get<Component>(partOccurrence);
+            var under = UFSession.Get<Component>(partOccurrence) ?? UFSession.Get<BasePart>(partOccurrence).ComponentAssembly.RootComponent;
             if (under.Parent == null && linked.OwningPart == under.OwningPart) component = linked.Tag;
             else if (under.Prototype == linked.OwningPart) component = under.FindOccurrence(linked).Tag;
             else component = Tag.Null;
@@ -501,8 +526,13 @@ namespace NXOpen.UF
         public void AskLinkedFeatureGeom(Tag linkedFeature, out Tag geometry) =>
             geometry = UFSession.Get<ExtractFace>(linkedFeature).Sources.Select(b => ((NXObject)b.Prototype).Tag).DefaultIfEmpty(Tag.Null).First();
 
-        public void AskLinkedFeatureInfo(Tag geometry, out LinkedFeatureInfo info) =>
-            info = new LinkedFeatureInfo { source_part_name = UFSession.Get<NXObject>(geometry).OwningPart.Leaf };
+        /// <summary>The part of the linked feature's source (given the feature or the geometry it links).</summary>
+        public void AskLinkedFeatureInfo(Tag linkedFeature, out LinkedFeatureInfo info)
+        {
+            NXObject o = UFSession.Get<NXObject>(linkedFeature);
+            if (o is ExtractFace extractFace) o = (NXObject)extractFace.Sources.First().Prototype;
+            info = new LinkedFeatureInfo { source_part_name = o.OwningPart.Leaf };
+        }
 
         public void IsLinkBroken(Tag linkedFeature, out bool broken) => broken = !((ExtractFaceBuilder)UFSession.Get<ExtractFace>(linkedFeature).Spec).Associative;
 
@@ -598,5 +628,11 @@ namespace NXOpen.UF
                 for (int i = 0; i < components.Length; i++) components[i].PartPath = saved[i];
             }
         }
+    }
+
+    public class UFView
+    {
+        /// <summary>Display only: the view is turned to the coordinate system; nothing is drawn here.</summary>
+        public void SetViewMatrix(string viewName, int code, Tag csys, double[] matrix) { }
     }
 }

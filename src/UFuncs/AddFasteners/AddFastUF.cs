@@ -111,7 +111,7 @@ namespace TalvaZa.UFuncs.AddFasteners
                 Snap.NX.Body subtractionBody;
                 // When a dynamic block exists it wins over any layer 1 body. Without one, there
                 // must be exactly one layer 1 body in the display part, and zero or several throw.
-                if (dynamicBlock != null) subtractionBody = (Snap.NX.Body)(NXOpen.NXObject)Globals._WorkPart._DynamicBlock(); //if there is a dynamic block, we use that because there may be more than one Body on Layer 1.
+                if (dynamicBlock != null) subtractionBody = Globals._WorkPart._DynamicBlock().GetBodies()[0]; //if there is a dynamic block, we use that because there may be more than one Body on Layer 1.
                 else
                 {
                     var layerOneBodies = Snap.Globals.DisplayPart.Bodies.Where(body => body.Layer == 1).ToArray();
@@ -448,7 +448,7 @@ namespace TalvaZa.UFuncs.AddFasteners
         {
             try
             {
-                var nxObject = Globals._WorkPart.Tag == Globals._DisplayPart.Tag ? (Snap.NX.NXObject)(NXOpen.NXObject)Globals._WorkPart._DynamicBlock() : Snap.NX.NXObject.Wrap(Globals._WorkComponent.Tag);
+                var nxObject = Globals._WorkPart.Tag == Globals._DisplayPart.Tag ? (Snap.NX.NXObject)(NXOpen.NXObject)Globals._WorkPart._DynamicBlock().GetBodies()[0] : Snap.NX.NXObject.Wrap(Globals._WorkComponent.Tag);
                 if (makeTranslucent)
                 {
                     // Returning early when the object is already at 75 keeps the value saved

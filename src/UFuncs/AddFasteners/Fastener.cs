@@ -45,7 +45,7 @@ namespace TalvaZa.UFuncs.AddFasteners
             if (fileName._IsShcs()) return FastenerEnum.Shcs;
             if (fileName._IsDwl()) return FastenerEnum.Dowel;
             if (fileName._IsJckScrewTsg()) return FastenerEnum.JigJack;
-            if (fileName._IsJckScrewTsg()) return FastenerEnum.JackScrew;
+            if (fileName._IsJckScrew()) return FastenerEnum.JackScrew;
             throw new ArgumentException("Not a fastener.", nameof(path));
         }
 

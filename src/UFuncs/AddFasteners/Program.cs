@@ -15,9 +15,10 @@ namespace TalvaZa.UFuncs.AddFasteners
         [Revision("1.0.2", "Resets the reference sets used by layout files in a strip.")]
     [RevisionEntry( "10.0", "2021", "15", "22" )]
         [Revision("10.1", "Revision Log Created for NX 1919.")]
-    public class Program
+    public class Program : UFuncWithForm<MainFormAddFasteners>
     {
-        
+        [Singleton]
+        public static Program StaticInstance { get; } = new Program();
 
         /// <summary>
         /// Holds the handle of a work-part-changed handler. GetUnloadOption removes the handler by

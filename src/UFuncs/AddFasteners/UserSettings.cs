@@ -31,7 +31,7 @@ namespace TalvaZa.UFuncs.AddFasteners
 
         public static bool IsIndexValid(int index)
         {
-            return index >= 0 || !(index > 9);
+            return index >= 0 && !(index > 9);
         }
 
         public static int GridSpacingIndex

@@ -700,7 +700,7 @@ namespace TalvaZa.UFuncs.AddFasteners1
                     currentLine = sr.ReadLine();
 
 
-                    CheckDelimeter(path, start, end);
+                    CheckDelimeter(path, start, currentLine);
 
                     // Lines between the markers are collected unchanged, including blank ones, and
                     // the end marker itself is left out.
@@ -1178,9 +1178,9 @@ namespace TalvaZa.UFuncs.AddFasteners1
                 if (!IsValidDiameter(diameter, unit)) throw new InvalidOperationException();
             }
 
-            string[] data = GetShcsLengths(diameter, unit, preferred);
+            string row = GetShcs(unit).First(s => s.Replace("*", "").StartsWith(diameter + " "));
             
-            return null;
+            return row.Substring(row.IndexOf(' ') + 1).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 
         }
 

@@ -6,7 +6,7 @@ namespace TalvaZa.UFuncs.AddFasteners1
     [UFunc("AddFasteners1")]
     [RevisionEntry("1.0", "2017", "06", "12")]
     [Revision("1.0.1", "Revision Log Created for NX 9")]
-    public class Program : UFuncWithForm<MainForm>
+    public class Program : UFuncWithForm<AddFasteners.MainFormAddFasteners>
     {
         #region Constructors
 

@@ -18,7 +18,7 @@ namespace TalvaZa.UFuncs.AddFasteners1
             set => Properties.Settings.Default.CheckGrid = value;
         }
         public static src.UFuncs.AddFasteners1.SettingsCycladd CycleAdd { get => src.UFuncs.AddFasteners1.SettingsCycladd.CycleAdd; set { } }
-        public static bool IsIndexValid(int index) => index >= 0 || index <= 9;
+        public static bool IsIndexValid(int index) => index >= 0 && index <= 9;
 
         public static int GridSpacingIndex
         {

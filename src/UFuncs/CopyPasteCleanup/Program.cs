@@ -14,6 +14,7 @@ using static NXOpen.Update;
 using Snap;
 using Snap.NX;
 using Component = NXOpen.Assemblies.Component;
+using ExtractFace = NXOpen.Features.ExtractFace;
 
 
 namespace TalvaZa.UFuncs.CopyPasteCleanup
