@@ -11,6 +11,16 @@ namespace TalvaZa.Extensions
 
         public static Vector _UnitVector(this Vector vector) => vector.Unitize();
 
+        /// <summary>
+        /// A direction in the coordinates of one component, mirrored across the plane and given in
+        /// the coordinates of the other.
+        /// </summary>
+        public static Vector _MirrorMap(this Vector vector, Snap.Geom.Surface.Plane plane, NXOpen.Assemblies.Component fromComponent, NXOpen.Assemblies.Component toComponent) =>
+            vector._MapFromComponentToAbsolute(fromComponent)._Mirror(plane)._MapFromCsysToCsys(Orientation.Identity, toComponent._Orientation());
+
+        public static Vector _MirrorMap(this NXOpen.Vector3d vector, Snap.Geom.Surface.Plane plane, NXOpen.Assemblies.Component fromComponent, NXOpen.Assemblies.Component toComponent) =>
+            ((Vector)vector)._MirrorMap(plane, fromComponent, toComponent);
+
         public static bool _IsPerpendicularTo(this Vector vector1, Vector vector2, double tolerance) =>
             Math.Abs(vector1._UnitVector()._DotProduct(vector2._UnitVector())) <= tolerance;
 

@@ -220,6 +220,9 @@ namespace NXOpen.Features
         /// <summary>Takes the place of the original's section or collector in a pasted copy.</summary>
         internal virtual void Match(NXObject entity) { }
 
+        /// <summary>How many references a pasted copy is matched with.</summary>
+        internal virtual int ReferenceCount => 1;
+
         /// <summary>The feature's single body, made on the first commit.</summary>
         internal Body Body(bool solid = true) => ((BodyFeature)Feature).GetBodies().FirstOrDefault() ?? Features.AddBody(Feature, new Body(solid));
 
@@ -232,6 +235,8 @@ namespace NXOpen.Features
         }
 
         public Feature GetFeature() => Feature;
+
+        public Feature CommitFeature() => (Feature)Commit();
     }
 
     [Serializable]
@@ -307,10 +312,20 @@ namespace NXOpen.Features
 
         public void AllowSelfIntersectingSection(bool allow) { }
 
+        public double DistanceTolerance { get; set; }
+
+        public GeometricUtilities.SmartVolumeProfileBuilder SmartVolumeProfile { get; } = new GeometricUtilities.SmartVolumeProfileBuilder();
+
+        public bool ParentFeatureInternal { get; set; }
+
+        /// <summary>A pasted extrude takes the section (first) and the direction (second) matched.</summary>
         internal override void Match(NXObject entity)
         {
             if (entity is Section section) Section = section;
+            if (entity is Direction direction) Direction = direction;
         }
+
+        internal override int ReferenceCount => 2;
 
         internal override Feature NewFeature() => new Extrude();
 
@@ -444,6 +459,41 @@ namespace NXOpen.Features
         }
 
         internal override Feature NewFeature() => new EdgeBlend();
+
+        public int GetNumberOfValidChainsets() => _chainsets.Count;
+
+        public enum Overlap { AnyConvexityRollOver, MixedConvexity, AnyConvexity }
+        public enum OrderOfBlending { ConvexFirst, ConcaveFirst }
+        public enum Setback { SeparateFromCorner, IncludeWithCorner }
+        public enum FaceContinuity { Tangent, Curvature }
+
+        public double Tolerance { get; set; }
+        public bool AllInstancesOption { get; set; }
+        public bool RemoveSelfIntersection { get; set; }
+        public bool PatchComplexGeometryAreas { get; set; }
+        public bool LimitFailingAreas { get; set; }
+        public bool ConvexConcaveY { get; set; }
+        public bool RollOverSmoothEdge { get; set; }
+        public bool RollOntoEdge { get; set; }
+        public bool MoveSharpEdge { get; set; }
+        public bool TrimmingOption { get; set; }
+        public Overlap OverlapOption { get; set; }
+        public OrderOfBlending BlendOrder { get; set; }
+        public Setback SetbackOption { get; set; }
+        public FaceContinuity BlendFaceContinuity { get; set; }
+        public GeometricUtilities.BlendLimitsData LimitsListData { get; } = new GeometricUtilities.BlendLimitsData();
+
+        /// <summary>A pasted blend takes its chainsets' collectors in order.</summary>
+        internal override void Match(NXObject entity)
+        {
+            if (!(entity is ScCollector collector)) return;
+            int next = _matched++ % _chainsets.Count;
+            _chainsets[next] = Tuple.Create(collector, _chainsets[next].Item2);
+        }
+
+        private int _matched;
+
+        internal override int ReferenceCount => _chainsets.Count;
     }
 
     [Serializable]
@@ -793,6 +843,33 @@ namespace NXOpen.GeometricUtilities
     public class Offset
     {
         public Type Option { get; set; }
+
+        public Expression StartOffset { get; } = new Expression();
+
+        public Expression EndOffset { get; } = new Expression();
+    }
+
+    [Serializable]
+    public class BlendLimitsData { }
+
+    [Serializable]
+    public class SmartVolumeProfileBuilder
+    {
+        public enum CloseProfileRuleType { Fci, Fcu }
+
+        public bool OpenProfileSmartVolumeOption { get; set; }
+
+        public CloseProfileRuleType CloseProfileRule { get; set; }
+    }
+
+    [Serializable]
+    public class FacePlaneSelectionBuilder { }
+
+    public class FacePlaneSelectionBuilderDataCollection
+    {
+        public FacePlaneSelectionBuilder Create() => new FacePlaneSelectionBuilder();
+
+        public void Destroy(FacePlaneSelectionBuilder builder) { }
     }
 
     [Serializable]
@@ -809,6 +886,10 @@ namespace NXOpen.GeometricUtilities
         public enum SimpleDraftType { NoDraft, SimpleFromProfile, SimpleFromStart }
 
         public SimpleDraftType DraftOption { get; set; }
+
+        public Expression FrontDraftAngle { get; } = new Expression();
+
+        public Expression BackDraftAngle { get; } = new Expression();
     }
 
     [Serializable]

@@ -13,6 +13,8 @@ namespace NXOpen
 
     public interface ICurve : IBaseCurve { }
 
+    public interface IParameterizedSurface { }
+
     [Serializable]
     public abstract class Curve : SmartObject, ICurve
     {

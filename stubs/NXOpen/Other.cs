@@ -382,7 +382,7 @@ namespace NXOpen.Features
     [Serializable]
     public class MatchedReferenceBuilder
     {
-        public enum ResolvedStatus { MustUse, MustGetCleanAreaAfterReroute, Optional }
+        public enum ResolvedStatus { MustUse, MustGetCleanAreaAfterReroute, Optional, Auto }
 
         public ResolvedStatus MatchedStatus { get; set; }
 
@@ -392,23 +392,29 @@ namespace NXOpen.Features
     [Serializable]
     public class FeatureReferencesBuilder
     {
-        private readonly MatchedReferenceBuilder[] _references = { new MatchedReferenceBuilder() };
+        private readonly MatchedReferenceBuilder[] _references;
+
+        internal FeatureReferencesBuilder(int count) => _references = Enumerable.Range(0, count).Select(i => new MatchedReferenceBuilder()).ToArray();
 
         public MatchedReferenceBuilder[] GetMatchedReferences() => _references;
     }
 
-    /// <summary>Pastes a copy of the feature with the values of its builder; a matched section or collector takes the place of the original's.</summary>
+    /// <summary>Pastes a copy of the feature, with the values of its builder, into the work part; matched sections, directions or collectors take the place of the original's.</summary>
     [Serializable]
     public class CopyPasteBuilder : Builder
     {
         public enum ExpressionTransferOption { None, NoExpr, LinkToOriginal }
         public enum ParentSelectOption { PasteNoSelect, InputForOriginalParents }
-        public enum BuilderVersion { Nx7 }
+        public enum BuilderVersion { Nx7, EnhancedPasteBehaviour }
 
         private readonly Feature _feature;
-        private readonly FeatureReferencesBuilder _references = new FeatureReferencesBuilder();
+        private readonly FeatureReferencesBuilder _references;
 
-        internal CopyPasteBuilder(Feature feature) => _feature = feature;
+        internal CopyPasteBuilder(Feature feature)
+        {
+            _feature = feature;
+            _references = new FeatureReferencesBuilder(feature.Spec.ReferenceCount);
+        }
 
         public ExpressionTransferOption ExpressionOption { get; set; }
         public ParentSelectOption SelectOption { get; set; }
@@ -422,7 +428,8 @@ namespace NXOpen.Features
         {
             var copy = (FeatureBuilder)_feature.Spec.Clone();
             copy.Feature = null;
-            copy.Match(_references.GetMatchedReferences()[0].MatchedEntity);
+            copy.Features = Session.GetSession().Parts.Work.Features;
+            foreach (MatchedReferenceBuilder reference in _references.GetMatchedReferences()) copy.Match(reference.MatchedEntity);
             return copy.Commit();
         }
     }

@@ -115,6 +115,8 @@ namespace NXOpen
 
         public LayoutCollection Layouts => new LayoutCollection(this);
 
+        public GeometricUtilities.FacePlaneSelectionBuilderDataCollection FacePlaneSelectionBuilderData { get; } = new GeometricUtilities.FacePlaneSelectionBuilderDataCollection();
+
         public Preferences.PartPreferences Preferences { get; } = new Preferences.PartPreferences();
 
         public ModelingViewCollection ModelingViews => new ModelingViewCollection(this);
@@ -432,6 +434,13 @@ namespace NXOpen
 
         public Direction CreateDirection(Point point, Vector3d vector) => _part.Add(new Direction(point.Coordinates, vector));
 
+        /// <summary>Along a planar face's normal, reversed for Sense.Reverse.</summary>
+        public Direction CreateDirection(IParameterizedSurface surface, Sense sense, SmartObject.UpdateOption update)
+        {
+            var face = (Face)surface;
+            return _part.Add(new Direction(face.PlanePoint, sense == Sense.Reverse ? -face.Normal : face.Normal));
+        }
+
         /// <summary>Along the conic's normal, reversed for Sense.Reverse.</summary>
         public Direction CreateDirection(Conic conic, Sense sense, SmartObject.UpdateOption update) =>
             _part.Add(new Direction(conic.CenterPoint, (sense == Sense.Forward ? 1 : -1) * conic.PlacedAxes.AxisZ));
@@ -471,6 +480,8 @@ namespace NXOpen
         internal ExpressionCollection(BasePart part) : base(part) { }
 
         public InterpartExpressionsBuilder CreateInterpartExpressionsBuilder() => new InterpartExpressionsBuilder(Part);
+
+        public void Delete(Expression expression) => Part.Remove(expression);
 
         /// <summary>A new expression of the part, named as the host names them (p0, p1, ...).</summary>
         public Expression CreateSystemExpressionWithUnits(string rightHandSide, Unit unit) =>

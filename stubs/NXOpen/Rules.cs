@@ -50,6 +50,21 @@ namespace NXOpen
         public void GetData(out Edge[] edges) => edges = _edges.ToArray();
     }
 
+    /// <summary>The edges bounding the faces.</summary>
+    [Serializable]
+    public class EdgeBoundaryRule : SelectionIntentRule
+    {
+        private readonly Face[] _faces;
+
+        internal EdgeBoundaryRule(Face[] faces) => _faces = faces;
+
+        public override RuleType Type => RuleType.EdgeBoundary;
+
+        internal override IEnumerable<TaggedObject> Objects => _faces.SelectMany(face => face.GetEdges()).Distinct();
+
+        public void GetData(out Face[] faces) => faces = _faces.ToArray();
+    }
+
     [Serializable]
     public class FaceDumbRule : SelectionIntentRule
     {
@@ -314,6 +329,8 @@ namespace NXOpen
 
         public CurveDumbRule CreateRuleCurveDumb(Curve[] curves) => new CurveDumbRule(curves);
 
+        public EdgeBoundaryRule CreateRuleEdgeBoundary(Face[] faces) => new EdgeBoundaryRule(faces);
+
         public CurveDumbRule CreateRuleBaseCurveDumb(IBaseCurve[] curves) => new CurveDumbRule(curves);
 
         public EdgeDumbRule CreateRuleEdgeDumb(Edge[] edges) => new EdgeDumbRule(edges);
@@ -433,6 +450,8 @@ namespace NXOpen
         public void GetSectionData(out SectionData[] data) => data = Data.ToArray();
 
         public void SetAllowedEntityTypes(AllowTypes types) { }
+
+        public void AllowSelfIntersection(bool allow) { }
     }
 
     [Serializable]
@@ -443,6 +462,14 @@ namespace NXOpen
         internal SectionCollection(BasePart part) => _part = part;
 
         public Section CreateSection() => _part.Add(new Section());
+
+        public Section CreateSection(double chainingTolerance, double distanceTolerance, double angleTolerance)
+        {
+            Section section = CreateSection();
+            section.ChainingTolerance = chainingTolerance;
+            section.DistanceTolerance = distanceTolerance;
+            return section;
+        }
 
         public Section CreateSection(Curve curve)
         {

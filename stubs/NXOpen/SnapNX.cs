@@ -142,6 +142,13 @@ namespace Snap.NX
             foreach (NXObject nxObject in objects) nxObject.Delete();
         }
 
+        /// <summary>The first object of that name in the work part, else null.</summary>
+        public static NXObject FindByName(string name)
+        {
+            NXOpen.NXObject found = NXOpen.Session.GetSession().Parts.Work.OfType<NXOpen.NXObject>().FirstOrDefault(o => o.Name == name);
+            return found == null ? null : Wrap(found.Tag);
+        }
+
         /// <summary>The wrapper of the object's kind.</summary>
         public static NXObject Wrap(NXOpen.Tag tag)
         {

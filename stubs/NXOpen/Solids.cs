@@ -134,7 +134,7 @@ namespace NXOpen
     }
 
     [Serializable]
-    public class Face : DisplayableObject
+    public class Face : DisplayableObject, IParameterizedSurface
     {
         public enum FaceType { Undefined, Planar, Cylindrical, Conical, Spherical, ToroidalConvex, ToroidalConcave, Parametric, Blending, Offset, SweptSurface }
 

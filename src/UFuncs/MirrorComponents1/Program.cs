@@ -246,13 +246,17 @@ namespace TalvaZa.UFuncs.MirrorComponents1
 
                                     newRules.Add(newCurveDumbRule);
 
-                                    _WorkPart = originalPart;
-                                    CopyPasteBuilder curveCopyPasteBuilder = _WorkPart.Features.CreateCopyPasteBuilder2(new NXObject[] { originalExtrude });
+                                    newSection.AddToSection(new[] { newCurveDumbRule }, null, null, null, Position.Origin, Section.Mode.Create);
+
                                     _WorkPart = newPart;
-                                    using (new Destroyer(curveCopyPasteBuilder))
-                                    {
-                                        curveCopyPasteBuilder.SetBuilderVersion(CopyPasteBuilder.BuilderVersion.EnhancedPasteBehaviour);
-                                    }
+
+                                    // Construct the extrude in the new part along the mirrored
+                                    // direction, and pair its bodies for later blends.
+                                    Extrude newCurveExtrude = CopyPaste(originalExtrude, newSection,
+                                        newPart._CreateDirection(newExtrudeDirectionOrigin, newExtrudeDirection));
+
+                                    for (int j = 0; j < originalExtrude.GetBodies().Length; j++)
+                                        associatedEntities.Add(originalExtrude.GetBodies()[j], newCurveExtrude.GetBodies()[j]);
 
                                     break;
                                 case EdgeBoundaryRule edgeBoundaryRule:
@@ -428,7 +432,7 @@ namespace TalvaZa.UFuncs.MirrorComponents1
                                     }
                                 }
 
-                                if (newBlendEdgeRules.Count < 0)
+                                if (newBlendEdgeRules.Count < 1)
                                     throw new ArgumentException("0 rules created for Blend EdgeDumbrule.");
 
                                 // The new collector is created in the new part and holds only the
