@@ -179,6 +179,9 @@ namespace NXOpen.Assemblies
 
         public bool IsSuppressed { get; internal set; }
 
+        /// <summary>Components here stand where their parent's part places them: there is no override.</summary>
+        public PositionOverrideType GetPositionOverrideType() => PositionOverrideType.None;
+
         public void GetPosition(out Point3d position, out Matrix3x3 orientation)
         {
             position = Origin;
@@ -255,6 +258,8 @@ namespace NXOpen.Assemblies
 
 namespace NXOpen.Assemblies
 {
+    public enum PositionOverrideType { None, Explicit, Within, At }
+
     [Serializable]
     public class Arrangement : NXObject { }
 

@@ -57,6 +57,16 @@ namespace NXOpen
             }
             set => RightHandSide = value.ToString("R", CultureInfo.InvariantCulture);
         }
+
+        /// <summary>One whose right-hand side is "leaf"::name, naming an expression of another part.</summary>
+        public bool IsInterpartExpression => RightHandSide.Contains("::");
+
+        public void GetInterpartExpressionNames(out string partName, out string expressionName)
+        {
+            string[] reference = RightHandSide.Split(new[] { "::" }, StringSplitOptions.None);
+            partName = reference[0].Trim('"');
+            expressionName = reference.Last();
+        }
     }
 
     [Serializable]
@@ -80,6 +90,8 @@ namespace NXOpen.Features
         internal BasePart Part => _part;
 
         public Feature[] ToArray() => _part.OfType<Feature>().ToArray();
+
+        public Feature[] GetFeatures() => ToArray();
 
         public IEnumerator<Feature> GetEnumerator() => ((IEnumerable<Feature>)ToArray()).GetEnumerator();
 
@@ -190,6 +202,11 @@ namespace NXOpen.Features
         public bool Suppressed { get; private set; }
 
         public void Suppress() => Suppressed = true;
+
+        /// <summary>Display only: nothing is drawn here.</summary>
+        public void Highlight() { }
+
+        public void Unhighlight() { }
 
         public void Unsuppress() => Suppressed = false;
 

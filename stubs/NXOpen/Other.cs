@@ -522,6 +522,50 @@ namespace NXOpen.Annotations
         public string[] GetText() => _text.ToArray();
     }
 
+    /// <summary>A dimension between the objects it measures; it is retained once one of them is gone.</summary>
+    [Serializable]
+    public class Dimension : DisplayableObject
+    {
+        private readonly NXObject[] _associated;
+
+        internal Dimension(NXObject[] associated) => _associated = associated;
+
+        public bool IsRetained => _associated.Any(o => !Utilities.NXObjectManager.IsAlive(o.Tag));
+    }
+
+    [Serializable]
+    public class LinearDimension : Dimension
+    {
+        internal LinearDimension(NXObject[] associated) : base(associated) { }
+    }
+
+    public class DimensionCollection : PartObjects<Dimension>
+    {
+        internal DimensionCollection(BasePart part) : base(part) { }
+
+        public LinearDimensionBuilder CreateLinearDimensionBuilder(Dimension dimension) => new LinearDimensionBuilder(Part);
+    }
+
+    /// <summary>A dimension between the first and the second object picked.</summary>
+    public class LinearDimensionBuilder : Builder
+    {
+        private readonly BasePart _part;
+
+        internal LinearDimensionBuilder(BasePart part) => _part = part;
+
+        public SelectNXObject FirstAssociativity { get; } = new SelectNXObject();
+
+        public SelectNXObject SecondAssociativity { get; } = new SelectNXObject();
+
+        internal override NXObject CommitObject() =>
+            _part.Add(new LinearDimension(new[] { FirstAssociativity.Value, SecondAssociativity.Value }.Where(o => o != null).ToArray()));
+    }
+
+    public class SelectNXObject
+    {
+        public NXObject Value { get; set; }
+    }
+
     public class AnnotationManager
     {
         private readonly BasePart _part;

@@ -109,6 +109,8 @@ namespace NXOpen
 
         public PartObjects<Annotations.Note> Notes => new PartObjects<Annotations.Note>(this);
 
+        public Annotations.DimensionCollection Dimensions => new Annotations.DimensionCollection(this);
+
         public Annotations.AnnotationManager Annotations => new Annotations.AnnotationManager(this);
 
         public ViewCollection Views => new ViewCollection(this);

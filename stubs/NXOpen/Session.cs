@@ -41,6 +41,8 @@ namespace NXOpen
 
         public PartCleanup NewPartCleanup() => new PartCleanup();
 
+        public Information.InformationManager Information { get; } = new Information.InformationManager();
+
         /// <summary>There is a person at this session (answering from NXOpen.Answers).</summary>
         public bool IsBatch => false;
 
@@ -107,12 +109,31 @@ namespace NXOpen
         public void SetDefaultUpdateFailureAction(Update.FailureOption option) => _failureOption = option;
     }
 
+    /// <summary>The listing window prints to standard output, or writes to a file while that is its device.</summary>
     public class ListingWindow
     {
-        /// <summary>The listing window prints to standard output.</summary>
-        public void Open() { }
+        public enum DeviceType { Window, File, FileAndWindow }
 
-        public void WriteLine(string line) => Console.WriteLine(line);
+        private System.IO.StreamWriter _file;
+
+        internal bool IsOpen { get; private set; }
+
+        public void Open() => IsOpen = true;
+
+        public void WriteLine(string line)
+        {
+            if (_file != null) _file.WriteLine(line);
+            else Console.WriteLine(line);
+        }
+
+        /// <summary>The file is started afresh; the window is used again when it is chosen.</summary>
+        public void SelectDevice(DeviceType device, string fileName)
+        {
+            _file?.Dispose();
+            _file = device == DeviceType.Window ? null : new System.IO.StreamWriter(fileName, false);
+        }
+
+        public void CloseWindow() => IsOpen = false;
     }
 
     [Serializable]
@@ -373,5 +394,22 @@ namespace NXOpen.Preferences
     public class SessionAssemblies
     {
         public bool InterpartPositioning { get; set; }
+    }
+}
+
+namespace NXOpen.Information
+{
+    public enum DisplayFeatureType { CopiedMember, Parents, Children }
+
+    public class InformationManager
+    {
+        /// <summary>A linked body's link status ("Up to Date", or "Broken" once it is not associative) goes to the listing window.</summary>
+        public void DisplayFeatureDetails(Features.Feature feature, DisplayFeatureType type)
+        {
+            var listing = Session.GetSession().ListingWindow;
+            listing.WriteLine("Feature " + feature.GetFeatureName());
+            if (feature.Spec is Features.ExtractFaceBuilder link)
+                listing.WriteLine("Link Status            " + (link.Associative ? "Up to Date" : "Broken"));
+        }
     }
 }

@@ -8,8 +8,8 @@ namespace Snap
 {
     public static class InfoWindow
     {
-        /// <summary>The info window prints to standard output.</summary>
-        public static void WriteLine(string text) => Console.WriteLine(text);
+        /// <summary>The info window is the host's listing window.</summary>
+        public static void WriteLine(string text) => NXOpen.Session.GetSession().ListingWindow.WriteLine(text);
     }
 
     [Serializable]

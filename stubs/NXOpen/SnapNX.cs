@@ -212,6 +212,8 @@ namespace Snap.NX
 
         public Part Prototype => (NXOpen.Part)NXOpenComponent.Prototype;
 
+        public Component Parent => NXOpenComponent.Parent;
+
         public Position Position
         {
             get

@@ -123,6 +123,10 @@ namespace NXOpen.UF
         /// <summary>Prompts print to standard output.</summary>
         public void SetPrompt(string prompt) => Console.WriteLine(prompt);
 
+        public void IsListingWindowOpen(out bool isOpen) => isOpen = Session.GetSession().ListingWindow.IsOpen;
+
+        public void OpenListingWindow() => Session.GetSession().ListingWindow.Open();
+
         /// <summary>There is no interactive session to lock out here.</summary>
         public void LockUgAccess(int from) { }
 
@@ -634,5 +638,12 @@ namespace NXOpen.UF
     {
         /// <summary>Display only: the view is turned to the coordinate system; nothing is drawn here.</summary>
         public void SetViewMatrix(string viewName, int code, Tag csys, double[] matrix) { }
+
+        /// <summary>Objects here belong to the model, in no one view: status 0 and no view name.</summary>
+        public void AskViewDependentStatus(Tag nxObject, out int status, out string viewName)
+        {
+            status = 0;
+            viewName = "";
+        }
     }
 }

@@ -24,8 +24,7 @@ namespace TalvaZa.UFuncs.DesignCheck.Validators
             //Every component found within the directory LiftLugs must use a reference set other than Empty or Entire Part
             bool state =  children.Where(child => child.Prototype is Part)
                                                  .Where(child => Snap.NX.Component.Wrap(child.Tag).Prototype.FullPath.Contains("LiftLugs"))
-                                                 .Where(child => child.ReferenceSet != "Empty")
-                                                 .All(child => child.ReferenceSet != "Entire Part");
+                                                 .All(child => child.ReferenceSet != "Empty" && child.ReferenceSet != "Entire Part");
 
             // All holds on an empty sequence, so children without LiftLugs parts pass.
             yield return new DesignCheckResult(state, part, this);

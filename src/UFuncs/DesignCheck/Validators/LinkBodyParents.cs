@@ -4,7 +4,7 @@ using TalvaZa.UFuncs.DesignCheck.UI;
 using NXOpen;
 using NXOpen.Features;
 using NXOpen.Information;
-using NXOpen.ListingWindow;
+using static NXOpen.ListingWindow;
 using Snap;
 using System;
 using System.Collections.Generic;
@@ -33,7 +33,7 @@ namespace TalvaZa.UFuncs.DesignCheck.Validators
             bool response;
             Globals.TheUFSession.Ui.IsListingWindowOpen(out response);
 
-            if (response)
+            if (!response)
                 Globals.TheUFSession.Ui.OpenListingWindow();
 
             // Listing output goes to the file from here until the device is switched back to the

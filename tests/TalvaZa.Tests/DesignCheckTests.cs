@@ -1,0 +1,92 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using NXOpen;
+using Snap;
+using TalvaZa.Extensions;
+using TalvaZa.UFuncs.DesignCheck;
+using TalvaZa.UFuncs.DesignCheck.Validators;
+using Xunit;
+using Orientation = Snap.Orientation;
+using Part = NXOpen.Part;
+using DesignCheckProgram = TalvaZa.UFuncs.DesignCheck.Program;
+
+namespace TalvaZa.Tests
+{
+    /// <summary>DesignCheck: the parts of the displayed assembly that fail a check, with the checks they fail.</summary>
+    public class DesignCheckTests : Drives
+    {
+        private const string Op010 = @"G:\ATS\123456\123456-010\123456-010-";
+
+        /// <summary>The control file (burnouts need a BURNOUT sheet and a MATERIAL of HRS PLT) and the folder of the listing file.</summary>
+        public DesignCheckTests()
+        {
+            Write(@"U:\nxFiles\UfuncFiles\DesignCheckControlFile.ucf",
+                ":Burnouts_DrawingSheetName:", "BURNOUT", ":END_Burnouts_DrawingSheetName:",
+                ":Burnouts_Titles_1:", "MATERIAL", ":END_Burnouts_Titles_1:",
+                ":Burnouts_Values_1:", "HRS PLT", ":END_Burnouts_Values_1:",
+                ":CASTING_MATERIALS_TITLES:", "MATERIAL", ":END_CASTING_MATERIALS_TITLES:",
+                ":CASTING_MATERIALS_VALUES:", "CAST", ":END_CASTING_MATERIALS_VALUES:");
+            Directory.CreateDirectory(OnDisk(@"H:\"));
+        }
+
+        [Fact]
+        public void Check_ShowsTheDetailWithARetainedDimensionAndNotTheCleanOne()
+        {
+            Part dimensioned = NewPart(Op010 + "101.prt");
+            Line line = dimensioned.Curves.CreateLine(Position.Origin, new Position(10, 0, 0));
+            var builder = dimensioned.Dimensions.CreateLinearDimensionBuilder(null);
+            builder.FirstAssociativity.Value = line;
+            builder.Commit();
+            Globals.Delete(new Curve[] { line });
+            Part clean = NewPart(Op010 + "102.prt");
+            Part assembly = NewPart(Op010 + "000.prt");
+            foreach (Part detail in new[] { dimensioned, clean })
+                assembly._AddComponent(detail, "Entire Part", detail.Leaf, Position.Origin, Orientation.Identity, 1);
+
+            Run(DesignCheckProgram.StaticInstance);
+            Form form = DesignCheckProgram.StaticInstance.Form;
+            TreeNode[] parts = Named<UFuncs.DesignCheck.UI.TreeView>(form, "treeView").Nodes.Cast<TreeNode>().ToArray();
+            form.Close();
+
+            Assert.Equal(new[] { "123456-010-101" }, parts.Select(node => node.Text));
+            Assert.Equal(new[] { "Dimensions" }, parts[0].Nodes.Cast<TreeNode>().Select(node => node.Text));
+            Assert.Same(assembly, Globals._DisplayPart);
+        }
+
+        [Fact]
+        public void ModelCheck_IgnoresWhatFailsAPreCheckPassesAValidPartAndChecksDisplayPartOnlyOnTheDisplay()
+        {
+            Part detail = NewPart(Op010 + "101.prt");
+            Part assembly = NewPart(Op010 + "000.prt");
+            assembly._AddComponent(detail, "Entire Part", detail.Leaf, Position.Origin, Orientation.Identity, 1);
+            Model.OriginalDisplayPart = assembly;
+
+            // Without a BURNOUT sheet the burnout checks do not apply; with one, the missing material fails.
+            Assert.Equal(new[] { Result.Ignore }, Model.Check(new Burnouts(), detail).Select(result => result.Result).ToArray());
+            var sheet = detail.DrawingSheets.DrawingSheetBuilder(null);
+            sheet.Name = "BURNOUT";
+            sheet.Commit();
+            Assert.Equal(new[] { Result.Fail }, Model.Check(new Burnouts(), detail).Select(result => result.Result).ToArray());
+
+            DesignCheckResult valid = Model.Check(new FolderLocations(), detail).Single();
+            Assert.Equal(Result.Pass, valid.Result);
+            Assert.Equal(new[] { "Part is valid.", Op010 + "101.prt" }, valid.ObjectNodes.Select(node => node.Text));
+
+            Assert.Equal(new[] { Result.Ignore }, Model.Check(new LinkBodyParents(), detail).Select(result => result.Result).ToArray());
+            Assert.Equal(new[] { Result.Pass }, Model.Check(new LinkBodyParents(), assembly).Select(result => result.Result).ToArray());
+            Assert.Same(assembly, Globals._DisplayPart);
+        }
+
+        [Fact]
+        public void CastingChildren_FailsALiftLugLeftOnTheEmptySet()
+        {
+            Part lug = NewPart(@"G:\0Library\LiftLugs\lug.prt");
+            Part casting = NewPart(Op010 + "101.prt");
+            casting.SetUserAttribute("MATERIAL", -1, "CAST IRON", NXOpen.Update.Option.Now);
+            casting._AddComponent(lug, "Empty", "LUG", Position.Origin, Orientation.Identity, 1);
+
+            Assert.Equal(new[] { Result.Fail }, Model.Check(new CastingChildren(), casting).Select(result => result.Result).ToArray());
+        }
+    }
+}
