@@ -450,6 +450,10 @@ namespace NXOpen
     public class Selection
     {
         public enum SelectionScope { AnyInAssembly, WorkPart, WorkPartAndOccurrence }
+
+        public enum SelectionScopeType { AnyInAssembly, WorkPart, WorkPartAndOccurrence }
+
+        public enum SelectionType { All, Features, Curves, Faces, Edges }
     }
 }
 

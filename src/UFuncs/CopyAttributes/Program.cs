@@ -1,8 +1,6 @@
 using System;
 using TalvaZa.Attributes;
 using TalvaZa.Extensions;
-using TalvaZa.Services;
-using TalvaZa.UFunc;
 using NXOpen;
 using Snap;
 using NXOpenUI;

@@ -3,8 +3,6 @@ using System.Dynamic;
 using System.Linq.Expressions;
 using System.Windows.Forms;
 
-using TalvaZa.UFuncs.ShowOnly.Properties;
-
 using static TalvaZa.Globals;
 using TalvaZa.Extensions;
 
