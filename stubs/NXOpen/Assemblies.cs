@@ -81,7 +81,7 @@ namespace NXOpen.Assemblies
         public Component AddComponent(string partToAdd, string referenceSet, string componentName, Point3d origin, Matrix3x3 orientation, int layer, out PartLoadStatus loadStatus)
         {
             PartCollection parts = Session.GetSession().Parts;
-            BasePart part = parts.FindObject(partToAdd) ?? parts.FindObject(BasePart.LeafOf(partToAdd)) ?? parts.Open(partToAdd, out _);
+            BasePart part = parts.FindByPath(partToAdd) ?? parts.Open(partToAdd, out _);
             return AddComponent(part, referenceSet, componentName, origin, orientation, layer, out loadStatus);
         }
 
@@ -167,7 +167,7 @@ namespace NXOpen.Assemblies
         public override BasePart OwningPart => _top;
 
         /// <summary>The loaded part of this component (by path, or, as part names are unique in a session, by name), else null.</summary>
-        public override INXObject Prototype => Session.GetSession().Parts.FindObject(PartPath) ?? Session.GetSession().Parts.FindObject(BasePart.LeafOf(PartPath));
+        public override INXObject Prototype => Session.GetSession().Parts.FindByPath(PartPath);
 
         public string DisplayName => BasePart.LeafOf(PartPath);
 

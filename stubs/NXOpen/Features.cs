@@ -633,20 +633,7 @@ namespace NXOpen.Features
     public class BooleanFeature : BodyFeature { }
 
     [Serializable]
-    public class SelectBodyList : IEnumerable<Body>
-    {
-        private readonly List<Body> _bodies = new List<Body>();
-
-        public bool Add(Body body)
-        {
-            _bodies.Add(body);
-            return true;
-        }
-
-        public IEnumerator<Body> GetEnumerator() => _bodies.GetEnumerator();
-
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
-    }
+    public class SelectBodyList : SelectList<Body> { }
 
     /// <summary>Which regions of the targets are kept: the whole targets here.</summary>
     [Serializable]
@@ -808,16 +795,7 @@ namespace NXOpen.Features
     }
 
     [Serializable]
-    public class SelectNXObjectList
-    {
-        private readonly List<NXObject> _objects = new List<NXObject>();
-
-        public bool Add(NXObject nxObject)
-        {
-            _objects.Add(nxObject);
-            return true;
-        }
-    }
+    public class SelectNXObjectList : SelectList<NXObject> { }
 }
 
 namespace NXOpen.GeometricUtilities

@@ -327,7 +327,7 @@ namespace NXOpen
 
         public Matrix3x3 Matrix
         {
-            get => Orientation.FromAxisZ(Normal);
+            get => new Orientation((Vector)Normal);
             set => Normal = new Orientation(value).AxisZ;
         }
 

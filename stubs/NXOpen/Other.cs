@@ -263,49 +263,34 @@ namespace NXOpen.Assemblies
         }
     }
 
+    /// <summary>The objects a builder is given, one or an array at a time.</summary>
     [Serializable]
-    public class SelectComponentList : IEnumerable<Component>
+    public class SelectList<T> : IEnumerable<T> where T : NXObject
     {
-        private readonly List<Component> _components = new List<Component>();
+        private readonly List<T> _objects = new List<T>();
 
-        public bool Add(Component component)
+        public bool Add(T nxObject)
         {
-            _components.Add(component);
+            _objects.Add(nxObject);
             return true;
         }
 
-        public bool Add(DisplayableObject[] components)
+        public bool Add(DisplayableObject[] nxObjects)
         {
-            _components.AddRange(components.Cast<Component>());
+            _objects.AddRange(nxObjects.Cast<T>());
             return true;
         }
 
-        public IEnumerator<Component> GetEnumerator() => _components.GetEnumerator();
+        public IEnumerator<T> GetEnumerator() => _objects.GetEnumerator();
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     [Serializable]
-    public class SelectDisplayableObjectList : IEnumerable<DisplayableObject>
-    {
-        private readonly List<DisplayableObject> _objects = new List<DisplayableObject>();
+    public class SelectComponentList : SelectList<Component> { }
 
-        public bool Add(DisplayableObject displayableObject)
-        {
-            _objects.Add(displayableObject);
-            return true;
-        }
-
-        public bool Add(DisplayableObject[] displayableObjects)
-        {
-            _objects.AddRange(displayableObjects);
-            return true;
-        }
-
-        public IEnumerator<DisplayableObject> GetEnumerator() => _objects.GetEnumerator();
-
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
-    }
+    [Serializable]
+    public class SelectDisplayableObjectList : SelectList<DisplayableObject> { }
 
     [Serializable]
     public class ReplaceComponentBuilder : Builder

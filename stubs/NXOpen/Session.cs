@@ -178,6 +178,9 @@ namespace NXOpen
         /// <summary>The loaded part whose full path or leaf name is the given name, else null.</summary>
         public BasePart FindObject(string name) => _parts.FirstOrDefault(part => part.FullPath == HostPath(name) || part.Leaf == name);
 
+        /// <summary>The loaded part of that path, or of its leaf name (part names are unique in a session), else null.</summary>
+        internal BasePart FindByPath(string path) => FindObject(path) ?? FindObject(BasePart.LeafOf(path));
+
         /// <summary>
         /// The part read from its file (a path never saved gives an empty part of that name), with
         /// the parts of its components found as the load options say when they ask for all.
@@ -186,7 +189,7 @@ namespace NXOpen
         {
             loadStatus = new PartLoadStatus();
             path = HostPath(path);
-            if (FindObject(path) != null || FindObject(BasePart.LeafOf(path)) != null) throw NXException.Create(-4);
+            if (FindByPath(path) != null) throw NXException.Create(-4);
             Part part = Add(System.IO.File.Exists(path) ? (Part)BasePart.ReadFrom(path) : new Part(path));
             if (LoadOptions.ComponentsToLoad == LoadOptions.LoadComponents.All && part.ComponentAssembly.RootComponent != null)
                 part.ComponentAssembly.OpenComponents(ComponentAssembly.OpenOption.WholeAssembly, new[] { part.ComponentAssembly.RootComponent }, out _);

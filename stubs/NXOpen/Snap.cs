@@ -123,9 +123,6 @@ namespace Snap
         }
 
         /// <summary>Z along the vector, X and Y some perpendicular pair.</summary>
-        internal static Orientation FromAxisZ(Vector axisZ) => new Orientation(axisZ);
-
-        /// <summary>Z along the vector, X and Y some perpendicular pair.</summary>
         public Orientation(Vector axisZ)
         {
             AxisZ = axisZ.Unitize();

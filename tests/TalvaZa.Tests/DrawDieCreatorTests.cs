@@ -15,12 +15,6 @@ namespace TalvaZa.Tests
     /// <summary>DrawDieCreator builds a lower and an upper die around the bodies of the displayed part.</summary>
     public class DrawDieCreatorTests : Drives
     {
-        private static double[] Box(Body body)
-        {
-            Snap.Geom.Box3d box = Snap.NX.Body.Wrap(body.Tag).Box;
-            return new[] { box.MinX, box.MinY, box.MinZ, box.MaxX, box.MaxY, box.MaxZ }.Select(value => Math.Round(value, 6)).ToArray();
-        }
-
         [Fact]
         public void Execute_AddsLowerAndUpperDiesSizedFromTheBodiesOnLayerOne()
         {

@@ -59,6 +59,13 @@ namespace TalvaZa.Tests
             timer.Start();
         }
 
+        /// <summary>The box of the body (placed, for an occurrence), rounded: min X, Y, Z, then max X, Y, Z.</summary>
+        protected static double[] Box(NXOpen.Body body)
+        {
+            Snap.Geom.Box3d box = Snap.NX.Body.Wrap(body.Tag).Box;
+            return new[] { box.MinX, box.MinY, box.MinZ, box.MaxX, box.MaxY, box.MaxZ }.Select(value => Math.Round(value, 6)).ToArray();
+        }
+
         /// <summary>The control of that name on the form.</summary>
         protected static T Named<T>(System.Windows.Forms.Control form, string name) where T : System.Windows.Forms.Control =>
             (T)ControlsOf(form).Single(control => control.Name == name);

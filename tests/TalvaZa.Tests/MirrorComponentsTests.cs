@@ -19,13 +19,6 @@ namespace TalvaZa.Tests
     {
         private static readonly Plane YZ = new Plane(Position.Origin, Vector.AxisX);
 
-        /// <summary>The box of the body as the assembly sees it (through its component).</summary>
-        private static double[] Box(Body body)
-        {
-            Snap.Geom.Box3d box = Snap.NX.Body.Wrap(body.Tag).Box;
-            return new[] { box.MinX, box.MinY, box.MinZ, box.MaxX, box.MaxY, box.MaxZ }.Select(value => Math.Round(value, 6)).ToArray();
-        }
-
         [Fact]
         public void Mirror_AddsNewAtTheMirroredOriginWithTheBlockAndTheExtrudeMirrored()
         {

@@ -30,6 +30,11 @@ namespace TalvaZa.UFuncs.CopyAttributes
         /// </summary>
         public static bool IsNameValid(string componentName) => Regex.IsMatch(componentName, @"^\d{3}$");
 
+        /// <summary>
+        /// The drop-downs of SHOP, SHOP 1 NAME and UNITS; each holds its attribute's title in Tag.
+        /// </summary>
+        private ComboBox[] ValueBoxes => new[] { cmbShop, cmbShop1Name, cmbUnits };
+
         #region Private Methods
 
         private void BtnSelect_Click(object sender, EventArgs e)
@@ -50,7 +55,7 @@ namespace TalvaZa.UFuncs.CopyAttributes
                 // Components whose owner shows the Empty reference set are not counted.
                 txtQuantity.Text = components.Count(component => component.Name == detail.Name && component.OwningComponent?.ReferenceSet != "Empty").ToString();
                 var parts = components.Select(component => component.Prototype).OfType<Part>().Distinct().ToArray();
-                foreach (var comboBox in new[] { cmbShop, cmbShop1Name, cmbUnits })
+                foreach (var comboBox in ValueBoxes)
                 {
                     comboBox.Items.Clear();
                     comboBox.Items.AddRange(parts.Select(part => part._GetAttributeValueOrNull((string)comboBox.Tag)).Where(value => value != null).Distinct()
@@ -71,7 +76,7 @@ namespace TalvaZa.UFuncs.CopyAttributes
                 var part = (Part)_detail.Prototype;
                 part.SetUserAttribute("DETAIL NUMBER", -1, txtDetailNumber.Text, NXOpen.Update.Option.Now);
                 part.SetUserAttribute("QTY", -1, txtQuantity.Text, NXOpen.Update.Option.Now);
-                foreach (var comboBox in new[] { cmbShop, cmbShop1Name, cmbUnits }.Where(comboBox => comboBox.Text != ""))
+                foreach (var comboBox in ValueBoxes.Where(comboBox => comboBox.Text != ""))
                     part.SetUserAttribute((string)comboBox.Tag, -1, comboBox.Text, NXOpen.Update.Option.Now);
             }
             catch (Exception ex)

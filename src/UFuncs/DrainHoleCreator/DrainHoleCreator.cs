@@ -22,7 +22,7 @@ namespace TalvaZa.UFuncs.DrainHoleCreator
         /// </summary>
         public Curve[] CreateExtrusionCurves(Result result, IDrainHoleSettings settings)
         {
-            var face = (Face)result.Object.NXOpenTaggedObject;
+            var face = PickedFace(result);
             var edges = face.GetEdges();
             var positions = (settings.Corners ? edges.SelectMany(edge => edge._Positions()) : new Position[0])
                 .Concat(settings.MidPoints ? edges.Select(edge => edge._MidPoint()) : new Position[0]).ToArray();
@@ -42,7 +42,7 @@ namespace TalvaZa.UFuncs.DrainHoleCreator
         /// </summary>
         public Extrude CreateExtrusionCore(Result result, Curve[] curves, IDrainHoleSettings settings)
         {
-            var face = (Face)result.Object.NXOpenTaggedObject;
+            var face = PickedFace(result);
             var part = Globals._WorkPart;
             var extrude = Create.Extrude(part, $"{InPartUnits(settings.ExtrusionStartLimit, settings.DiameterUnits)}",
                 $"{InPartUnits(settings.ExtrusionEndLimit, settings.DiameterUnits)}", Create.Section(part, Create.CurveDumbRule(part, curves)),
@@ -58,8 +58,7 @@ namespace TalvaZa.UFuncs.DrainHoleCreator
         /// </summary>
         public BooleanFeature CreateSubtraction(Result result, Extrude extrude, IDrainHoleSettings settings)
         {
-            var face = (Face)result.Object.NXOpenTaggedObject;
-            var subtraction = Create.Subtract(Globals._WorkPart, face.GetBody(), extrude.GetBodies());
+            var subtraction = Create.Subtract(Globals._WorkPart, PickedFace(result).GetBody(), extrude.GetBodies());
             subtraction.SetName(settings.SubtractionName);
             foreach (var body in subtraction.GetBodies())
                 body.Layer = settings.SubtractionLayer;
@@ -71,6 +70,8 @@ namespace TalvaZa.UFuncs.DrainHoleCreator
         /// </summary>
         public void CleanUp(Result result, Curve[] curves, Extrude extrude, BooleanFeature booleanFeature, IDrainHoleSettings settings) =>
             Extensions_Session.CleanUpHighlight();
+
+        private static Face PickedFace(Result result) => (Face)result.Object.NXOpenTaggedObject;
 
         private static double InPartUnits(double value, Units units)
         {
