@@ -15,10 +15,18 @@ namespace TalvaZa.UFuncs.AddFasteners
         [Revision("1.0.2", "Resets the reference sets used by layout files in a strip.")]
     [RevisionEntry( "10.0", "2021", "15", "22" )]
         [Revision("10.1", "Revision Log Created for NX 1919.")]
-    public class Program : UFuncWithForm<MainFormAddFasteners>
+    public class Program : UFunc
     {
         [Singleton]
         public static Program StaticInstance { get; } = new Program();
+
+        // Execute runs Main, its own checks and then its form, and the library stays loaded while
+        // the form is open.
+        public Program()
+        {
+            ExecuteUFunc += (sender, args) => Main();
+            UnloadOption = Session.LibraryUnloadOption.AtTermination;
+        }
 
         /// <summary>
         /// Holds the handle of a work-part-changed handler. GetUnloadOption removes the handler by
