@@ -47,10 +47,10 @@ namespace TalvaZa.Extensions
 
     public static bool _HasBurnoutMaterial(this Part part)
     {
-      // The attribute title is matched ignoring case, but the material value must match one of the
-      // cases exactly, including case and spacing.
+      // The attribute title is matched ignoring case, and the material value is upper-cased
+      // before it is compared, so only its spacing must match one of the cases exactly.
       var material = ((NXObject)part)._GetAttributeValueOrNull("MATERIAL", StringComparison.OrdinalIgnoreCase);
-      switch(material)
+      switch(material?.ToUpper())
       {
         case "HRS PLT":
         case "4140 PLT":

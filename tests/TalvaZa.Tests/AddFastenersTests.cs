@@ -66,6 +66,7 @@ namespace TalvaZa.Tests
             Assert.Equal(14, Snap.NX.Body.Wrap(link.GetBodies()[0].Tag).Box.MaxX - 30, 6);
             Assert.Single(detail.Features.OfType<BooleanFeature>());
             Assert.Contains(fastener, detail._FindReferenceSet("BODY").AskMembersInReferenceSet());
+            Assert.NotNull(detail._FindModelingViewOrNull("PLAN"));
         }
 
         [Fact]

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using NXOpen;
 using Snap;
 using TalvaZa.Extensions;
-using TalvaZa.JobFolders;
 using TalvaZa.UFuncs.CloneAssembly;
 using Xunit;
 using Orientation = Snap.Orientation;
@@ -59,11 +58,7 @@ namespace TalvaZa.Tests
             Globals.TheSession.Parts.CloseAll(BasePart.CloseModified.CloseModified, null);
         }
 
-        /// <summary>
-        /// Shows the form, picks the job in the tab's picker and presses its Execute. Mono lists the
-        /// job folders with '/' before their names, which no job-folder pattern matches, so the
-        /// picker finds no job here: the job is set as the picker sets it on a single match.
-        /// </summary>
+        /// <summary>Shows the form, types the job number in the tab's picker and presses its Execute.</summary>
         private static void Clone(string tab, string option, string picker)
         {
             Run(CloneAssembly.StaticInstance);
@@ -71,10 +66,9 @@ namespace TalvaZa.Tests
             Named<TabControl>(form, "tabControl1").SelectTab(tab);
             Named<RadioButton>(form, option).Checked = true;
             var jobPicker = Named<JobPicker>(form, picker);
-            typeof(JobPicker).GetProperty("SelectedJob").SetValue(jobPicker, GFolder.Create(@"G:\ATS\123456"));
-            typeof(JobPicker).GetProperty("IsJobSelected").SetValue(jobPicker, true);
+            Named<TextBox>(jobPicker, "txtJob").Text = "123456";
             Button execute = ControlsOf(jobPicker).OfType<Button>().Single(button => button.Text == "Execute");
-            execute.Enabled = true;
+            Assert.True(execute.Enabled);
             execute.PerformClick();
             form.Close();
         }

@@ -18,7 +18,7 @@ namespace TalvaZa.Tests
         public void Select_CreatesTheSheetOnBurnoutPlatesOnlyAndDeleteRemovesIt()
         {
             Part plate = NewPart(@"G:\ATS\123456\123456-010\123456-010-101.prt");
-            plate.SetUserAttribute("MATERIAL", -1, "HRS PLT", NXOpen.Update.Option.Now);
+            plate.SetUserAttribute("MATERIAL", -1, "hrs plt", NXOpen.Update.Option.Now);
             Part block = NewPart(@"G:\ATS\123456\123456-010\123456-010-102.prt");
             block.SetUserAttribute("MATERIAL", -1, "D2", NXOpen.Update.Option.Now);
             Part assembly = NewPart(@"G:\ATS\123456\123456-010\123456-010-000.prt");

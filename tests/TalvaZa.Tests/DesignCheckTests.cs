@@ -26,7 +26,8 @@ namespace TalvaZa.Tests
                 ":Burnouts_Titles_1:", "MATERIAL", ":END_Burnouts_Titles_1:",
                 ":Burnouts_Values_1:", "HRS PLT", ":END_Burnouts_Values_1:",
                 ":CASTING_MATERIALS_TITLES:", "MATERIAL", ":END_CASTING_MATERIALS_TITLES:",
-                ":CASTING_MATERIALS_VALUES:", "CAST", ":END_CASTING_MATERIALS_VALUES:");
+                ":CASTING_MATERIALS_VALUES:", "CAST", ":END_CASTING_MATERIALS_VALUES:",
+                ":DESCRIPTION_TITLES:", "DESCRIPTION", ":END_DESCRIPTION_TITLES:");
             Directory.CreateDirectory(OnDisk(@"H:\"));
         }
 
@@ -47,6 +48,9 @@ namespace TalvaZa.Tests
             Run(DesignCheckProgram.StaticInstance);
             Form form = DesignCheckProgram.StaticInstance.Form;
             TreeNode[] parts = Named<UFuncs.DesignCheck.UI.TreeView>(form, "treeView").Nodes.Cast<TreeNode>().ToArray();
+            // Expanding a part node expands it and everything under it.
+            parts[0].Expand();
+            Assert.True(parts[0].IsExpanded && parts[0].Nodes[0].IsExpanded);
             form.Close();
 
             Assert.Equal(new[] { "123456-010-101" }, parts.Select(node => node.Text));
@@ -59,8 +63,13 @@ namespace TalvaZa.Tests
         {
             Part detail = NewPart(Op010 + "101.prt");
             Part assembly = NewPart(Op010 + "000.prt");
-            assembly._AddComponent(detail, "Entire Part", detail.Leaf, Position.Origin, Orientation.Identity, 1);
+            var component = assembly._AddComponent(detail, "Entire Part", detail.Leaf, Position.Origin, Orientation.Identity, 1);
             Model.OriginalDisplayPart = assembly;
+
+            // The part's occurrences are found in the assembly the check began in.
+            detail.SetUserAttribute("DESCRIPTION", -1, "PLATE", NXOpen.Update.Option.Now);
+            component.SetUserAttribute("DESCRIPTION", -1, "BLOCK", NXOpen.Update.Option.Now);
+            Assert.Equal(new[] { Result.Fail }, Model.Check(new DescriptionNXAttribute(), detail).Select(result => result.Result).ToArray());
 
             // Without a BURNOUT sheet the burnout checks do not apply; with one, the missing material fails.
             Assert.Equal(new[] { Result.Ignore }, Model.Check(new Burnouts(), detail).Select(result => result.Result).ToArray());

@@ -35,6 +35,7 @@ namespace TalvaZa.Tests
             Assert.All(notes, note => Assert.Equal(231, note.Layer));
             Assert.Equal(notes, target._FindReferenceSet("ETCH").AskMembersInReferenceSet().OfType<Note>());
             Assert.Same(assembly, Globals._DisplayPart);
+            Assert.Equal(1, assembly.Layers.WorkLayer);
         }
     }
 }

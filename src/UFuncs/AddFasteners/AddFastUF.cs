@@ -175,7 +175,7 @@ namespace TalvaZa.UFuncs.AddFasteners
             // that owns the fasteners.
             Globals._DisplayPart = Globals._WorkPart;
 
-            var existingViewObject = Globals._WorkPart._FindModelingView("PLAN");
+            var existingViewObject = Globals._WorkPart._FindModelingViewOrNull("PLAN");
             // An existing PLAN view is swapped out of layout L1 for Top before it is deleted,
             // because a view shown in the layout cannot simply be removed.
             if (existingViewObject != null)

@@ -88,8 +88,9 @@ namespace TalvaZa.UFuncs.CloneAssembly
 
             foreach(string dir in dirs)
             {
-                // Directories that CreateOrNull rejects are left out.
-                WelbeLia folder = GFolder.CreateOrNull(partPath: dir);
+                // Directories that CreateOrNull rejects are left out. Its patterns want '\' between
+                // the folder and the name.
+                WelbeLia folder = GFolder.CreateOrNull(partPath: dir.Replace('/', '\\'));
 
                 switch(folder)
                 {

@@ -248,10 +248,10 @@ namespace TalvaZa.UFuncs.DetailNumberNote
                                 Globals.TheSession.UpdateManager.DoUpdate(markId5);
                             }
 
-                            // The work layer goes back to 1 after each component has been handled.
-                            Globals._DisplayPart.Layers.WorkLayer = 1;
                             // The die assembly is displayed again, so the next detail is found in it.
                             Globals._DisplayPart = diePart;
+                            // The work layer goes back to 1 after each component has been handled.
+                            Globals._DisplayPart.Layers.WorkLayer = 1;
                         }
                     }
                 }

@@ -23,8 +23,8 @@ namespace TalvaZa.UFuncs.DesignCheck.Validators
 
             if (part == null) throw new ArgumentNullException("part");
             Tag[] partOccsTags;
-            // Finds the occurrences of this part within the current display part's assembly.
-            Globals.TheUFSession.Assem.AskOccsOfPart(Snap.Globals.DisplayPart.NXOpenTag, part.Tag, out partOccsTags);
+            // Finds the occurrences of this part within the original display part's assembly.
+            Globals.TheUFSession.Assem.AskOccsOfPart(Model.OriginalDisplayPart.Tag, part.Tag, out partOccsTags);
 
 
             List<Tuple<Component, IEnumerable<string>>> failedComponents = new List<Tuple<Component, IEnumerable<string>>>();

@@ -21,8 +21,9 @@ namespace TalvaZa.UFuncs.DesignCheck.Validators
             if (part == null)
                 throw new ArgumentNullException(nameof(part));
 
-            // Occurrences are looked up in the display part's assembly, not under the given part.
-            Globals.TheUFSession.Assem.AskOccsOfPart(Snap.Globals.DisplayPart.NXOpenTag, part.Tag, out Tag[] partOccsTags);
+            // Occurrences are looked up in the original display part's assembly, not under the given
+            // part.
+            Globals.TheUFSession.Assem.AskOccsOfPart(Model.OriginalDisplayPart.Tag, part.Tag, out Tag[] partOccsTags);
 
             IList<Tuple<Component, IEnumerable<string>>> failedComponents = new List<Tuple<Component, IEnumerable<string>>>();
 
