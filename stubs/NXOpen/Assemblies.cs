@@ -97,9 +97,13 @@ namespace NXOpen.Assemblies
             foreach (Component component in components) component.IsSuppressed = value.Value != 0;
         }
 
+        /// <summary>A component whose part has no reference set of that name ("Entire Part" and "Empty" always exist) stays as it is.</summary>
         public void ReplaceReferenceSetInOwners(string referenceSet, Component[] components)
         {
-            foreach (Component component in components) component.ReferenceSet = referenceSet;
+            foreach (Component component in components)
+                if (referenceSet == "Entire Part" || referenceSet == "Empty" ||
+                    (component.Prototype as BasePart)?.GetAllReferenceSets().Any(r => r.Name == referenceSet) == true)
+                    component.ReferenceSet = referenceSet;
         }
     }
 
@@ -244,9 +248,16 @@ namespace NXOpen.Assemblies
         public void DeleteInstanceUserAttribute(AttributeType type, string title, bool deleteEntireArray, Update.Option option) =>
             InstanceAttributes.RemoveAll(a => a.Title == title);
 
-        /// <summary>A child by its journal identifier, "COMPONENT name n": the n-th child of that display name.</summary>
+        /// <summary>
+        /// A child by its journal identifier, "COMPONENT name n": the n-th child of that display
+        /// name; or "PROTO#.Features|DATUM_CSYS(n)|POINT 1": the occurrence in this component of
+        /// the origin point of its part's datum coordinate system of that timestamp.
+        /// </summary>
         public override NXObject FindObject(string journalIdentifier)
         {
+            System.Text.RegularExpressions.Match proto = System.Text.RegularExpressions.Regex.Match(journalIdentifier, @"^PROTO#\.Features\|(?<feature>[^|]+)\|POINT 1$");
+            if (proto.Success && (Prototype as BasePart)?.Features.ToArray().FirstOrDefault(f => f.JournalIdentifier == proto.Groups["feature"].Value) is Features.DatumCsys csys)
+                return FindOccurrence(csys.Origin);
             foreach (IGrouping<string, Component> group in GetChildren().GroupBy(c => c.DisplayName))
                 for (int i = 0; i < group.Count(); i++)
                     if (journalIdentifier == $"COMPONENT {group.Key} {i + 1}")

@@ -220,7 +220,10 @@ namespace NXOpen.Features
     [Serializable]
     public class BodyFeature : Feature
     {
-        public Body[] GetBodies() => OwningPart.OfType<Body>().Where(b => b.Feature == this).ToArray();
+        /// <summary>The feature's own bodies; for a boolean, the targets it changed.</summary>
+        public Body[] GetBodies() => Spec is BooleanBuilder boolean
+            ? boolean.Targets.Concat(new[] { boolean.Target }).Where(t => t != null).ToArray()
+            : OwningPart.OfType<Body>().Where(b => b.Feature == this).ToArray();
     }
 
     [Serializable]
@@ -455,7 +458,10 @@ namespace NXOpen.Features
     }
 
     [Serializable]
-    public class EdgeBlend : BodyFeature { }
+    public class EdgeBlend : BodyFeature
+    {
+        internal override string TypeName => "BLEND";
+    }
 
     /// <summary>The chainsets are kept; there is no kernel to round the edges.</summary>
     [Serializable]
@@ -677,6 +683,8 @@ namespace NXOpen.Features
     [Serializable]
     public class DatumCsys : Feature
     {
+        internal override string TypeName => "DATUM_CSYS";
+
         internal CartesianCoordinateSystem Csys;
         internal Point Origin;
         internal DatumAxis[] Axes;

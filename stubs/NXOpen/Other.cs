@@ -309,7 +309,11 @@ namespace NXOpen.Assemblies
 
         public PartLoadStatus RegisterReplacePartLoadStatus() => new PartLoadStatus();
 
-        /// <summary>Each component (with all components of the same part, if asked) now names the replacement part, opened if needed.</summary>
+        /// <summary>
+        /// Each component (with all components of the same part, if asked) now names the
+        /// replacement part, opened if needed; for an occurrence, so does the component it stands
+        /// for, in its owning part, which is then modified.
+        /// </summary>
         internal override NXObject CommitObject()
         {
             PartCollection parts = Session.GetSession().Parts;
@@ -320,8 +324,12 @@ namespace NXOpen.Assemblies
             Component last = null;
             foreach (Component component in replacing.Distinct())
             {
-                component.PartPath = ReplacementPart;
-                component.SetName((ComponentNameType == ComponentNameOption.AsSpecified ? ComponentName : BasePart.LeafOf(ReplacementPart)).ToUpper());
+                foreach (Component changed in new[] { component, component.Instance })
+                {
+                    changed.PartPath = ReplacementPart;
+                    changed.SetName((ComponentNameType == ComponentNameOption.AsSpecified ? ComponentName : BasePart.LeafOf(ReplacementPart)).ToUpper());
+                }
+                component.Instance.OwningPart.IsModified = true;
                 last = component;
             }
             return last;
@@ -519,7 +527,8 @@ namespace NXOpen.Annotations
 
         internal Dimension(NXObject[] associated) => _associated = associated;
 
-        public bool IsRetained => _associated.Any(o => !Utilities.NXObjectManager.IsAlive(o.Tag));
+        /// <summary>Gone: deleted, or no longer held by its part (as read back from a file).</summary>
+        public bool IsRetained => _associated.Any(o => !Utilities.NXObjectManager.IsAlive(o.Tag) || o.Owner?.Objects.Contains(o) == false);
     }
 
     [Serializable]

@@ -159,14 +159,17 @@ namespace NXOpen
 
         public ReferenceSet CreateReferenceSet() => Add(new ReferenceSet());
 
-        /// <summary>The part takes the new path, where it is written; the components of it in the session follow it.</summary>
+        /// <summary>
+        /// The part takes the new path, where it is written with the modified parts of its
+        /// components; the components of it in the session follow it.
+        /// </summary>
         public void SaveAs(string path)
         {
             string oldPath = FullPath;
             FullPath = PartCollection.HostPath(path);
             foreach (Component component in Session.GetSession().Parts.ToArray().SelectMany(p => p.OfType<Component>()).Where(c => c.PartPath == oldPath))
                 component.PartPath = FullPath;
-            Save(SaveComponents.False, CloseAfterSave.False);
+            Save(SaveComponents.True, CloseAfterSave.False);
         }
 
         /// <summary>Writes the part file, and those of the loaded parts of its components if asked.</summary>

@@ -182,15 +182,16 @@ namespace NXOpen
         internal BasePart FindByPath(string path) => FindObject(path) ?? FindObject(BasePart.LeafOf(path));
 
         /// <summary>
-        /// The part read from its file (a path never saved gives an empty part of that name), with
-        /// the parts of its components found as the load options say when they ask for all.
+        /// The part read from its file (a path with no file is refused and nothing is loaded),
+        /// with the parts of its components found as the load options say when they ask for all.
         /// </summary>
         public Part Open(string path, out PartLoadStatus loadStatus)
         {
             loadStatus = new PartLoadStatus();
             path = HostPath(path);
             if (FindByPath(path) != null) throw NXException.Create(-4);
-            Part part = Add(System.IO.File.Exists(path) ? (Part)BasePart.ReadFrom(path) : new Part(path));
+            if (!System.IO.File.Exists(path)) throw NXException.Create(-2);
+            Part part = Add((Part)BasePart.ReadFrom(path));
             if (LoadOptions.ComponentsToLoad == LoadOptions.LoadComponents.All && part.ComponentAssembly.RootComponent != null)
                 part.ComponentAssembly.OpenComponents(ComponentAssembly.OpenOption.WholeAssembly, new[] { part.ComponentAssembly.RootComponent }, out _);
             return part;

@@ -450,8 +450,9 @@ namespace Snap.UI
         public static Dialog SelectObject(string cue) => new Dialog { Cue = cue };
 
         /// <summary>
-        /// What the person picks comes from NXOpen.Answers: objects or an array of them (Ok), a
-        /// Response (Back, Cancel), or nothing (Cancel). Picks the filter does not allow are dropped.
+        /// What the person picks comes from NXOpen.Answers: objects or an array of them (Ok for a
+        /// multiple selection, ObjectSelected for a single pick), a Response (Back, Cancel, Ok with
+        /// nothing picked), or nothing (Cancel). Picks the filter does not allow are dropped.
         /// A pair (object, Position) is a pick made by clicking at that point.
         /// </summary>
         public class Dialog
@@ -491,7 +492,7 @@ namespace Snap.UI
                 }
                 NXOpen.NXObject[] picks = (answer as IEnumerable<NXOpen.NXObject> ?? new[] { answer as NXOpen.NXObject }).Where(o => o != null && Allowed(o)).ToArray();
                 if (picks.Length == 0) return new Result(Response.Cancel, new NX.NXObject[0]);
-                return new Result(Response.Ok, (AllowMultiple ? picks : picks.Take(1)).Select(o => NX.NXObject.Wrap(o.Tag)).ToArray()) { PickedPoint = pickedPoint };
+                return new Result(AllowMultiple ? Response.Ok : Response.ObjectSelected, (AllowMultiple ? picks : picks.Take(1)).Select(o => NX.NXObject.Wrap(o.Tag)).ToArray()) { PickedPoint = pickedPoint };
             }
 
             private bool Allowed(NXOpen.NXObject nxObject) => _filter.Length == 0 || _filter.Any(combo => Kind(nxObject) == combo.Type &&

@@ -253,10 +253,14 @@ namespace NXOpen.UF
         /// <summary>1 when a part of that full path or leaf name is loaded, else 0.</summary>
         public int IsLoaded(string partName) => Session.GetSession().Parts.FindObject(partName) == null ? 0 : 1;
 
-        /// <summary>Units 1 for millimetres, 2 for inches. The new part becomes the display and work part.</summary>
+        /// <summary>
+        /// Units 1 for millimetres, 2 for inches. The new part becomes the display and work part; a
+        /// path already loaded is refused.
+        /// </summary>
         public void New(string partPath, int units, out Tag partTag)
         {
             PartCollection parts = Session.GetSession().Parts;
+            if (parts.FindByPath(partPath) != null) throw NXException.Create(-4);
             NXOpen.Part part = parts.Add(new NXOpen.Part(partPath, units == 1 ? BasePart.Units.Millimeters : BasePart.Units.Inches));
             parts.SetDisplay(part, false, false, out PartLoadStatus _);
             partTag = part.Tag;

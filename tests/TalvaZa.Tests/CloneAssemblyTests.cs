@@ -42,9 +42,10 @@ namespace TalvaZa.Tests
             string simulation = Seed(@"G:\0Template\0start\Simulation\0000-simulation.prt").FullPath;
             Part control = Seed(Seeds + @"\Layout\XXXX-strip-control.prt");
             for (int press = 1; press <= 10; press++) Expression(control, $"SuppressPress{press}", "1");
-            foreach (string name in new[] { "a_lift", "Op010XLocation", "Op010YLocation", "Op010WorkZLocationTransfer" }) Expression(control, name, "0");
+            foreach (string name in new[] { "a_lift", "Op010XLocation", "Op010YLocation", "Op010WorkZLocationTransfer", "Press1X", "Press1Y", "Press1Rotate" }) Expression(control, name, "0");
             control._Save();
-            string[] leaves = { control.FullPath, Seed(Seeds + @"\Layout\XXXX-010-layout.prt").FullPath, Seed(Seeds + @"\Layout\XXXX-010-blank.prt").FullPath, simulation };
+            string[] leaves = { control.FullPath, Seed(Seeds + @"\Layout\XXXX-010-layout.prt").FullPath, Seed(Seeds + @"\Layout\XXXX-010-blank.prt").FullPath, simulation,
+                Seed(Seeds + @"\Layout\XXXX-Press-01-Assembly.prt").FullPath };
             string strip010 = Seed(Seeds + @"\Layout\XXXX-010-strip.prt", leaves).FullPath;
             Part strip900 = Seed(Seeds + @"\Layout\XXXX-900-strip.prt", leaves.Concat(new[] { strip010, Seed(Seeds + @"\Layout\XXXX-020-layout.prt").FullPath }).ToArray());
             strip900._CreateReferenceSet("ALL_WITH_PRESSES");
@@ -53,8 +54,14 @@ namespace TalvaZa.Tests
             string dieset = Seed(Seeds + @"\Assembly\seed-dieset-control.prt").FullPath;
             string metricScrew = Seed(@"G:\0Library\Fasteners\Metric\10mm-shcs-050.prt").FullPath;
             string inchScrew = Seed(@"G:\0Library\Fasteners\English\0500-shcs-200.prt").FullPath;
-            Seed(Seeds + @"\Assembly\seed-lsh.prt", Seed(Seeds + @"\Assembly\seed-lwrplate.prt", metricScrew, inchScrew).FullPath, dieset);
-            Seed(Seeds + @"\Assembly\seed-ush.prt", Seed(Seeds + @"\Assembly\seed-uprplate.prt").FullPath, dieset);
+            foreach (string fastener in new[] { @"Metric\SocketHeadCapScrews\020\20mm-shcs-070", @"Metric\Dowels\20mm-dwl-050", @"English\SocketHeadCapScrews\0750\0750-shcs-275",
+                         @"English\Dowels\0750-dwl-200", @"Metric\SocketHeadCapScrews\036\36mm-shcs-100", @"English\SocketHeadCapScrews\1500\1500-shcs-500" })
+                Seed($@"G:\0Library\Fasteners\{fastener}.prt");
+            // The parallels of each shoe, screwed on: four of the first kind and five of the second, numbered as the clone renames them.
+            string[] Parallels(string first, string second) => Enumerable.Repeat(Seed($@"{Seeds}\Assembly\seed-{first}.prt", metricScrew).FullPath, 4)
+                .Concat(Enumerable.Repeat(Seed($@"{Seeds}\Assembly\seed-{second}.prt", metricScrew).FullPath, 5)).ToArray();
+            Seed(Seeds + @"\Assembly\seed-lsh.prt", Parallels("002", "012").Concat(new[] { Seed(Seeds + @"\Assembly\seed-lwrplate.prt", metricScrew, inchScrew).FullPath, dieset }).ToArray());
+            Seed(Seeds + @"\Assembly\seed-ush.prt", Parallels("502", "512").Concat(new[] { Seed(Seeds + @"\Assembly\seed-uprplate.prt", metricScrew).FullPath, dieset }).ToArray());
             Globals.TheSession.Parts.CloseAll(BasePart.CloseModified.CloseModified, null);
         }
 
@@ -73,10 +80,13 @@ namespace TalvaZa.Tests
             form.Close();
         }
 
+        /// <summary>The names of the descendants in the file, read in a session that then holds no parts.</summary>
         private static string[] DescendantNames(string path)
         {
             Globals.TheSession.Parts.CloseAll(BasePart.CloseModified.CloseModified, null);
-            return Globals.TheSession.Parts.Open(path, out _)._RootComponent()._Descendants(true, true, true).Select(c => c.DisplayName).ToArray();
+            string[] names = Globals.TheSession.Parts.Open(path, out _)._RootComponent()._Descendants(true, true, true).Select(c => c.DisplayName).ToArray();
+            Globals.TheSession.Parts.CloseAll(BasePart.CloseModified.CloseModified, null);
+            return names;
         }
 
         [Fact]
@@ -86,7 +96,7 @@ namespace TalvaZa.Tests
 
             Clone("tabStrip", "rdoStrip010", "jobPickerStrip");
 
-            Assert.Equal(new[] { "123456-010-strip", "123456-strip-control", "123456-010-layout", "123456-010-blank", "123456-simulation" },
+            Assert.Equal(new[] { "123456-010-strip", "123456-strip-control", "123456-010-layout", "123456-010-blank", "123456-simulation", "123456-Press-01-Assembly" },
                 DescendantNames(@"G:\ATS\123456\Layout\123456-010-strip.prt"));
             Assert.True(File.Exists(OnDisk(@"G:\ATS\123456\Layout\123456-strip-control.prt")));
             Assert.True(File.Exists(OnDisk(@"G:\ATS\123456\Simulation\123456-simulation.prt")));
@@ -94,6 +104,7 @@ namespace TalvaZa.Tests
             // With the 010 strip made, the 900 strip is still made.
             Clone("tabStrip", "rdoStrip900", "jobPickerStrip");
             Assert.Contains("123456-020-layout", DescendantNames(@"G:\ATS\123456\Layout\123456-900-strip.prt"));
+            Assert.Contains("123456-simulation", DescendantNames(@"G:\ATS\123456\Layout\123456-010-strip.prt"));
         }
 
         [Fact]
@@ -109,6 +120,7 @@ namespace TalvaZa.Tests
             Assert.All(Enumerable.Range(1, 5), station => Assert.Contains($"123456-010-lsp{station}", names));
             Assert.All(Enumerable.Range(1, 5), station => Assert.Contains($"123456-010-usp{station}", names));
             Assert.Contains("123456-010-lwrplate", names);
+            Assert.Contains("123456-Press-01-Assembly", names);
             Assert.Equal(new[] { "123456-010-lwrplate", "10mm-shcs-050" }, DescendantNames(@"G:\ATS\123456\123456-010\123456-010-lwrplate.prt"));
         }
 
