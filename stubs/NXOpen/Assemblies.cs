@@ -118,6 +118,7 @@ namespace NXOpen.Assemblies
         private readonly Component _childInPart;
         private Position _origin;
         private Orientation _orientation;
+        private Vector _override;
 
         /// <summary>The root component of a part.</summary>
         internal Component(BasePart part)
@@ -155,13 +156,22 @@ namespace NXOpen.Assemblies
         }
 
         /// <summary>Where this component stands in its owning part; an occurrence follows its parent (or, read from a file, stays where it was).</summary>
-        private Position Origin => _childInPart == null ? _origin : Parent.Placement.Apply(_childInPart.Origin);
+        private Position Origin => _childInPart == null ? _origin : Parent.Placement.Apply(_childInPart.Origin) + _override;
         private Orientation Orientation => _childInPart == null ? _orientation : Parent.Placement.Apply(_childInPart.Orientation);
 
-        internal new Snap.Geom.Transform Placement => Snap.Geom.Transform.FromCsys(Origin, Orientation);
+        /// <summary>Where it stands, from the units of its part to those of the assembly (25.4 mm to the inch).</summary>
+        internal new Snap.Geom.Transform Placement => Snap.Geom.Transform.FromCsys(Origin, Orientation).After(Snap.Geom.Transform.Scaling(
+            !(Prototype is BasePart part) || part.PartUnits == _top.PartUnits ? 1 : part.PartUnits == BasePart.Units.Inches ? 25.4 : 1 / 25.4));
 
-        /// <summary>Moves a component of the owning part by the vector.</summary>
-        internal void Translate(Vector vector) => _origin = _origin + vector;
+        /// <summary>
+        /// Moves a component of the owning part by the vector; an occurrence deeper down is moved
+        /// by an override made at this level.
+        /// </summary>
+        internal void Translate(Vector vector)
+        {
+            if (_childInPart == null) _origin = _origin + vector;
+            else _override = _override + vector;
+        }
 
         internal List<AttributeInformation> InstanceAttributes { get; } = new List<AttributeInformation>();
 
@@ -183,8 +193,8 @@ namespace NXOpen.Assemblies
 
         public bool IsSuppressed { get; internal set; }
 
-        /// <summary>Components here stand where their parent's part places them: there is no override.</summary>
-        public PositionOverrideType GetPositionOverrideType() => PositionOverrideType.None;
+        /// <summary>An occurrence moved by an assembly above its owning part carries an override made there.</summary>
+        public PositionOverrideType GetPositionOverrideType() => _childInPart != null && Vector.Norm(_override) > 0 ? PositionOverrideType.At : PositionOverrideType.None;
 
         public void GetPosition(out Point3d position, out Matrix3x3 orientation)
         {

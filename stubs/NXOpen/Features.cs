@@ -429,9 +429,12 @@ namespace NXOpen.Features
             if (sources.Length == 0) return;
             extractFace.Sources = sources;
             if (sources[0].IsOccurrence) extractFace.Xform = Features.Part.Add(new UF.Xform(sources[0].OwningComponent));
+            // Into a work component, the bodies are taken into the work part's own coordinates.
+            Assemblies.Component work = Session.GetSession().Parts.WorkComponent;
+            Snap.Geom.Transform toPart = work?.Prototype == Features.Part ? work.Placement.Inverse() : Snap.Geom.Transform.Identity;
             Body[] bodies = extractFace.GetBodies();
             for (int i = 0; i < sources.Length; i++)
-                (i < bodies.Length ? bodies[i] : Features.AddBody(Feature, new Body(sources[i].IsSolidBody))).CopyFrom(sources[i]);
+                (i < bodies.Length ? bodies[i] : Features.AddBody(Feature, new Body(sources[i].IsSolidBody))).CopyFrom(sources[i], toPart);
         }
     }
 

@@ -165,7 +165,7 @@ namespace NXOpen
         internal override Position StartOf => At(Radius * Math.Cos(StartAngle), Radius * Math.Sin(StartAngle));
         internal override Position EndOf => At(Radius * Math.Cos(EndAngle), Radius * Math.Sin(EndAngle));
 
-        internal override Curve CopyMoved(Snap.Geom.Transform transform) => Moved(new Arc(Center, Axes, Radius, StartAngle, EndAngle), transform);
+        internal override Curve CopyMoved(Snap.Geom.Transform transform) => Moved(new Arc(Center, Axes, Radius * transform.Scale, StartAngle, EndAngle), transform);
     }
 
     [Serializable]

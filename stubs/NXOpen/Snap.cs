@@ -155,16 +155,19 @@ namespace Snap
 
 namespace Snap.Geom
 {
-    /// <summary>An affine map: p -> Linear * p + Translation, the linear part given by its rows.</summary>
+    /// <summary>An affine map: p -> Linear * (Scale * p) + Translation, the linear part given by its rows; directions take the linear part alone.</summary>
     public class Transform
     {
         internal readonly double[,] Linear;
         internal readonly Vector Translation;
+        /// <summary>Positions (not directions) are scaled by this first: a change of units.</summary>
+        internal readonly double Scale;
 
-        internal Transform(double[,] linear, Vector translation)
+        internal Transform(double[,] linear, Vector translation, double scale = 1)
         {
             Linear = linear;
             Translation = translation;
+            Scale = scale;
         }
 
         public static Transform CreateReflection(Surface.Plane plane)
@@ -183,6 +186,8 @@ namespace Snap.Geom
 
         internal static Transform Identity => CreateTranslation(new Vector());
 
+        internal static Transform Scaling(double scale) => new Transform(Identity.Linear, new Vector(), scale);
+
         /// <summary>From coordinates in a system with this origin and these axes to absolute ones.</summary>
         internal static Transform FromCsys(Position origin, Orientation orientation)
         {
@@ -194,7 +199,7 @@ namespace Snap.Geom
             return new Transform(linear, origin - Position.Origin);
         }
 
-        /// <summary>The inverse of a rigid placement (or reflection): its linear part is orthogonal.</summary>
+        /// <summary>The inverse of a rigid placement (or reflection), with its change of units: its linear part is orthogonal.</summary>
         internal Transform Inverse()
         {
             var linear = new double[3, 3];
@@ -202,7 +207,7 @@ namespace Snap.Geom
                 for (int j = 0; j < 3; j++)
                     linear[i, j] = Linear[j, i];
             var inverse = new Transform(linear, new Vector());
-            return new Transform(linear, -inverse.Apply(Translation));
+            return new Transform(linear, -inverse.Apply(Translation) / Scale, 1 / Scale);
         }
 
         /// <summary>This transform after the other one.</summary>
@@ -213,7 +218,7 @@ namespace Snap.Geom
                 for (int j = 0; j < 3; j++)
                     for (int k = 0; k < 3; k++)
                         linear[i, j] += Linear[i, k] * other.Linear[k, j];
-            return new Transform(linear, Apply(other.Translation) + Translation);
+            return new Transform(linear, Scale * Apply(other.Translation) + Translation, Scale * other.Scale);
         }
 
         internal Orientation Apply(Orientation orientation) => new Orientation(Apply(orientation.AxisX), Apply(orientation.AxisY), Apply(orientation.AxisZ));
@@ -223,7 +228,7 @@ namespace Snap.Geom
             Linear[1, 0] * v.X + Linear[1, 1] * v.Y + Linear[1, 2] * v.Z,
             Linear[2, 0] * v.X + Linear[2, 1] * v.Y + Linear[2, 2] * v.Z);
 
-        internal Position Apply(Position p) => Position.Origin + Apply(p - Position.Origin) + Translation;
+        internal Position Apply(Position p) => Position.Origin + Scale * Apply(p - Position.Origin) + Translation;
     }
 
     [Serializable]

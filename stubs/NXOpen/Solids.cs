@@ -73,16 +73,16 @@ namespace NXOpen
 
     internal static class BodyGeometry
     {
-        /// <summary>A copy of the body as it stands (placed, for an occurrence), with the same faces and edges.</summary>
-        internal static void CopyFrom(this Body body, Body source)
+        /// <summary>A copy of the body as it stands (placed, for an occurrence), moved by the transform, with the same faces and edges.</summary>
+        internal static void CopyFrom(this Body body, Body source, Snap.Geom.Transform transform)
         {
             body.Faces.Clear();
             body.Edges.Clear();
-            var edges = source.GetEdges().ToDictionary(e => e, e => new Edge(body, e.SolidEdgeType, e.Shape));
+            var edges = source.GetEdges().ToDictionary(e => e, e => new Edge(body, e.SolidEdgeType, e.Shape.CopyMoved(transform)));
             body.Edges.AddRange(edges.Values);
             foreach (Face face in source.GetFaces())
             {
-                var copy = new Face(body, face.SolidFaceType, face.PlanePoint, face.Normal);
+                var copy = new Face(body, face.SolidFaceType, transform.Apply(face.PlanePoint), transform.Apply(face.Normal));
                 copy.Edges.AddRange(face.GetEdges().Select(e => edges[e]));
                 body.Faces.Add(copy);
             }

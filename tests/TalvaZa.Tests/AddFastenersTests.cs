@@ -70,6 +70,23 @@ namespace TalvaZa.Tests
         }
 
         [Fact]
+        public void AddFasteners1_SelectTargetOnABodyInAnAssemblyMakesItsComponentTheWorkComponent()
+        {
+            LayOutFasteners();
+            Part detail = NewPart(@"G:\ATS\123456\123456-010\123456-010-101.prt");
+            Create.Block(detail, Position.Origin, Orientation.Identity, 100, 100, 20).SetName("DYNAMIC BLOCK");
+            Component component = NewPart(@"G:\ATS\123456\123456-010\123456-010-000.prt")._AddComponent(detail, "Entire Part", "101", Position.Origin, Orientation.Identity, 1);
+
+            Run(UFuncs.AddFasteners1.Program.StaticInstance);
+            Form form = UFuncs.AddFasteners1.Program.StaticInstance.Form;
+            NXOpen.Answers.Give(component._MemberSolidBodies().Single());
+            Named<Button>(form, "btnSelectTarget").PerformClick();
+            form.Close();
+
+            Assert.Same(component, Globals.TheSession.Parts.WorkComponent);
+        }
+
+        [Fact]
         public void AddFasteners_RunsItsOwnLicenceCheckAndShowsNoFormWhenItRefuses()
         {
             string printed = Printed(() => Run(AddFasteners.StaticInstance));

@@ -26,14 +26,14 @@ namespace TalvaZa.Tests
         }
 
         /// <summary>The size of the solid the body's linked body copies.</summary>
-        private static double Size(Body body) => Math.Round(Snap.NX.Body.Wrap(body.Tag).Box.MaxX, 6);
+        private static double Size(Body body) => Box(body)[3] - Box(body)[0];
 
-        /// <summary>The assembly with the target detail (a block of 50 in BODY) and the tool, displayed.</summary>
+        /// <summary>The assembly with the target detail (a block of 50 in BODY, placed at x 100) and the tool at the origin, displayed.</summary>
         private static Body Target(Part tool, out Component toolComponent)
         {
             Part detail = Solid("123456-010-101", ("BODY", 50));
             Part assembly = NewPart(@"G:\ATS\123456\123456-010\123456-010-lwr-asm.prt");
-            Component detailComponent = assembly._AddComponent(detail, "BODY", "101", Position.Origin, Orientation.Identity, 1);
+            Component detailComponent = assembly._AddComponent(detail, "BODY", "101", new Position(100, 0, 0), Orientation.Identity, 1);
             toolComponent = assembly._AddComponent(tool, "BODY", "TOOL", Position.Origin, Orientation.Identity, 1);
             return detailComponent._MemberSolidBodies().Single();
         }
@@ -70,7 +70,9 @@ namespace TalvaZa.Tests
 
             Part detail = (Part)target.OwningComponent.Prototype;
             Body linked = LinkedBodies(detail).Single();
-            Assert.Equal((99, 8.0), (linked.Layer, Size(linked)));
+            // The link stands where the tool does, 100 before the origin of the target's part.
+            Assert.Equal(new[] { -100.0, 0, 0, -92, 8, 8 }, Box(linked));
+            Assert.Equal(99, linked.Layer);
             Assert.Contains(linked, detail._FindReferenceSet("BODY").AskMembersInReferenceSet());
             Assert.Single(detail.Features.OfType<BooleanFeature>());
             Assert.Equal("BODY", toolComponent.ReferenceSet);
@@ -91,6 +93,19 @@ namespace TalvaZa.Tests
 
             Assert.Equal(new[] { 8.0, 6 }, LinkedBodies((Part)target.OwningComponent.Prototype).Select(Size));
             Assert.All(plateComponent.GetChildren(), fastener => Assert.Equal("BODY", fastener.ReferenceSet));
+        }
+
+        [Fact]
+        public void SubTool_LinksTheSetOfWhicheverSubToolSpellingTheToolHas()
+        {
+            Part tool = Solid("123456-010-201", ("BODY", 10), ("SUB TOOL", 6));
+            Body target = Target(tool, out Component toolComponent);
+            NXOpen.Answers.Give(target, toolComponent);
+
+            Press("btnSubTool");
+
+            Assert.Equal(6.0, Size(LinkedBodies((Part)target.OwningComponent.Prototype).Single()));
+            Assert.Equal("BODY", toolComponent.ReferenceSet);
         }
     }
 }

@@ -14,11 +14,13 @@ namespace TalvaZa.Tests
     /// <summary>DrainHoleCreator: one hole for each face picked on a 200 x 100 x 50 mm block, at the corner or edge midpoint nearest the pick.</summary>
     public class DrainHoleCreatorTests : Drives
     {
-        /// <summary>Starts the command, lets the form change as given, picks the block's top near the corner (200, 100) and then cancels.</summary>
+        /// <summary>Starts the command, lets the form change as given, picks the top of the block (on layer 10) near the corner (200, 100) and then cancels.</summary>
         private static Part DrainHole(System.Action<Form> change)
         {
             Part part = NewPart(@"G:\ATS\drain.prt");
-            Face top = Create.Block(part, Position.Origin, Orientation.Identity, 200, 100, 50).GetBodies()[0].GetFaces()[5];
+            Body block = Create.Block(part, Position.Origin, Orientation.Identity, 200, 100, 50).GetBodies()[0];
+            block.Layer = 10;
+            Face top = block.GetFaces()[5];
 
             Run(DrainHoleCreator.StaticInstance);
             Form form = Application.OpenForms.OfType<MainForm1>().Single();
@@ -49,6 +51,8 @@ namespace TalvaZa.Tests
             Assert.Equal("DRAIN_HOLE_EXTRUSION", part.Features.OfType<Extrude>().Single().Name);
             Assert.Equal(new[] { -0.8, 56.35 }, Reach(part));
             Assert.Equal("DRAIN_HOLE_SUBTRACTION", part.Features.OfType<BooleanFeature>().Single().Name);
+            // The subtraction puts the block it cut on its layer.
+            Assert.Equal(1, part.Features.OfType<Block>().Single().GetBodies()[0].Layer);
         }
 
         [Fact]

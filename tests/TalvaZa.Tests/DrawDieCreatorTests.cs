@@ -36,8 +36,13 @@ namespace TalvaZa.Tests
             Assert.Equal(BasePart.Units.Inches, lower.PartUnits);
             Assert.Equal(new[] { 0, 0, -1.185531, 4, 2, -0.060531 }, Box(lower._FindReferenceSet("BODY").AskMembersInReferenceSet().OfType<Body>().Single()));
             Assert.Equal(new[] { 0, 0, 1.064469, 4, 2, 2.189469 }, Box(upper._FindReferenceSet("BODY").AskMembersInReferenceSet().OfType<Body>().Single()));
-            // Each die holds a link to the body on layer 1 alone.
-            Assert.All(new[] { lower, upper }, die => Assert.Equal(new[] { 0, 0, 0, 101.6, 50.8, 25.5 }, Box(die.Bodies.ToArray().Single(body => body.GetFeatures()[0] is NXOpen.Features.ExtractFace))));
+            // Each die holds a link to the body on layer 1 alone, in the die's inches.
+            Assert.All(new[] { lower, upper }, die => Assert.Equal(new[] { 0, 0, 0, 4, 2, 1.003937 }, Box(die.Bodies.ToArray().Single(body => body.GetFeatures()[0] is NXOpen.Features.ExtractFace))));
+
+            // The dies' parts are loaded, so a second run makes no others.
+            Run(DrawDieCreator.StaticInstance);
+            Assert.Equal(2, assembly._RootComponent().GetChildren().Length);
+            Assert.Single(Globals.TheSession.Parts.ToArray(), part => part.FullPath == lower.FullPath);
         }
 
         [Fact]

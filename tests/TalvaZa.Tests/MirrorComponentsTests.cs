@@ -20,10 +20,11 @@ namespace TalvaZa.Tests
         private static readonly Plane YZ = new Plane(Position.Origin, Vector.AxisX);
 
         [Fact]
-        public void Mirror_AddsNewAtTheMirroredOriginWithTheBlockAndTheExtrudeMirrored()
+        public void Mirror_AddsNewAtTheMirroredOriginWithTheBlockTheExtrudeAndTheBlendMirrored()
         {
             Part original = NewPart(@"G:\ATS\123456\123456-010\123456-010-101.prt");
-            Create.Block(original, Position.Origin, Orientation.Identity, 10, 20, 30);
+            Body block = Create.Block(original, Position.Origin, Orientation.Identity, 10, 20, 30).GetBodies()[0];
+            Create.EdgeBlend(original, "1", Create.ScCollector(original, original.ScRuleFactory.CreateRuleEdgeDumb(new[] { block.GetEdges()[0] })));
             Line[] square = { original.Curves.CreateLine(new Position(12, 0, 0), new Position(14, 0, 0)), original.Curves.CreateLine(new Position(14, 0, 0), new Position(14, 2, 0)),
                 original.Curves.CreateLine(new Position(14, 2, 0), new Position(12, 2, 0)), original.Curves.CreateLine(new Position(12, 2, 0), new Position(12, 0, 0)) };
             Create.Extrude(original, "0", "5", Create.Section(original, Create.CurveDumbRule(original, square)),
@@ -42,6 +43,7 @@ namespace TalvaZa.Tests
             Body[] bodies = mirrored._MemberSolidBodies().ToArray();
             Assert.Equal(new[] { -110.0, 0, 0, -100, 20, 30 }, Box(bodies.Single(body => body.GetFeatures()[0] is Block)));
             Assert.Equal(new[] { -114.0, 0, 0, -112, 2, 5 }, Box(bodies.Single(body => body.GetFeatures()[0] is Extrude)));
+            Assert.Single(((Part)mirrored.Prototype).Features.OfType<EdgeBlend>());
         }
 
         [Fact]
