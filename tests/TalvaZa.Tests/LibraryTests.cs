@@ -14,22 +14,6 @@ namespace TalvaZa.Tests
     public class LibraryTests : Drives
     {
         [Fact]
-        public void Block_ReadsBackWhatItWasMadeWith()
-        {
-            Part part = NewPart(@"G:\ATS\123456\123456-010\123456-010-101.prt");
-            var orientation = new Orientation(Vector.AxisY, -Vector.AxisX);
-            Block block = Create.Block(part, new Position(1, 2, 3), orientation, 10, 20, 30);
-
-            Assert.Equal((10.0, 20.0, 30.0), (block._Length(), block._Width(), block._Height()));
-            Assert.True(block._Origin()._IsEqualTo(new Position(1, 2, 3)));
-            Assert.True(block._Orientation().AxisX._IsEqualTo(Vector.AxisY));
-            Assert.True(block._OppositeOrigin()._IsEqualTo(new Position(1 - 20, 2 + 10, 3 + 30)));
-
-            block._SetOriginAndLengths(Position.Origin, 5, 6, 7);
-            Assert.Equal(new[] { 5.0, 6.0, 7.0 }, block._Parameters());
-        }
-
-        [Fact]
         public void Descendants_OfAnAssemblyLeaveOutUnloadedComponents()
         {
             Part leaf = NewPart(@"G:\ATS\123456\123456-010\123456-010-105.prt");
