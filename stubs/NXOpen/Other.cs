@@ -321,13 +321,14 @@ namespace NXOpen.Assemblies
             IEnumerable<Component> replacing = ComponentsToReplace;
             if (ReplaceAllOccurrences)
                 replacing = ComponentsToReplace.SelectMany(c => c.OwningPart.ComponentAssembly.RootComponent.GetDescendants().Where(d => d.PartPath == c.PartPath)).ToArray();
+            string name = (ComponentNameType == ComponentNameOption.AsSpecified ? ComponentName : BasePart.LeafOf(ReplacementPart)).ToUpper();
             Component last = null;
             foreach (Component component in replacing.Distinct())
             {
                 foreach (Component changed in new[] { component, component.Instance })
                 {
                     changed.PartPath = ReplacementPart;
-                    changed.SetName((ComponentNameType == ComponentNameOption.AsSpecified ? ComponentName : BasePart.LeafOf(ReplacementPart)).ToUpper());
+                    changed.SetName(name);
                 }
                 component.Instance.OwningPart.IsModified = true;
                 last = component;
