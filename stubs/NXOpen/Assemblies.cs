@@ -118,7 +118,8 @@ namespace NXOpen.Assemblies
         private readonly Component _childInPart;
         private Position _origin;
         private Orientation _orientation;
-        private Vector _override;
+        [NonSerialized]
+        private readonly string _path;
 
         /// <summary>The root component of a part.</summary>
         internal Component(BasePart part)
@@ -144,6 +145,7 @@ namespace NXOpen.Assemblies
             _top = parent._top;
             _partPath = childInPart._partPath;
             _childInPart = childInPart;
+            _path = parent._path + "/" + childInPart._top.OfType<Component>().ToList().IndexOf(childInPart);
             OwningComponent = parent;
             _origin = Origin;
             _orientation = Orientation;
@@ -156,7 +158,10 @@ namespace NXOpen.Assemblies
         }
 
         /// <summary>Where this component stands in its owning part; an occurrence follows its parent (or, read from a file, stays where it was).</summary>
-        private Position Origin => _childInPart == null ? _origin : Parent.Placement.Apply(_childInPart.Origin) + _override;
+        private Position Origin => _childInPart == null ? _origin : Parent.Placement.Apply(_childInPart.Origin) + Override;
+
+        /// <summary>How far an occurrence was moved by its top part, which keeps it by the occurrence's path.</summary>
+        private Vector Override => _childInPart != null && _top.Overrides.TryGetValue(_path, out Vector vector) ? vector : new Vector();
         private Orientation Orientation => _childInPart == null ? _orientation : Parent.Placement.Apply(_childInPart.Orientation);
 
         /// <summary>Where it stands, from the units of its part to those of the assembly (25.4 mm to the inch).</summary>
@@ -170,7 +175,7 @@ namespace NXOpen.Assemblies
         internal void Translate(Vector vector)
         {
             if (_childInPart == null) _origin = _origin + vector;
-            else _override = _override + vector;
+            else _top.Overrides[_path] = Override + vector;
         }
 
         internal List<AttributeInformation> InstanceAttributes { get; } = new List<AttributeInformation>();
@@ -194,7 +199,7 @@ namespace NXOpen.Assemblies
         public bool IsSuppressed { get; internal set; }
 
         /// <summary>An occurrence moved by an assembly above its owning part carries an override made there.</summary>
-        public PositionOverrideType GetPositionOverrideType() => _childInPart != null && Vector.Norm(_override) > 0 ? PositionOverrideType.At : PositionOverrideType.None;
+        public PositionOverrideType GetPositionOverrideType() => Vector.Norm(Override) > 0 ? PositionOverrideType.At : PositionOverrideType.None;
 
         public void GetPosition(out Point3d position, out Matrix3x3 orientation)
         {

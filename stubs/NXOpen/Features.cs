@@ -31,7 +31,8 @@ namespace NXOpen
 
         public void Destroy() => NXObjectManager.Delete(Tag);
 
-        internal Builder Clone() => (Builder)((Builder)MemberwiseClone()).Retag();
+        /// <summary>A new builder with this one's values; lists it writes into are its own.</summary>
+        internal virtual Builder Clone() => (Builder)((Builder)MemberwiseClone()).Retag();
     }
 
     /// <summary>
@@ -470,7 +471,14 @@ namespace NXOpen.Features
     [Serializable]
     public class EdgeBlendBuilder : FeatureBuilder
     {
-        private readonly List<Tuple<ScCollector, Expression>> _chainsets = new List<Tuple<ScCollector, Expression>>();
+        private List<Tuple<ScCollector, Expression>> _chainsets = new List<Tuple<ScCollector, Expression>>();
+
+        internal override Builder Clone()
+        {
+            var clone = (EdgeBlendBuilder)base.Clone();
+            clone._chainsets = _chainsets.ToList();
+            return clone;
+        }
 
         public int AddChainset(ScCollector collector, string radius)
         {

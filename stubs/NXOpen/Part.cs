@@ -35,6 +35,9 @@ namespace NXOpen
 
         internal List<NXObject> Objects { get; } = new List<NXObject>();
 
+        /// <summary>The position overrides made here, by the path of the occurrence moved.</summary>
+        internal Dictionary<string, Snap.Vector> Overrides { get; } = new Dictionary<string, Snap.Vector>();
+
         /// <summary>As in the host, a new displayable object goes on the work layer (components keep the layer given).</summary>
         internal T Add<T>(T nxObject) where T : NXObject
         {

@@ -27,7 +27,7 @@ namespace NXOpen
     {
         private readonly IBaseCurve[] _curves;
 
-        internal CurveDumbRule(IBaseCurve[] curves) => _curves = curves;
+        internal CurveDumbRule(IBaseCurve[] curves) => _curves = curves.ToArray();
 
         public override RuleType Type => RuleType.CurveDumb;
 

@@ -106,6 +106,13 @@ namespace TalvaZa.Tests
             Assert.Equal(new[] { Result.Pass }, Model.Check(new PositionOverride(), detail).Select(result => result.Result).ToArray());
 
             Create.Move(assembly, moved, Globals.TheSession, new Vector(5, 0, 0));
+            // The override is kept in the saved and reopened assembly.
+            Directory.CreateDirectory(OnDisk(@"G:\ATS\123456\123456-010"));
+            detail._Save();
+            assembly._Save();
+            Globals.TheSession.Parts.CloseAll(BasePart.CloseModified.CloseModified, null);
+            Model.OriginalDisplayPart = Globals.TheSession.Parts.OpenDisplay(assembly.FullPath, out _);
+            detail = (Part)Globals.TheSession.Parts.FindObject(detail.Leaf);
 
             Assert.Equal(new[] { Result.Fail }, Model.Check(new PositionOverride(), detail).Select(result => result.Result).ToArray());
         }

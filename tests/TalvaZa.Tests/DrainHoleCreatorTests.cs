@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using NXOpen;
 using NXOpen.Features;
 using Snap;
+using TalvaZa.Extensions;
 using TalvaZa.UFuncs.DrainHoleCreator;
 using Xunit;
 using Orientation = Snap.Orientation;
@@ -14,8 +15,11 @@ namespace TalvaZa.Tests
     /// <summary>DrainHoleCreator: one hole for each face picked on a 200 x 100 x 50 mm block, at the corner or edge midpoint nearest the pick.</summary>
     public class DrainHoleCreatorTests : Drives
     {
-        /// <summary>Starts the command, lets the form change as given, picks the top of the block (on layer 10) near the corner (200, 100) and then cancels.</summary>
-        private static Part DrainHole(System.Action<Form> change)
+        /// <summary>
+        /// Starts the command, lets the form change as given, picks the top of the block (on layer 10)
+        /// near the corner (200, 100) and then cancels; then saves, closes and reopens the part.
+        /// </summary>
+        private Part DrainHole(System.Action<Form> change)
         {
             Part part = NewPart(@"G:\ATS\drain.prt");
             Body block = Create.Block(part, Position.Origin, Orientation.Identity, 200, 100, 50).GetBodies()[0];
@@ -28,7 +32,10 @@ namespace TalvaZa.Tests
             NXOpen.Answers.Give((top, new Position(195, 95, 50)), Snap.UI.Response.Cancel);
             Named<Button>(form, "btnSelectFace").PerformClick();
             form.Close();
-            return part;
+            System.IO.Directory.CreateDirectory(OnDisk(@"G:\ATS"));
+            part._Save();
+            Globals.TheSession.Parts.CloseAll(BasePart.CloseModified.CloseModified, null);
+            return (Part)Globals.TheSession.Parts.Open(part.FullPath, out _);
         }
 
         /// <summary>How far the extrusion reaches down and up.</summary>
