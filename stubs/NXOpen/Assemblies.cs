@@ -159,10 +159,10 @@ namespace NXOpen.Assemblies
 
         /// <summary>Where this component stands in its owning part; an occurrence follows its parent (or, read from a file, stays where it was).</summary>
         private Position Origin => _childInPart == null ? _origin : Parent.Placement.Apply(_childInPart.Origin) + Override;
+        private Orientation Orientation => _childInPart == null ? _orientation : Parent.Placement.Apply(_childInPart.Orientation);
 
         /// <summary>How far an occurrence was moved by its top part, which keeps it by the occurrence's path.</summary>
         private Vector Override => _childInPart != null && _top.Overrides.TryGetValue(_path, out Vector vector) ? vector : new Vector();
-        private Orientation Orientation => _childInPart == null ? _orientation : Parent.Placement.Apply(_childInPart.Orientation);
 
         /// <summary>Where it stands, from the units of its part to those of the assembly (25.4 mm to the inch).</summary>
         internal new Snap.Geom.Transform Placement => Snap.Geom.Transform.FromCsys(Origin, Orientation).After(Snap.Geom.Transform.Scaling(
