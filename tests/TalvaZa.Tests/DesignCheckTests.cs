@@ -54,16 +54,28 @@ namespace TalvaZa.Tests
 
             Run(DesignCheckProgram.StaticInstance);
             Form form = DesignCheckProgram.StaticInstance.Form;
-            TreeNode[] parts = Named<UFuncs.DesignCheck.UI.TreeView>(form, "treeView").Nodes.Cast<TreeNode>().ToArray();
+            var tree = Named<UFuncs.DesignCheck.UI.TreeView>(form, "treeView");
+            TreeNode[] parts = tree.Nodes.Cast<TreeNode>().ToArray();
             // Expanding a part node expands it and everything under it.
             parts[0].Expand();
             Assert.True(parts[0].IsExpanded && parts[0].Nodes[0].IsExpanded);
+            Assert.Same(assembly, Globals._DisplayPart);
+            // Double-clicking a collapsed part node's label expands it all and displays its part.
+            parts[0].Collapse();
+            System.Drawing.Point label = new System.Drawing.Point(parts[0].Bounds.X + 2, parts[0].Bounds.Y + 2);
+            Raise(tree, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 2, label.X, label.Y, 0));
+            Raise(tree, "OnNodeMouseDoubleClick", new TreeNodeMouseClickEventArgs(parts[0], MouseButtons.Left, 2, label.X, label.Y));
+            Assert.True(parts[0].IsExpanded && parts[0].Nodes[0].IsExpanded);
+            Assert.Equal("123456-010-101", Globals._DisplayPart.Leaf);
             form.Close();
 
             Assert.Equal(new[] { "123456-010-101" }, parts.Select(node => node.Text));
             Assert.Equal(new[] { "Dimensions" }, parts[0].Nodes.Cast<TreeNode>().Select(node => node.Text));
-            Assert.Same(assembly, Globals._DisplayPart);
         }
+
+        /// <summary>As the control does on that input: raises its event through its protected handler.</summary>
+        private static void Raise(Control control, string handler, System.EventArgs args) =>
+            typeof(System.Windows.Forms.TreeView).GetMethod(handler, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(control, new object[] { args });
 
         [Fact]
         public void ModelCheck_IgnoresWhatFailsAPreCheckPassesAValidPartAndChecksDisplayPartOnlyOnTheDisplay()

@@ -43,10 +43,14 @@ namespace TalvaZa.UFuncs.DesignCheck.UI
         private void OnNodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
         {
             // Only part nodes react. The whole subtree is expanded only when the label itself was
-            // hit, but the part is made the display part wherever the click landed.
+            // hit (the double-click flag is cleared so OnBeforeExpand lets it through), but the
+            // part is made the display part wherever the click landed.
             if (!(e.Node is PartNode part)) return;
             if (_hitInfo != null && _hitInfo.Location == TreeViewHitTestLocations.Label)
+            {
+                _wasDoubledClicked = false;
                 e.Node.ExpandAll();
+            }
             Session.GetSession().Parts.SetDisplay(part.Object, false, false, out _);
         }
 
