@@ -31,7 +31,7 @@ namespace NXOpen
 
         public void Destroy() => NXObjectManager.Delete(Tag);
 
-        /// <summary>A new builder with this one's values; lists it writes into are its own.</summary>
+        /// <summary>A new builder with this one's values.</summary>
         internal virtual Builder Clone() => (Builder)((Builder)MemberwiseClone()).Retag();
     }
 
@@ -473,6 +473,7 @@ namespace NXOpen.Features
     {
         private List<Tuple<ScCollector, Expression>> _chainsets = new List<Tuple<ScCollector, Expression>>();
 
+        /// <summary>The copy gets its own chainset list, so a paste's Match leaves the original's alone.</summary>
         internal override Builder Clone()
         {
             var clone = (EdgeBlendBuilder)base.Clone();

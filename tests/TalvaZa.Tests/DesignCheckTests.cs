@@ -47,10 +47,7 @@ namespace TalvaZa.Tests
             foreach (Part detail in new[] { dimensioned, clean })
                 assembly._AddComponent(detail, "Entire Part", detail.Leaf, Position.Origin, Orientation.Identity, 1);
             // The dimension stays retained in the saved and reopened files.
-            Directory.CreateDirectory(OnDisk(@"G:\ATS\123456\123456-010"));
-            assembly._Save();
-            Globals.TheSession.Parts.CloseAll(BasePart.CloseModified.CloseModified, null);
-            assembly = Globals.TheSession.Parts.OpenDisplay(assembly.FullPath, out _);
+            assembly = SaveAndReopen(assembly);
 
             Run(DesignCheckProgram.StaticInstance);
             Form form = DesignCheckProgram.StaticInstance.Form;
@@ -121,9 +118,7 @@ namespace TalvaZa.Tests
             // The override is kept in the saved and reopened assembly.
             Directory.CreateDirectory(OnDisk(@"G:\ATS\123456\123456-010"));
             detail._Save();
-            assembly._Save();
-            Globals.TheSession.Parts.CloseAll(BasePart.CloseModified.CloseModified, null);
-            Model.OriginalDisplayPart = Globals.TheSession.Parts.OpenDisplay(assembly.FullPath, out _);
+            Model.OriginalDisplayPart = SaveAndReopen(assembly);
             detail = (Part)Globals.TheSession.Parts.FindObject(detail.Leaf);
 
             Assert.Equal(new[] { Result.Fail }, Model.Check(new PositionOverride(), detail).Select(result => result.Result).ToArray());

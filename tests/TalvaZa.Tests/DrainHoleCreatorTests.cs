@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using NXOpen;
 using NXOpen.Features;
 using Snap;
-using TalvaZa.Extensions;
 using TalvaZa.UFuncs.DrainHoleCreator;
 using Xunit;
 using Orientation = Snap.Orientation;
@@ -32,10 +31,7 @@ namespace TalvaZa.Tests
             NXOpen.Answers.Give((top, new Position(195, 95, 50)), Snap.UI.Response.Cancel);
             Named<Button>(form, "btnSelectFace").PerformClick();
             form.Close();
-            System.IO.Directory.CreateDirectory(OnDisk(@"G:\ATS"));
-            part._Save();
-            Globals.TheSession.Parts.CloseAll(BasePart.CloseModified.CloseModified, null);
-            return (Part)Globals.TheSession.Parts.Open(part.FullPath, out _);
+            return SaveAndReopen(part);
         }
 
         /// <summary>How far the extrusion reaches down and up.</summary>

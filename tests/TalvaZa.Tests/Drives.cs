@@ -32,6 +32,18 @@ namespace TalvaZa.Tests
         /// <summary>A new part, displayed, as the host makes it.</summary>
         protected static NXOpen.Part NewPart(string path) => Globals.TheUFSession._CreateNewPart(path, NXOpen.BasePart.Units.Millimeters);
 
+        /// <summary>
+        /// As a designer does: saves the part, in its folder, with its modified components, closes
+        /// all parts and opens it again as the display part.
+        /// </summary>
+        protected NXOpen.Part SaveAndReopen(NXOpen.Part part)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(OnDisk(part.FullPath)));
+            part._Save();
+            Globals.TheSession.Parts.CloseAll(NXOpen.BasePart.CloseModified.CloseModified, null);
+            return Globals.TheSession.Parts.OpenDisplay(part.FullPath, out _);
+        }
+
         /// <summary>Runs a command as Program does once the licence is checked.</summary>
         protected static void Run(UFuncs.IUFunc ufunc)
         {
