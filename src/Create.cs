@@ -5,6 +5,7 @@ using NXOpen.GeometricUtilities;
 using Snap;
 using Snap.Geom;
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Curve = NXOpen.Curve;
@@ -44,10 +45,16 @@ namespace TalvaZa
             var constraint = positioner.CreateConstraint();
             constraint.ConstraintAlignment = Constraint.Alignment.ContraAlign;
             constraint.ConstraintType = Constraint.Type.Touch;
-            // Both references use OwningComponent directly. This differs from Align, which falls
-            // back to the part's assembly when the owning component is null.
-            _ = constraint.CreateConstraintReference(displayObject1.OwningComponent, displayObject1, false, false, false);
-            _ = constraint.CreateConstraintReference(displayableObject2.OwningComponent, displayableObject2, false, false, false);
+            // As in Align, each reference falls back to the part's assembly when the owning
+            // component is null.
+            if (displayObject1.OwningComponent != null)
+                _ = constraint.CreateConstraintReference(displayObject1.OwningComponent, displayObject1, false, false, false);
+            else
+                _ = constraint.CreateConstraintReference(displayObject1.OwningPart.ComponentAssembly, displayObject1, false, false, false);
+            if (displayableObject2.OwningComponent != null)
+                _ = constraint.CreateConstraintReference(displayableObject2.OwningComponent, displayableObject2, false, false, false);
+            else
+                _ = constraint.CreateConstraintReference(displayableObject2.OwningPart.ComponentAssembly, displayableObject2, false, false, false);
             // Postponed constraints are solved before EndAssemblyConstraints. The constraint is
             // read only after the session is closed.
             positioner.SolvePostponedConstraints();
@@ -112,7 +119,7 @@ namespace TalvaZa
         /// <summary>
         /// Create distance constraint between two displayable objects
         /// </summary>
-        public static DisplayedConstraint Distance(DisplayableObject movableObject, DisplayableObject nonMovableObject, double distance) => Distance(movableObject, nonMovableObject, distance.ToString());
+        public static DisplayedConstraint Distance(DisplayableObject movableObject, DisplayableObject nonMovableObject, double distance) => Distance(movableObject, nonMovableObject, distance.ToString(CultureInfo.InvariantCulture));
 
         /// <summary>
         /// Create distance constraint between two displayable objects
@@ -389,7 +396,7 @@ namespace TalvaZa
         /// <param name="length">The length of the block.</param>
         /// <param name="width">The width of the block.</param>
         /// <param name="height">The height of the block.</param>
-        public static Block Block(Part part, Position origin, Orientation orientation, double length, double width, double height) => Block(part, origin, orientation, string.Format("{0}", length), string.Format("{0}", width), string.Format("{0}", height));
+        public static Block Block(Part part, Position origin, Orientation orientation, double length, double width, double height) => Block(part, origin, orientation, string.Format(CultureInfo.InvariantCulture, "{0}", length), string.Format(CultureInfo.InvariantCulture, "{0}", width), string.Format(CultureInfo.InvariantCulture, "{0}", height));
 
         /// <summary>
         /// Creates a block for the given orientation.
@@ -1200,20 +1207,18 @@ namespace TalvaZa
 
             using (new Utilities.Destroyer(builder))
             {
-                // The origin is read from the builder. For Copy that builder is empty, while for
-                // Move it is loaded from the block. The same is true for the three expressions
-                // read below.
-                var mirroredOrigin = Position.Copy(transform, new Position[] { builder.Origin })[0];
-                var length = builder.Length.RightHandSide;
-                var width = builder.Width.RightHandSide;
-                var height = builder.Height.RightHandSide;
+                // The origin and the three expressions are read from the block itself, because
+                // the Copy builder starts empty.
+                var mirroredOrigin = Position.Copy(transform, new Position[] { block._Origin() })[0];
+                var length = block._LengthString();
+                var width = block._WidthString();
+                var height = block._HeightString();
                 // Width and length are passed in swapped order. This matches the orientation
                 // returned by the orientation Mirror, whose X and Y axes are exchanged. Each edge
                 // length therefore stays on the same physical edge of the block.
                 builder.SetOriginAndLengths(mirroredOrigin, width, length, height);
 
-                builder.GetOrientation(out Vector3d xDirection, out Vector3d yDirection);
-                var mirroredOrientation = Mirror(new Orientation(xDirection, yDirection), reflectionPlane);
+                var mirroredOrientation = Mirror(block._Orientation(), reflectionPlane);
                 builder.SetOrientation(mirroredOrientation.AxisX, mirroredOrientation.AxisY);
 
                 _ = builder.Commit();

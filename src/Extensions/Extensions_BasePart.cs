@@ -59,8 +59,8 @@ namespace TalvaZa.Extensions
 
             Line xAxisLine = basePart.Curves.CreateLine(p0, p1);
             Line yAxisLine = basePart.Curves.CreateLine(p0, p2);
-            Line oppositeXAxisLine = basePart.Curves.CreateLine(p1, p3);
-            Line oppositeYAxisLine = basePart.Curves.CreateLine(p2, p3);
+            Line oppositeXAxisLine = basePart.Curves.CreateLine(p2, p3);
+            Line oppositeYAxisLine = basePart.Curves.CreateLine(p1, p3);
 
             return new[] {xAxisLine, yAxisLine, oppositeXAxisLine, oppositeYAxisLine};
         }

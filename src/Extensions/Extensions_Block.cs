@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using Snap;
@@ -175,10 +176,10 @@ namespace TalvaZa.Extensions
 
     #region Set Origin, Lengths
     /// <summary>
-    /// Numbers are turned into expression strings using the current culture's formatting.
+    /// Numbers are turned into expression strings in the invariant culture, with a decimal point.
     /// </summary>
     public static void _SetOriginAndLengths( this Block block, Position newOrigin, double length, double width, double height )
-      => block._SetOriginAndLengths( newOrigin, $"{length}", $"{width}", $"{height}" );
+      => block._SetOriginAndLengths( newOrigin, length.ToString(CultureInfo.InvariantCulture), width.ToString(CultureInfo.InvariantCulture), height.ToString(CultureInfo.InvariantCulture) );
 
     public static void _SetOriginAndLengths( this Block block, Position newOrigin, string length, string width, string height )
     {

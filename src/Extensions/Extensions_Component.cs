@@ -1095,16 +1095,21 @@ namespace TalvaZa.Extensions
       // The load status must be registered before Commit so that it collects what happens while
       // the replacement part loads.
       var loadStatus = builder.RegisterReplacePartLoadStatus(); // Register LoadStatus object.
-      // Commmit the operation.
-      builder.Commit();
-      
-      // The committed objects are read before the builder is destroyed, because after that they
-      // can no longer be retrieved.
-      var retval = builder.GetCommittedObjects(); // Get the resulting replacement part.
-      loadStatus.Dispose(); // Dispose status object.
-      builder.Destroy();
+      try
+      {
+        // Commmit the operation.
+        builder.Commit();
 
-      return retval;
+        // The committed objects are read before the builder is destroyed, because after that they
+        // can no longer be retrieved.
+        var retval = builder.GetCommittedObjects(); // Get the resulting replacement part.
+        return retval;
+      }
+      finally
+      {
+        loadStatus.Dispose(); // Dispose status object.
+        builder.Destroy();
+      }
     }
 
     /// <summary>

@@ -16,10 +16,11 @@ namespace TalvaZa.Extensions
 
             try
                 {
-                // Only chainset 0 is read, so edges from any later chainsets are left out.
-                edgeBlendBuilder.GetChainset(0, out var smartCollector, out var expRadius);
-                // The edges of all rules in the collector are flattened into one array.
-                return smartCollector._Rules().SelectMany(rule => rule._Edges()).ToArray();
+                // Every chainset is read, and the edges of all rules in their collectors are
+                // flattened into one array.
+                return Enumerable.Range(0, edgeBlendBuilder.GetNumberOfValidChainsets())
+                    .SelectMany(i => { edgeBlendBuilder.GetChainset(i, out var smartCollector, out var expRadius); return smartCollector._Rules(); })
+                    .SelectMany(rule => rule._Edges()).ToArray();
                 }
             finally
                 {

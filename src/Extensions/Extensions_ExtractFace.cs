@@ -256,7 +256,7 @@ namespace TalvaZa.Extensions
 
         //extractFace._LinkedComponent()
         public static Component _LinkedComponent(this ExtractFace extractFace) =>
-            extractFace._LinkedComponentOrNull(extractFace._OwningPart().ComponentAssembly.RootComponent);
+            extractFace._LinkedComponent(extractFace._OwningPart().ComponentAssembly.RootComponent);
 
         //extractFace._LinkedComponent()
         public static Component _LinkedComponent(this ExtractFace extractFace, Component toPartOcc) =>

@@ -11,7 +11,8 @@ using TalvaZa.Utilities;
 namespace TalvaZa.Extensions
 {
     /// <summary>
-    /// Read-only accessors for extrude settings; every builder is destroyed before returning.
+    /// Read-only accessors for extrude settings; every builder is destroyed before returning, but for
+    /// the ones that _ExtrudeBuilder and _Limits hand out.
     /// </summary>
     public static class Extensions_Extrude
     {
@@ -47,17 +48,9 @@ namespace TalvaZa.Extensions
         }
         public static Limits _Limits(this Extrude extrude)
         {
-            var builder = extrude._ExtrudeBuilder();
-            try
-            {
-                // The Limits object comes from a builder that is destroyed before the caller can
-                // use it.
-                return builder.Limits;
-            }
-            finally
-            {
-                builder.Destroy();
-            }
+            // The Limits object belongs to its builder, so that builder is not destroyed here and
+            // the limits stay readable for the caller.
+            return extrude._ExtrudeBuilder().Limits;
         }
         public static Section _Section(this Extrude extrude)
         {

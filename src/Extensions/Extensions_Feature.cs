@@ -29,31 +29,37 @@ namespace TalvaZa.Extensions
             // enumerating early.
             using (new Destroyer(builder))
             {
-                // The blend is suppressed before its chainset is read, and unsuppressed only once
-                // the loop has run to the end.
+                // The blend is suppressed before its chainsets are read, and unsuppressed in
+                // finally, so an early stop or an exception restores it too.
                 edgeBlend.Suppress();
-                // Only chainset 0 is read, so edges held in any later chainset are not returned.
-                builder.GetChainset(0, out ScCollector collector, out Expression e);
-                foreach (TaggedObject item in collector.GetObjects())
+                try
                 {
-                    // Non-edge objects in the collector are skipped, so the result can be shorter
-                    // than the collector.
-                    if (!(item is Edge edge))
+                    // Every chainset is read, so edges held in any of them are returned.
+                    for (int i = 0; i < builder.GetNumberOfValidChainsets(); i++)
                     {
-                        continue;
+                        builder.GetChainset(i, out ScCollector collector, out Expression e);
+                        foreach (TaggedObject item in collector.GetObjects())
+                        {
+                            // Non-edge objects in the collector are skipped, so the result can be shorter
+                            // than the collector.
+                            if (!(item is Edge edge))
+                            {
+                                continue;
+                            }
+                            // Each call creates a new curve object in the part, so enumerating twice
+                            // creates duplicate curves.
+                            NXOpen.UF.UFSession.GetUFSession().Modl.CreateCurveFromEdge(item.Tag, out Tag curveTag);
+                            yield return (Curve)NXObjectManager.Get(curveTag);
+                        }
                     }
-                    // Each call creates a new curve object in the part, so enumerating twice
-                    // creates duplicate curves.
-                    NXOpen.UF.UFSession.GetUFSession().Modl.CreateCurveFromEdge(item.Tag, out Tag curveTag);
-                    yield return (Curve)NXObjectManager.Get(curveTag);
                 }
-
-                // This runs only when enumeration finishes; an early break or an exception leaves
-                // the blend and its children suppressed.
-                edgeBlend.Unsuppress();
-                // Unsuppress on the blend alone does not bring its children back, so each child is
-                // unsuppressed as well.
-                edgeBlend._UnsuppressChildren();
+                finally
+                {
+                    edgeBlend.Unsuppress();
+                    // Unsuppress on the blend alone does not bring its children back, so each child is
+                    // unsuppressed as well.
+                    edgeBlend._UnsuppressChildren();
+                }
             }
         }
 
@@ -64,24 +70,27 @@ namespace TalvaZa.Extensions
 
             using (new Destroyer(builder))
             {
-                // As with the blend overload, the chamfer is restored only when the caller
-                // enumerates every item.
+                // As with the blend overload, the chamfer is restored in finally, even when the
+                // caller stops early or an exception is thrown.
                 chamfer.Suppress();
-                foreach (TaggedObject item in builder.SmartCollector.GetObjects())
+                try
                 {
-                    if (!(item is Edge edge))
+                    foreach (TaggedObject item in builder.SmartCollector.GetObjects())
                     {
-                        continue;
+                        if (!(item is Edge edge))
+                        {
+                            continue;
+                        }
+
+                        NXOpen.UF.UFSession.GetUFSession().Modl.CreateCurveFromEdge(item.Tag, out Tag curveTag);
+                        yield return (Curve)NXObjectManager.Get(curveTag);
                     }
-
-                    NXOpen.UF.UFSession.GetUFSession().Modl.CreateCurveFromEdge(item.Tag, out Tag curveTag);
-                    yield return (Curve)NXObjectManager.Get(curveTag);
                 }
-
-                // An early stop or an exception skips this line, so the chamfer and its children
-                // stay suppressed.
-                chamfer.Unsuppress();
-                chamfer._UnsuppressChildren();   
+                finally
+                {
+                    chamfer.Unsuppress();
+                    chamfer._UnsuppressChildren();   
+                }
             }
         }
 

@@ -7,6 +7,7 @@ using NXOpen.Assemblies;
 using NXOpen.Features;
 using NXOpen.Positioning;
 using System;
+using System.Globalization;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
@@ -558,11 +559,11 @@ namespace TalvaZa.Extensions
         blockFeatureBuilder.BooleanType = Feature.BooleanType.Create;
         blockFeatureBuilder.Type = BlockFeatureBuilder.Types.OriginAndEdgeLengths;
         blockFeatureBuilder.Origin = origin;
-        // The sizes are passed as text formatted with the current culture, so they are read as
+        // The sizes are passed as text formatted in the invariant culture, so they are read as
         // expressions in part units.
-        blockFeatureBuilder.SetLength($"{length}");
-        blockFeatureBuilder.SetWidth($"{width}");
-        blockFeatureBuilder.SetHeight($"{height}");
+        blockFeatureBuilder.SetLength(length.ToString(CultureInfo.InvariantCulture));
+        blockFeatureBuilder.SetWidth(width.ToString(CultureInfo.InvariantCulture));
+        blockFeatureBuilder.SetHeight(height.ToString(CultureInfo.InvariantCulture));
         return (Block) blockFeatureBuilder.Commit();
       }
     }
@@ -611,9 +612,9 @@ namespace TalvaZa.Extensions
         extrudeBuilder.Direction = direction;
         extrudeBuilder.Limits.SymmetricOption = false;
         extrudeBuilder.Limits.StartExtend.TrimType = NXOpen.GeometricUtilities.Extend.ExtendType.Value;
-        extrudeBuilder.Limits.StartExtend.Value.RightHandSide = $"{startExtend}";
+        extrudeBuilder.Limits.StartExtend.Value.RightHandSide = startExtend.ToString(CultureInfo.InvariantCulture);
         extrudeBuilder.Limits.EndExtend.TrimType = NXOpen.GeometricUtilities.Extend.ExtendType.Value;
-        extrudeBuilder.Limits.EndExtend.Value.RightHandSide = $"{endExtend}";
+        extrudeBuilder.Limits.EndExtend.Value.RightHandSide = endExtend.ToString(CultureInfo.InvariantCulture);
         extrudeBuilder.Section = section;
         return (Extrude) extrudeBuilder.Commit();
       }
@@ -635,7 +636,7 @@ namespace TalvaZa.Extensions
     }
 
     public static Cylinder _CreateCylinder(this Part part, Position origin, Vector direction, double diameter, double height) =>
-      part._CreateCylinder(origin, direction, $"{diameter}", $"{height}");
+      part._CreateCylinder(origin, direction, diameter.ToString(CultureInfo.InvariantCulture), height.ToString(CultureInfo.InvariantCulture));
 
     public static bool _Is999(this Part part)
     {
@@ -653,6 +654,7 @@ namespace TalvaZa.Extensions
       Position origin, Orientation orientation, int layer)
     {
       var assemblyComponent = assemblyPart.ComponentAssembly.AddComponent(partToAdd, referenceSetName, componentName, origin, orientation, layer, out var status);
+      status.Dispose();
       return assemblyComponent;
     }
 

@@ -58,7 +58,9 @@ namespace TalvaZa.Extensions
             if (Globals.IsStringLoaded(partPath))
                 return (Part) Snap.NX.Part.FindByName(partPath);
             if(!File.Exists(partPath)) throw new FileNotFoundException($"Could not find part path. \"{partPath}\"", partPath);
-            return Globals.TheSession.Parts.Open(partPath, out PartLoadStatus _);
+            var part = Globals.TheSession.Parts.Open(partPath, out PartLoadStatus loadStatus);
+            loadStatus.Dispose();
+            return part;
         }
 
         public static void _CloseAllParts(this Session session)

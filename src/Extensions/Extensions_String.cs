@@ -44,7 +44,9 @@ namespace TalvaZa.Extensions
             try
             {
                 if (!File.Exists(partPath)) throw new FileNotFoundException("Could not find file to load.", partPath);
-                return Globals.TheSession.Parts.Open(partPath,out PartLoadStatus _);  
+                var part = Globals.TheSession.Parts.Open(partPath, out PartLoadStatus loadStatus);
+                loadStatus.Dispose();
+                return part;
             }
             catch (NXException ee) when (ee.ErrorCode == -4)
             {

@@ -84,8 +84,9 @@ namespace TalvaZa.Extensions
                     @"Warning", MessageBoxButtons.YesNo))
                 {
                     case DialogResult.Yes:
-                        // The existing directory is deleted before being recreated below.
-                        _DeleteDirectory(directory);
+                        // The existing directory is deleted, with its contents, before being
+                        // recreated below.
+                        Directory.Delete(directory, true);
                         break;
                     case DialogResult.No:
                         return false;

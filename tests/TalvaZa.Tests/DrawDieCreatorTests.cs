@@ -46,6 +46,27 @@ namespace TalvaZa.Tests
         }
 
         [Fact]
+        public void Execute_SizesTheDiesAlikeWhereTheCultureWritesADecimalComma()
+        {
+            Part assembly = NewPart(@"G:\ATS\123456\123456-010\123456-010-draw.prt");
+            assembly._CreateReferenceSet("BODY");
+            Create.Block(assembly, Position.Origin, Orientation.Identity, 101.6, 50.8, 25.5);
+            System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Run(DrawDieCreator.StaticInstance);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+
+            Part lower = (Part)assembly._RootComponent().GetChildren()[0].Prototype;
+            Assert.Equal(new[] { 0, 0, -1.185531, 4, 2, -0.060531 }, Box(lower._FindReferenceSet("BODY").AskMembersInReferenceSet().OfType<Body>().Single()));
+        }
+
+        [Fact]
         public void BoundingBox_EachSidesRectangleIsCentredOnThatFaceAndFacesOut()
         {
             var box = new BoundingBox(new Position(1, 2, 3), 4, 6, 8);
