@@ -67,18 +67,17 @@ namespace TalvaZa.Equality
             return Equals(x.Array, y.Array);
         }
         //! <summary>
-        //! <b>FOR NON-NULL Position POINTER ONLY</b> GetHashCode hashes position objects by-value (see also <see cref="T:TalvaZa.Equality.EqualityPosition"/>),
-        //! rounding the coordinates to DecimalPlaces so that close positions get the same HashValue.
+        //! <b>FOR NON-NULL Position POINTER ONLY</b> GetHashCode gives every position the same HashValue (see also <see cref="T:TalvaZa.Equality.EqualityPosition"/>),
+        //! so that positions within the Tolerance share one.
         //! </summary>
         //! <param name="obj"></param>
         //! <returns></returns>
         public int GetHashCode(Position obj)
         {
-            // Rounding lets nearby positions share a hash, but two points within Tolerance that
-            // fall on either side of a rounding boundary can still hash differently, and a set
-            // will then keep both.
-            double[] rounded = obj.Array.Select(d => Math.Round(d, DecimalPlaces)).ToArray();
-            return (new Position(rounded)).GetHashCode();
+            // Any rounding puts two points within Tolerance that fall on either side of a rounding
+            // boundary in different buckets, and a set would then keep both; so every position
+            // hashes alike and Equals decides.
+            return 0;
         }
 
 

@@ -61,19 +61,15 @@ namespace TalvaZa.Equality
         }
 
         //! <summary>
-        //!  Hashes a position after rounding its coordinates to the decimal places.
+        //!  Gives every position the same hash, so that positions equal within the tolerance share one.
         //! </summary>
         //! <param name = "obj">The position.</param>
-        //! <returns>The hash code of the rounded position.</returns>
+        //! <returns>The one hash code of all positions.</returns>
         public override Int32 GetHashCode(Position obj)
         {
-            // Uses 3 decimal places by default while the tolerance is 0.01, so positions that are
-            // equal can still land in different hash buckets.
-            var x = Math.Round(obj.X, _decimalPlaces);
-            var y = Math.Round(obj.Y, _decimalPlaces);
-            var z = Math.Round(obj.Z, _decimalPlaces);
-            var p = new Position(x, y, z);
-            return p.GetHashCode();
+            // Rounding to the decimal places would put positions that are equal within the
+            // tolerance, but on either side of a rounding boundary, in different hash buckets.
+            return 0;
         }
         #endregion
     }

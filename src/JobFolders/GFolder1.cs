@@ -39,6 +39,9 @@ namespace TalvaZa.JobFolders
                     var match = regex.Match(leafName);
                     if (!match.Success) continue;
                     var jobNumber = match.Groups["job"].Value;
+                    // The job folder is the path up to and including this segment; an equal segment
+                    // earlier in the path would have matched first.
+                    var jobPath = string.Join(@"\", leafNames, 0, Array.IndexOf(leafNames, leafName) + 1);
 
                     // The derived type is chosen only when the pattern declares both groups. A
                     // group that took no part in the match yields an empty string.
@@ -47,11 +50,11 @@ namespace TalvaZa.JobFolders
                         var welvanixJobNumber = match.Groups["welvanixJob"].Value;
                         var customer = match.Groups["customer"].Value;
 
-                        folder = new GFolderWithWelvanixNumber(leafName, welvanixJobNumber, customer, jobNumber);
+                        folder = new GFolderWithWelvanixNumber(jobPath, welvanixJobNumber, customer, jobNumber);
                         return true;
                     }
 
-                    folder = new GFolder1(leafName, jobNumber);
+                    folder = new GFolder1(jobPath, jobNumber);
                     return true;
                 }
             }

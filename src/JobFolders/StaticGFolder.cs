@@ -20,10 +20,9 @@ namespace TalvaZa.JobFolders
         /// </summary>
         private const string OldRegex = @"^\d+\s\(.+-(?<customerNumber>\d+)\)$";
         /// <summary>
-        /// Any name starting with digits followed by at least one more character. "1234 Part" gives
-        /// "1234", and "12345" gives "1234", because .+ needs one character.
+        /// Any name starting with digits. "1234 Part" gives "1234", and "12345" gives "12345".
         /// </summary>
-        private const string NewRegex = @"^(?<customerNumber>\d+).+$";
+        private const string NewRegex = @"^(?<customerNumber>\d+).*$";
 
 
 
@@ -113,11 +112,12 @@ namespace TalvaZa.JobFolders
         }
 
         /// <summary>
-        /// Case-sensitive, culture-sensitive prefix test of the full path against JobDirectory.
+        /// Case-insensitive test that the full path lies in JobDirectory, not in a sibling folder
+        /// whose name begins with it.
         /// </summary>
         public virtual bool IsValidDetail(string partPath)
         {
-            return partPath.StartsWith(JobDirectory);
+            return partPath.StartsWith(JobDirectory + @"\", System.StringComparison.OrdinalIgnoreCase);
         }
 
         public virtual string StripPart(string operation) =>
@@ -171,10 +171,12 @@ namespace TalvaZa.JobFolders
             }
             
                 
+            // "\\server\share" keeps one separator before the server, and the first leaf "\" is
+            // joined to it with another, so a found directory is rebuilt as "\\server\...".
             if (path[0] == '\\' && path[1] == '\\')
             {
-                var pathWithoutServer = path.Substring(2);
-                return CreateFolderOrNull(pathWithoutServer, new List<string> { path[0].ToString() + path[1] });
+                var pathWithoutServer = path.Substring(1);
+                return CreateFolderOrNull(pathWithoutServer, new List<string> { path[0].ToString() });
             }
                 
 

@@ -15,7 +15,7 @@ namespace TalvaZa.Proxies
         /// properties below visible.
         /// </summary>
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public override string Name { get; }
+        public override string Name => base.Name;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public override bool IsOccurrence => base.IsOccurrence;

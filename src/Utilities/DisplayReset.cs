@@ -29,8 +29,8 @@ namespace TalvaZa.Utilities
         /// </summary>
         public void Reset()
         {
-            // This checks the display part as it is now, not as it was at construction.
-            if (Session.GetSession().Parts.Display == null) return;
+            // Nothing is reset when no display part was open at construction, or none is open now.
+            if (DisplayPart == null || Session.GetSession().Parts.Display == null) return;
             PartLoadStatus _;
             Session.GetSession().Parts.SetDisplay(DisplayPart, false, false, out _);
             // The work part is restored after the display part, because setting the display also

@@ -19,9 +19,9 @@ namespace DesignCheck.Incomplete
         {
             comparer = comparer ?? EqualityComparer<T>.Default;
 
-            // This set uses the default comparer while the working set uses the supplied one, so
-            // the two can disagree about which elements are duplicates.
-            var hashSource = new HashSet<T>(source);
+            // This set uses the supplied comparer, as the working set does, so the two agree about
+            // which elements are duplicates.
+            var hashSource = new HashSet<T>(source, comparer);
 
             if (hashSource.Count == 0)
             {
@@ -79,17 +79,17 @@ namespace DesignCheck.Incomplete
         }
 
         /// <summary>
-        /// Each pair must have equal lengths within itself, and the two pairs must enclose the same
-        /// angle; the lengths of one pair are never compared with the other pair.
+        /// Each vector of the first pair must have the length of its match in the second pair, and
+        /// the two pairs must enclose the same angle.
         /// </summary>
         public static bool EqualOrientation(Snap.Vector first1, Snap.Vector second1, Snap.Vector first2, Snap.Vector second2)
         {
-            if (!DoublesEqual(Snap.Vector.Norm(first1), Snap.Vector.Norm(second1)))
+            if (!DoublesEqual(Snap.Vector.Norm(first1), Snap.Vector.Norm(first2)))
             {
                 return false;
             }
 
-            if (!DoublesEqual(Snap.Vector.Norm(first2), Snap.Vector.Norm(second2)))
+            if (!DoublesEqual(Snap.Vector.Norm(second1), Snap.Vector.Norm(second2)))
             {
                 return false;
             }
@@ -136,7 +136,7 @@ namespace DesignCheck.Incomplete
 
         public bool Equals(Snap.Position x, Snap.Position y)
         {
-            return GetHashCode(x) == GetHashCode(y);
+            return Math.Round(x.X, 3) == Math.Round(y.X, 3) && Math.Round(x.Y, 3) == Math.Round(y.Y, 3) && Math.Round(x.Z, 3) == Math.Round(y.Z, 3);
         }
 
         public int GetHashCode(Snap.Vector obj)
@@ -145,8 +145,8 @@ namespace DesignCheck.Incomplete
         }
 
         /// <summary>
-        /// Coordinates are rounded to three decimals, so 1.0004 and 1.0001 hash alike, and Equals
-        /// relies on equal hashes alone.
+        /// Coordinates are rounded to three decimals, so 1.0004 and 1.0001 hash alike, as Equals
+        /// compares them.
         /// </summary>
         public int GetHashCode(Snap.Position obj)
         {
