@@ -110,11 +110,15 @@ namespace TalvaZa.Tests
         }
 
         [Fact]
-        public void BadInput_ASectionCutShortByEndAndAGridIndexPastNineAreRefused()
+        public void BadInput_ASectionCutShortByEndOrByTheFilesEndAndAGridIndexPastNineAreRefused()
         {
             Write(@"U:\nxFiles\UfuncFiles\AddFastenerSizes.txt", ":Metric Screw:", "8 020", ":END:");
 
             Assert.Equal("Bad delimeter.", Assert.Throws<System.Exception>(() => Methods.ReadFastenerFile(":Metric Screw:", ":End Metric Screw:")).Message);
+            // A section with no end, or none at all, meets the end of the file: refused, not read for ever.
+            Write(@"U:\nxFiles\UfuncFiles\AddFastenerSizes.txt", ":Metric Screw:", "8 020");
+            Assert.Equal("Bad delimeter.", Assert.Throws<System.Exception>(() => Methods.ReadFastenerFile(":Metric Screw:", ":End Metric Screw:")).Message);
+            Assert.Equal("Bad delimeter.", Assert.Throws<System.Exception>(() => Methods.ReadFastenerFile(":English Screw:", ":End English Screw:")).Message);
             Assert.Throws<System.ArgumentOutOfRangeException>(() => UserSettings.GridSpacingIndex = 10);
             Assert.Throws<System.ArgumentOutOfRangeException>(() => UFuncs.AddFasteners1.UserSettings.GridSpacingIndex = 10);
         }

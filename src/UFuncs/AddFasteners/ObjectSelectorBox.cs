@@ -71,8 +71,9 @@ namespace TalvaZa.UFuncs.AddFasteners
         {
             // Updates from any other block are ignored.
             if (changedBlock != (General) _lstBox) return;
-            // -1 means no selection. In that case Selected keeps whatever value it had before.
-            if (_lstBox.SelectedItems[0]           == -1) return;
+            // No item, or -1, means no selection. In that case Selected keeps whatever value it had
+            // before.
+            if (_lstBox.SelectedItems.Length == 0 || _lstBox.SelectedItems[0]           == -1) return;
 
             WasSelected = true;
             var index = _lstBox.SelectedItems[0];

@@ -51,11 +51,17 @@ namespace TalvaZa.UFuncs.AddFasteners
             builder.WaveDatumBuilder.Associative = true;
             builder.ExtractFaceBuilder.ParentPart = parentType;
 
-            // Destroy runs only after Commit returns, so the builder must not be used afterwards.
-            // If Commit throws, the builder is not destroyed here.
-            NXObject nxbuilder = builder.Commit();
-            builder.Destroy();
-            return nxbuilder;
+            // Destroy runs after Commit returns or throws, so the builder must not be used
+            // afterwards.
+            try
+            {
+                NXObject nxbuilder = builder.Commit();
+                return nxbuilder;
+            }
+            finally
+            {
+                builder.Destroy();
+            }
         }
 
         /// <summary>

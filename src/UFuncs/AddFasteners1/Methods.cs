@@ -674,7 +674,7 @@ namespace TalvaZa.UFuncs.AddFasteners1
 
         public static string[] Input(string path, string start, string end)
         {
-            StreamReader sr = new StreamReader(path);
+            using StreamReader sr = new StreamReader(path);
 
             
             List<string> screws = new List<string>();
@@ -683,7 +683,8 @@ namespace TalvaZa.UFuncs.AddFasteners1
             do
             {
                 // The file is scanned line by line until the start marker is found. Reaching the
-                // ":END:" line first throws "Bad delimeter." through CheckDelimeter.
+                // ":END:" line or the end of the file first throws "Bad delimeter." through
+                // CheckDelimeter.
                 string currentLine = sr.ReadLine();
 
                 CheckDelimeter(path, start, currentLine);
@@ -720,7 +721,7 @@ namespace TalvaZa.UFuncs.AddFasteners1
         
         private static void CheckDelimeter(string path, string delimeter, string currentLine)
         {
-            if (currentLine == ":END:")
+            if (currentLine == ":END:" || currentLine == null)
                 throw new Exception("Bad delimeter.");
         }
 
@@ -1021,9 +1022,9 @@ namespace TalvaZa.UFuncs.AddFasteners1
                     int index = str.IndexOf(" ");
 
                     // Every row must contain a space, because a row without one makes Substring
-                    // throw. The metric form keeps any "*" preference mark.
+                    // throw. As in the English form, any "*" preference mark is removed.
                     string diameter = str.Substring(0, index);
-                    list.Add(diameter);
+                    list.Add(diameter.Replace("*", ""));
                 }
 
                 return list.ToArray();
@@ -1115,9 +1116,9 @@ namespace TalvaZa.UFuncs.AddFasteners1
 
             foreach (var vd in validDiameters)
             {
-                // This is a prefix match on the whole row, so "1" also matches a row starting with
-                // "10". Any "*" in the argument is not removed.
-                if (vd.StartsWith(diameter))
+                // The row's diameter, without its "*" mark, must be the whole argument, so "1" does
+                // not match a row starting with "10". Any "*" in the argument is not removed.
+                if (vd.Replace("*", "").StartsWith(diameter + " "))
                 return true;
             }
 

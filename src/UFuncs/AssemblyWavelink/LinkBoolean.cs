@@ -46,7 +46,7 @@ namespace TalvaZa.UFuncs.AssemblyWavelink
                 var referenceSetCounts = snapToolComponents
                     .Select(snapComponent => new { snapComponent, snapComponent.ReferenceSet })
                     .ToList();
-                var rsForm = new RefSetForm(snapToolComponents);
+                using var rsForm = new RefSetForm(snapToolComponents);
                 // BODY is offered only for Create; every other boolean type hides it from the
                 // choice.
                 if (booleanType != BooleanOperation.BooleanType.Create)
@@ -65,12 +65,17 @@ namespace TalvaZa.UFuncs.AssemblyWavelink
                 // Tools must show the chosen reference set before Perform, because the boolean
                 // links whatever the set currently exposes.
                 Globals._DisplayPart.ComponentAssembly.ReplaceReferenceSetInOwners(refsetName, snapToolComponents.Select(x => x).ToArray());
-                this.Perform(booleanType, snapTargetBodies, snapToolComponents);
-                // Reached only when Perform returns normally; an exception skips this restore and
-                // leaves the chosen set in place.
-                foreach (var component in referenceSetCounts)
+                try
                 {
-                    component.snapComponent.DirectOwner.ReplaceReferenceSet(component.snapComponent, component.ReferenceSet);
+                    this.Perform(booleanType, snapTargetBodies, snapToolComponents);
+                }
+                finally
+                {
+                    // The restore runs whether or not Perform throws.
+                    foreach (var component in referenceSetCounts)
+                    {
+                        component.snapComponent.DirectOwner.ReplaceReferenceSet(component.snapComponent, component.ReferenceSet);
+                    }
                 }
 
                 return true;

@@ -55,10 +55,15 @@ namespace TalvaZa.UFuncs.AssemblyWavelink
 				// Tools are switched to the sub-tool reference set before the subtract, so the
 				// subtract works on those bodies.
 				ReplaceInitialSubtoolRefset(tools);
-				Perform(BooleanOperation.BooleanType.Subtract, targets, tools);
-				// The tools go back to "BODY" only if the subtract succeeds. An exception skips
-				// this line and leaves them on the sub-tool set.
-				Globals._WorkPart.ComponentAssembly.ReplaceReferenceSetInOwners("BODY", tools.Select(component => component).ToArray());
+				try
+				{
+					Perform(BooleanOperation.BooleanType.Subtract, targets, tools);
+				}
+				finally
+				{
+					// The tools go back to "BODY" whether or not the subtract succeeds.
+					Globals._WorkPart.ComponentAssembly.ReplaceReferenceSetInOwners("BODY", tools.Select(component => component).ToArray());
+				}
 				return true;
 			}
 			catch (Exception ex)

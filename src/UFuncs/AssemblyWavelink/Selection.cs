@@ -26,7 +26,7 @@ namespace TalvaZa.UFuncs.AssemblyWavelink
 			bool keepHighlighed = false,
 			string prompt = "Select",
 			params UFUi.Mask[] masks) where T : DisplayableObject =>
-			new SpecialSelection<T>(predicate, scope, prompt, masks).SelectMultiple();
+			new SpecialSelection<T>(predicate, scope, keepHighlighed, prompt, masks).SelectMultiple();
 
 		public static List<Snap.NX.Component> ComponentMultiSnap(Predicate<Snap.NX.Component> predicate = null,
 			Scope scope = Scope.UseDefault,

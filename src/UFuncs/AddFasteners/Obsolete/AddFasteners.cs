@@ -250,10 +250,10 @@ namespace TalvaZa.UFuncs.AddFasteners.Obsolete
         public static bool IsValidDiameter(string diameter, BasePart.Units unit = BasePart.Units.Millimeters)
         {
             var shcs = GetShcs(unit);
-            // This is a prefix match, so "1" is accepted whenever any line starts with "1", for
-            // example "12".
+            // The line's diameter, without its "*" mark, must be the whole argument, so "1" is
+            // not accepted for a line that starts with "12".
             foreach (var s in shcs)
-                if (s.StartsWith(diameter)) return true;
+                if (s.Replace("*", "").StartsWith(diameter + " ")) return true;
             return false;
         }
 
