@@ -6,6 +6,7 @@ using NXOpen;
 using Snap;
 using TalvaZa.Extensions;
 using TalvaZa.UFuncs.CloneAssembly;
+using TalvaZa.UFuncs.CloneAssembly.Cloning;
 using Xunit;
 using Orientation = Snap.Orientation;
 using Part = NXOpen.Part;
@@ -122,6 +123,9 @@ namespace TalvaZa.Tests
             Assert.Contains("123456-010-lwrplate", names);
             Assert.Contains("123456-Press-01-Assembly", names);
             Assert.Equal(new[] { "123456-010-lwrplate", "10mm-shcs-050" }, DescendantNames(@"G:\ATS\123456\123456-010\123456-010-lwrplate.prt"));
+            // The assembly links Press1X, Press1Y and Press1Rotate from the strip control, as it does the other presses' values.
+            Part assembly = Globals.TheSession.Parts.Open(@"G:\ATS\123456\123456-010\123456-010-000.prt", out _);
+            Assert.All(new[] { "Press1X", "Press1Y", "Press1Rotate" }, name => Assert.NotNull(assembly._FindExpressionOrNull(name)));
         }
 
         [Fact]
@@ -140,6 +144,10 @@ namespace TalvaZa.Tests
                          @"123456-900\123456-01-lwr", @"123456-900\123456-01-upr", @"123456-900\123456-01-000", @"123456-900\123456-900-000" })
                 Assert.True(File.Exists(OnDisk($@"G:\ATS\123456\{file}.prt")), file);
             Assert.Contains("123456-010-lsp010", DescendantNames(@"G:\ATS\123456\123456-010\123456-010-000.prt"));
+
+            // The op's assembly is made again over the usp and lsp parts it made before.
+            Cloning.CreateTransferOp000(TalvaZa.JobFolders.GFolder.Create(@"G:\ATS\123456\123456-010\123456-010-000.prt"), "010");
+            Assert.Contains("123456-010-usp010", DescendantNames(@"G:\ATS\123456\123456-010\123456-010-000.prt"));
         }
     }
 }

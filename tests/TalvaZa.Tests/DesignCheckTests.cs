@@ -64,11 +64,20 @@ namespace TalvaZa.Tests
             Raise(tree, "OnNodeMouseDoubleClick", new TreeNodeMouseClickEventArgs(parts[0], MouseButtons.Left, 2, label.X, label.Y));
             Assert.True(parts[0].IsExpanded && parts[0].Nodes[0].IsExpanded);
             Assert.Equal("123456-010-101", Globals._DisplayPart.Leaf);
+            // Selecting the dimension highlights it; selecting another node takes the highlight off.
+            var dimension = Descendants(parts[0]).OfType<UFuncs.DesignCheck.UI.ObjectNode<NXOpen.Annotations.Dimension>>().Single();
+            tree.SelectedNode = dimension;
+            tree.SelectedNode = parts[0];
+            Globals.TheUFSession.Obj.AskDisplayProperties(dimension.Object.Tag, out NXOpen.UF.UFObj.DispProps properties);
+            Assert.False(properties.highlight_status);
             form.Close();
 
             Assert.Equal(new[] { "123456-010-101" }, parts.Select(node => node.Text));
             Assert.Equal(new[] { "Dimensions" }, parts[0].Nodes.Cast<TreeNode>().Select(node => node.Text));
         }
+
+        private static System.Collections.Generic.IEnumerable<TreeNode> Descendants(TreeNode node) =>
+            node.Nodes.Cast<TreeNode>().SelectMany(child => new[] { child }.Concat(Descendants(child)));
 
         /// <summary>As the control does on that input: raises its event through its protected handler.</summary>
         private static void Raise(Control control, string handler, System.EventArgs args) =>

@@ -23,6 +23,16 @@ namespace TalvaZa.Tests
             // 4 x 2 inches, and 25.5 mm high, which rounds up to 1.125 inches about the middle, 0.501969 inches up.
             Create.Block(assembly, Position.Origin, Orientation.Identity, 101.6, 50.8, 25.5);
             Create.Block(assembly, new Position(500, 0, 0), Orientation.Identity, 10, 10, 10).GetBodies()[0].Layer = 10;
+            // A sheet on layer 1, reaching past the block, which sizes nothing.
+            Line edge = assembly.Curves.CreateLine(Position.Origin, new Position(300, 0, 0));
+            var sheet = assembly.Features.CreateExtrudeBuilder(null);
+            sheet.FeatureOptions.BodyType = NXOpen.GeometricUtilities.FeatureOptions.BodyStyle.Sheet;
+            sheet.Section = Create.Section(assembly, Create.CurveDumbRule(assembly, edge));
+            sheet.Direction = assembly.Directions.CreateDirection(Position.Origin, Vector.AxisZ, SmartObject.UpdateOption.WithinModeling);
+            sheet.Limits.EndExtend.Value.RightHandSide = "60";
+            Assert.Equal(1, ((NXOpen.Features.Extrude)sheet.Commit()).GetBodies().Single(body => body.IsSheetBody).Layer);
+            sheet.Destroy();
+            Globals.Delete(new Curve[] { edge });
 
             Run(DrawDieCreator.StaticInstance);
 

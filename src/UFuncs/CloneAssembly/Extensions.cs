@@ -449,6 +449,9 @@ namespace TalvaZa.UFuncs.CloneAssembly
                 "Press8Z",
                 "Press9X",
                 "Press1Z",
+                "Press1X",
+                "Press1Y",
+                "Press1Rotate",
                 "Press4Z",
                 "Press2ShutHeight",
                 "Press10Z"

@@ -44,7 +44,7 @@ namespace TalvaZa.UFuncs.CloneAssembly
         private void BtnSelect_Click(object sender
                                    , EventArgs e)
         {
-            FolderBrowserDialog fld = new FolderBrowserDialog();
+            using FolderBrowserDialog fld = new FolderBrowserDialog();
 
             switch(fld.ShowDialog())
             {

@@ -126,8 +126,14 @@ namespace TalvaZa.UFuncs.CopyPasteCleanup
                         copiedPart =
                             (NXOpen.Part)Globals.TheSession.Parts.FindObject(comp.DisplayName);
                         copiedPart.SetMakeUniqueName(nextDetailPath);
-                        makeUniquePartBuilder.Commit();
-                        makeUniquePartBuilder.Destroy();
+                        try
+                        {
+                            makeUniquePartBuilder.Commit();
+                        }
+                        finally
+                        {
+                            makeUniquePartBuilder.Destroy();
+                        }
                         // Single throws if no child, or more than one, carries the new display
                         // name; the catch below prints that error for this component.
                         copiedComponent = Globals._DisplayPart._RootComponent()

@@ -26,9 +26,8 @@ namespace TalvaZa.UFuncs.DrawDieCreator
         public static Tuple<Snap.Position, double[]> AskBoxDimensionsFromBodiesOnLayer(this NXOpen.Part part,
             int bodyLayer)
         {
-            // Unlike AskBoundingBox, this filter keeps sheet bodies too, so any body on the layer
-            // widens the box.
-            var bodies = part.Bodies.OfType<NXOpen.Body>().Where(body => body.Layer == bodyLayer).ToArray();
+            // As in AskBoundingBox, only solid bodies on the layer widen the box.
+            var bodies = part.Bodies.OfType<NXOpen.Body>().Where(body => body.IsSolidBody).Where(body => body.Layer == bodyLayer).ToArray();
             if (bodies.Length == 0)
                 throw new Exception($"{part.Leaf} must have at least one solid body on layer {bodyLayer}.");
             var box = Snap.Geom.Box3d.Combine(bodies.Select(body => Snap.NX.Body.Wrap(body.Tag).Box).ToArray());

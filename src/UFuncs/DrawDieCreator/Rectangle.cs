@@ -114,15 +114,24 @@ namespace TalvaZa.UFuncs.DrawDieCreator
         /// </summary>
         public Snap.Vector VectorIn(Snap.Position positionOnEdge)
         {
-            if (Edges[0].NXOpenICurve._PositionLiesOnLine(positionOnEdge, 0.001))
-                return Orientation.AxisY;
-            if (Edges[1].NXOpenICurve._PositionLiesOnLine(positionOnEdge, 0.001))
-                return -Orientation.AxisX;
-            if (Edges[2].NXOpenICurve._PositionLiesOnLine(positionOnEdge, 0.001))
-                return -Orientation.AxisY;
-            if (Edges[3].NXOpenICurve._PositionLiesOnLine(positionOnEdge, 0.001))
-                return Orientation.AxisX;
-            throw new Exception("Could not find an edge.");
+            // The four edge lines are made once and deleted again, so none is left in the part.
+            var edges = Edges;
+            try
+            {
+                if (edges[0].NXOpenICurve._PositionLiesOnLine(positionOnEdge, 0.001))
+                    return Orientation.AxisY;
+                if (edges[1].NXOpenICurve._PositionLiesOnLine(positionOnEdge, 0.001))
+                    return -Orientation.AxisX;
+                if (edges[2].NXOpenICurve._PositionLiesOnLine(positionOnEdge, 0.001))
+                    return -Orientation.AxisY;
+                if (edges[3].NXOpenICurve._PositionLiesOnLine(positionOnEdge, 0.001))
+                    return Orientation.AxisX;
+                throw new Exception("Could not find an edge.");
+            }
+            finally
+            {
+                foreach (var edge in edges) edge.Delete();
+            }
         }
 
         /// <summary>
@@ -131,15 +140,24 @@ namespace TalvaZa.UFuncs.DrawDieCreator
         /// </summary>
         public Snap.Vector VectorInFull(Snap.Position positionOnEdge)
         {
-            if (Edges[0].NXOpenICurve._PositionLiesOnLine(positionOnEdge, 0.001))
-                return Y * Orientation.AxisY;
-            if (Edges[1].NXOpenICurve._PositionLiesOnLine(positionOnEdge, 0.001))
-                return X * -Orientation.AxisX;
-            if (Edges[2].NXOpenICurve._PositionLiesOnLine(positionOnEdge, 0.001))
-                return Y * -Orientation.AxisY;
-            if (Edges[3].NXOpenICurve._PositionLiesOnLine(positionOnEdge, 0.001))
-                return X * Orientation.AxisX;
-            throw new Exception("Could not find an edge.");
+            // The four edge lines are made once and deleted again, so none is left in the part.
+            var edges = Edges;
+            try
+            {
+                if (edges[0].NXOpenICurve._PositionLiesOnLine(positionOnEdge, 0.001))
+                    return Y * Orientation.AxisY;
+                if (edges[1].NXOpenICurve._PositionLiesOnLine(positionOnEdge, 0.001))
+                    return X * -Orientation.AxisX;
+                if (edges[2].NXOpenICurve._PositionLiesOnLine(positionOnEdge, 0.001))
+                    return Y * -Orientation.AxisY;
+                if (edges[3].NXOpenICurve._PositionLiesOnLine(positionOnEdge, 0.001))
+                    return X * Orientation.AxisX;
+                throw new Exception("Could not find an edge.");
+            }
+            finally
+            {
+                foreach (var edge in edges) edge.Delete();
+            }
         }
     }
 }

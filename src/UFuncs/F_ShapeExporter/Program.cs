@@ -34,7 +34,7 @@ namespace TalvaZa.UFuncs.F_ShapeExporter
     [Revision("2.6.1", "Updated to use the updated GFolder.")]
     [RevisionEntry("2.7", "2019", "08", "28")]
     [Revision("2.7.1", "GFolder updated to allow old job number under non welvanix folder.")]
-    [RevisionEntry("10.0", "2021", "15", "02")]
+    [RevisionEntry("10.0", "2021", "02", "15")]
     [Revision("10.1", "Revision Log Created for NX 1919.")]
     // ReSharper disable once UnusedMember.Global
     public class Program : UFunc

@@ -113,7 +113,8 @@ namespace TalvaZa.UFuncs.JobLoader
                             notLoadedParts.Add(component);
                             break;
                         case 1:
-                            Globals.TheSession.Parts.Open(filePaths[0], out var _);
+                            Globals.TheSession.Parts.Open(filePaths[0], out var status);
+                            status.Dispose();
                             loadedParts.Add(component);
                             break;
                         // With several matching files, none is opened and the component is only

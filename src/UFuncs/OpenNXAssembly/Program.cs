@@ -91,6 +91,7 @@ namespace TalvaZa.UFuncs.OpenNXAssembly
                 TheSession.Parts.LoadOptions.ComponentLoadMethod = LoadOptions.LoadMethod.FromDirectory;
                 TheSession.Parts.LoadOptions.ComponentsToLoad = NXOpen.LoadOptions.LoadComponents.All;
                 TheSession.Parts.OpenDisplay(path, out status);
+                status.Dispose();
 
 
                 // found maps a file name without extension to the first full path seen for it.
@@ -222,6 +223,7 @@ namespace TalvaZa.UFuncs.OpenNXAssembly
                     }
 
                     TheSession.Parts.Open(found[key], out status);
+                    status.Dispose();
                 }
 
 

@@ -14,7 +14,7 @@ namespace TalvaZa.UFuncs.StripRefSetter
     [Attributes.RevisionEntry("1.0", "2017", "06", "05")]
     [Attributes.Revision("1.0.1", "Revision Log Created for NX 11.")]
     [Attributes.Revision("1.0.2", "Resets the reference sets used by layout files in a strip.")]
-    [Attributes.RevisionEntry("10.0", "2021", "15", "02")]
+    [Attributes.RevisionEntry("10.0", "2021", "02", "15")]
     [Attributes.Revision("10.1", "Revision Log Created for NX 1919.")]
     public class Program : UFunc
     {

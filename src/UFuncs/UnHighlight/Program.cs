@@ -10,7 +10,7 @@ namespace TalvaZa.UFuncs.UnHighlight
     /// </summary>
     [UFunc("UnHighlight")]
     [RevisionLog("UnHighlight")]
-    [RevisionEntry("10.0", "2021", "15", "02")]
+    [RevisionEntry("10.0", "2021", "02", "15")]
     [Revision("10.1", "Revision Log Created for NX 1919.")]
     public class Program : UFunc
     {

@@ -143,10 +143,10 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
             var layoutFileName = op == "010" ? Folder.Strip("010") : (System.IO.File.Exists(Folder.Layout(op)) ? Folder.Layout(op) : Folder.Layout("020"));
             var layoutNX = op == "010" ? "strip" : "layout";
 
-            // Unlike the other seed copies, there is no existence check here, so File.Copy throws
-            // IOException when the usp/lsp file already exists. This means CreateTransferOp000
-            // cannot simply be rerun for the same op.
-            System.IO.File.Copy(@"G:\0Library\SeedFiles\Components\seed-base.prt", fileName);
+            // As with the other seed copies, an existing usp/lsp file is kept, so
+            // CreateTransferOp000 can be rerun for the same op.
+            if (!System.IO.File.Exists(fileName))
+                System.IO.File.Copy(@"G:\0Library\SeedFiles\Components\seed-base.prt", fileName);
 
             var part = Globals.FindOrLoadPart(fileName);
             Globals._DisplayPart = part;

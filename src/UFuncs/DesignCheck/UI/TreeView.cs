@@ -78,6 +78,12 @@ namespace TalvaZa.UFuncs.DesignCheck.UI
             if (_lastSelectedNode is ObjectNode<Component> lasComponentNode)
                 lasComponentNode.Object.Unhighlight();
 
+            if (_lastSelectedNode is ObjectNode<Dimension> lastDimensionNode)
+                lastDimensionNode.Object.Unhighlight();
+
+            if (_lastSelectedNode is ObjectNode<ExtractFace> lastExtractFaceNode)
+                lastExtractFaceNode.Object.Unhighlight();
+
             switch (SelectedNode)
             {
                 case ObjectNode<ExtractFace> extractFaceNode:
