@@ -7,7 +7,7 @@ namespace TalvaZa.Extensions
     {
     public static class Extensions_EdgeBlend
         {
-        public static Edge[] _DefingingEdges(this EdgeBlend edgeBlend)
+        public static Edge[] _DefiningEdges(this EdgeBlend edgeBlend)
             {
             var workPart = (Part)edgeBlend.OwningPart;
             // The builder is used only for reading and is destroyed in finally, even when reading
@@ -28,7 +28,7 @@ namespace TalvaZa.Extensions
                 }
             }
         
-        public static Edge[] _DefingingEdges(this Chamfer chamfer)
+        public static Edge[] _DefiningEdges(this Chamfer chamfer)
             {
             var workPart = (Part)chamfer.OwningPart;
             var chamferBuilder = workPart.Features.CreateChamferBuilder(chamfer);

@@ -88,8 +88,8 @@ namespace TalvaZa.Extensions
         //_LinkedFeatureGeomTag(extractFace)
         public static Tag _LinkedFeatureGeomTag(ExtractFace extractFace)
         {
-            UFSession.GetUFSession().Wave.AskLinkedFeatureGeom(extractFace.Tag, out Tag nxTagOfObjectCreatedBya_Feature);
-            return nxTagOfObjectCreatedBya_Feature;
+            UFSession.GetUFSession().Wave.AskLinkedFeatureGeom(extractFace.Tag, out Tag linkedFeatureGeomTag);
+            return linkedFeatureGeomTag;
         }
 
         //extractFace._SourcePartLeafOrNull()
@@ -100,8 +100,8 @@ namespace TalvaZa.Extensions
             var linkedFeatureGeomTag = _LinkedFeatureGeomTag(extractFace);
             if (linkedFeatureGeomTag == Tag.Null)
                 return null;
-            UFSession.GetUFSession().Wave.AskLinkedFeatureInfo(linkedFeatureGeomTag, out UFWave.LinkedFeatureInfo sourcePartBody);
-            return sourcePartBody.source_part_name;
+            UFSession.GetUFSession().Wave.AskLinkedFeatureInfo(linkedFeatureGeomTag, out UFWave.LinkedFeatureInfo linkedFeatureInfo);
+            return linkedFeatureInfo.source_part_name;
         }
 
         //extractFace._SourcePartLeaf()

@@ -28,8 +28,8 @@ namespace TalvaZa.Extensions
         public static IEnumerable<Feature> _AskFaceFeatures(this Face face)
         {
             // Each feature tag is wrapped through SNAP to get its NXOpen feature.
-            Globals.TheUFSession.Modl.AskFaceFeats(face.Tag, out var inconsistents);
-            return inconsistents.Select(feat => Snap.NX.Feature.Wrap(feat).NXOpenFeature).ToArray();
+            Globals.TheUFSession.Modl.AskFaceFeats(face.Tag, out var featureTags);
+            return featureTags.Select(feat => Snap.NX.Feature.Wrap(feat).NXOpenFeature).ToArray();
         }
 
         //face._IsParallelTo()
@@ -37,26 +37,26 @@ namespace TalvaZa.Extensions
         {
             // Both faces must be planar, or _NormalVector throws. The result counts as parallel
             // only when the flag equals 1.
-            Globals.TheUFSession.Vec3.IsParallel(_NormalVector(nxFace1).Array, _NormalVector(nxFace2).Array, tolerance, out var isParrallel);
-            return isParrallel == 1;
+            Globals.TheUFSession.Vec3.IsParallel(_NormalVector(nxFace1).Array, _NormalVector(nxFace2).Array, tolerance, out var isParallel);
+            return isParallel == 1;
         }
 
         //face._NormalVector()
         public static Vector _NormalVector(this Face face)
         {
-            var nonSnapFace = Snap.NX.Face.Wrap(face.Tag);
-            if (nonSnapFace.ObjectSubType != Snap.NX.ObjectTypes.SubType.FacePlane)
+            var snapFace = Snap.NX.Face.Wrap(face.Tag);
+            if (snapFace.ObjectSubType != Snap.NX.ObjectTypes.SubType.FacePlane)
                 throw new InvalidOperationException($"You cannot ask for the vector of face that is not a plane.");
             // The normal is multiplied by the face sense, which is cast to int, so reversed faces
             // give a flipped vector. The (0,0) parameters are enough for a plane.
-            return (int)nonSnapFace.Sense * nonSnapFace.Normal(new double[2]);
+            return (int)snapFace.Sense * snapFace.Normal(new double[2]);
         }
 
         //face._IsPlanar()
         public static bool _IsPlanar(this Face face)
         {
-            var nonSnapFace = Snap.NX.Face.Wrap(face.Tag);
-            return nonSnapFace.ObjectSubType == Snap.NX.ObjectTypes.SubType.FacePlane;
+            var snapFace = Snap.NX.Face.Wrap(face.Tag);
+            return snapFace.ObjectSubType == Snap.NX.ObjectTypes.SubType.FacePlane;
         }
 
         //face._EdgeCurves()

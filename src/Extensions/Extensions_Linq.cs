@@ -5,7 +5,7 @@ using System.Linq;
 namespace TalvaZa.Extensions
 {
 	/// <summary>
-	/// A colleciton of extensions that emulate functions in LINQ.
+	/// A collection of extensions that emulate functions in LINQ.
 	/// </summary>
 	public static class Extensions_Linq
 	{

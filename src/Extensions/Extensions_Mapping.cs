@@ -52,12 +52,12 @@ namespace TalvaZa.Extensions
 			Vector initialY = inputOrientation.AxisY;
 			Vector initialZ = inputOrientation.AxisZ;
 
-			Vector resultPosition = vector.X * initialX + vector.Y * initialY + vector.Z * initialZ;
+			Vector result = vector.X * initialX + vector.Y * initialY + vector.Z * initialZ;
 
 			return new Vector(
-				resultPosition * outputOrientation.AxisX,
-				resultPosition * outputOrientation.AxisY,
-				resultPosition * outputOrientation.AxisZ);
+				result * outputOrientation.AxisX,
+				result * outputOrientation.AxisY,
+				result * outputOrientation.AxisZ);
 		}
 		/// <summary>
 		/// Each axis is mapped as a direction, so the result stays in the same frame as the

@@ -15,7 +15,7 @@ namespace TalvaZa.Extensions
 		/// <summary>
 		/// The copy is created in the part that owns the matrix.
 		/// </summary>
-		public static NXOpen.NXMatrix _Copy(this NXOpen.NXMatrix nxMatric) => nxMatric._OwningPart().NXMatrices.Create(nxMatric.Element);
+		public static NXOpen.NXMatrix _Copy(this NXOpen.NXMatrix nxMatrix) => nxMatrix._OwningPart().NXMatrices.Create(nxMatrix.Element);
 		public static double[] _Array(this NXOpen.NXMatrix nxMatrix) => nxMatrix.Element._Array();
 	}
 }

@@ -91,12 +91,11 @@ namespace TalvaZa.Extensions
 		{
 			// A Null tag from the lookup means the object has no matrix, and the method then
 			// returns null instead of throwing.
-			NXOpen.UF.UFSession.GetUFSession().Csys.AskMatrixOfObject(nxObject.Tag, out NXOpen.Tag in_tag);
+			NXOpen.UF.UFSession.GetUFSession().Csys.AskMatrixOfObject(nxObject.Tag, out NXOpen.Tag matrixTag);
 
-			bool notFound = in_tag == NXOpen.Tag.Null;
-			if (notFound)
+			if (matrixTag == NXOpen.Tag.Null)
 				return null;
-			return (NXMatrix)NXObjectManager.Get(in_tag);
+			return (NXMatrix)NXObjectManager.Get(matrixTag);
 		}
 
 		/// <summary>

@@ -29,11 +29,11 @@ namespace TalvaZa.Extensions
         ///     Replaces collector's rules with a rule holding the given edges.
         /// </summary>
         /// <param name="collector">Collector to Replace Rules on.</param>
-        /// <param name="bodies">Edges to add to collector.</param>
-        public static void _ReplaceRules(this ScCollector collector, params Edge[] bodies)
+        /// <param name="edges">Edges to add to collector.</param>
+        public static void _ReplaceRules(this ScCollector collector, params Edge[] edges)
         {
             Part wp = (Part)collector.OwningPart;
-            EdgeDumbRule rule = wp.ScRuleFactory.CreateRuleEdgeDumb(bodies);
+            EdgeDumbRule rule = wp.ScRuleFactory.CreateRuleEdgeDumb(edges);
             collector.ReplaceRules(new SelectionIntentRule[] { rule }, false);
         }
 
@@ -135,7 +135,7 @@ namespace TalvaZa.Extensions
         /// </summary>
         /// <param name="scCollector">Collector to convert to <see cref="Destroyer"/>.</param>
         /// <returns>Destroyer that deletes taggedObjects within when disposed.</returns>
-        public static Destroyer _Using_Destoryer(this ScCollector scCollector)
+        public static Destroyer _Using_Destroyer(this ScCollector scCollector)
         {
             return new Destroyer(scCollector);
         }

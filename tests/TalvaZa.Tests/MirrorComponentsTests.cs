@@ -41,7 +41,7 @@ namespace TalvaZa.Tests
             Assert.Equal(new[] { -114.0, 0, 0, -112, 2, 5 }, Box(bodies.Single(body => body.GetFeatures()[0] is Extrude)));
             Assert.Single(((Part)mirrored.Prototype).Features.OfType<EdgeBlend>());
             // The original blend keeps its own edge.
-            Assert.Same(original, original.Features.OfType<EdgeBlend>().Single()._DefingingEdges().Single().OwningPart);
+            Assert.Same(original, original.Features.OfType<EdgeBlend>().Single()._DefiningEdges().Single().OwningPart);
         }
     }
 }
