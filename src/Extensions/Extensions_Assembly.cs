@@ -74,18 +74,17 @@ namespace TalvaZa.Extensions
         }
 
         /// <summary>
-        /// The double negation reduces to an OR: true when any of lsh, ush, lwr, upr, lsp, usp or
-        /// 000 matches.
+        /// True when any of lsh, ush, lwr, upr, lsp, usp or 000 matches.
         /// </summary>
         public static bool _IsAssemblyHolder(this string str)
         {
-            return !(!_IsLsh(str) &&
-                     !_IsUsh(str) &&
-                     !_IsLwr(str) &&
-                     !_IsUpr(str) &&
-                     !_IsLsp(str) &&
-                     !_IsUsp(str))
-                   || _Is000(str);
+            return _IsLsh(str) ||
+                   _IsUsh(str) ||
+                   _IsLwr(str) ||
+                   _IsUpr(str) ||
+                   _IsLsp(str) ||
+                   _IsUsp(str) ||
+                   _Is000(str);
         }
 
         /// <summary>

@@ -69,7 +69,7 @@ namespace TalvaZa.Extensions
       // Only the root component's direct children are checked, so a component nested deeper in the
       // owning part's assembly returns false even when it is the immediate child of some other
       // component.
-      return ((BasePart) component._OwningPart()).ComponentAssembly.RootComponent
+      return component._OwningPart().ComponentAssembly.RootComponent
         .GetChildren().Any(child => child.Tag == component.Tag);
     }
 
@@ -548,7 +548,7 @@ namespace TalvaZa.Extensions
       // Delete the linked body.
       try
       {
-        Snap.NX.NXObject.Delete((Snap.NX.NXObject) linkedBodies[0]);
+        Snap.NX.NXObject.Delete(linkedBodies[0]);
       }
       catch (Exception e)
       {
@@ -598,7 +598,7 @@ namespace TalvaZa.Extensions
         }
 
         // Delete the linked body.
-        Snap.NX.NXObject.Delete((Snap.NX.NXObject) linkedBodies[0]);
+        Snap.NX.NXObject.Delete(linkedBodies[0]);
         // The old linked body is deleted first so the fresh wave-in does not leave two linked
         // bodies at the same origin.
         fastenerComponent._WaveInFastener();
@@ -703,7 +703,7 @@ namespace TalvaZa.Extensions
       fastenerComponent._ReferenceSet(originalDisplayedRefset);
 
       // Subtract these bodies from the Layer 1 on the part.
-      Snap.Create.Subtract((Snap.NX.Body) layer1SolidBody, linkedBody.GetBodies()
+      Snap.Create.Subtract(layer1SolidBody, linkedBody.GetBodies()
         .Select(body => Snap.NX.Body.Wrap(body.Tag)).ToArray());
 
       // return the linked fastener.
@@ -852,21 +852,17 @@ namespace TalvaZa.Extensions
     /// </summary>
     public static Component _AddComponentToWorkPartAndMove(Part partToAdd)
     {
-      // The loop body always returns on its first pass, so this never repeats.
-      while (true)
-      {
-        // The new component is placed at the absolute origin with the WCS orientation on layer 99,
-        // using the part's leaf as its name. The mouse move then places it.
-        var component = Globals._WorkPart.ComponentAssembly.AddComponent(partToAdd, "BODY_EDGE",
-          partToAdd.Leaf, Snap.Position.Origin, Snap.Globals.WcsOrientation,
-          99, out _);
-        var response = component._MoveComponentWithMouse();
+      // The new component is placed at the absolute origin with the WCS orientation on layer 99,
+      // using the part's leaf as its name. The mouse move then places it.
+      var component = Globals._WorkPart.ComponentAssembly.AddComponent(partToAdd, "BODY_EDGE",
+        partToAdd.Leaf, Snap.Position.Origin, Snap.Globals.WcsOrientation,
+        99, out _);
+      var response = component._MoveComponentWithMouse();
 
-        if (response == Response.Picked) return component;
-        // Delete the part.
-        Snap.NX.NXObject.Delete((Snap.NX.NXObject) component);
-        return null;
-      }
+      if (response == Response.Picked) return component;
+      // Delete the part.
+      Snap.NX.NXObject.Delete(component);
+      return null;
     }
 
     /// <summary>
@@ -1102,8 +1098,7 @@ namespace TalvaZa.Extensions
 
         // The committed objects are read before the builder is destroyed, because after that they
         // can no longer be retrieved.
-        var retval = builder.GetCommittedObjects(); // Get the resulting replacement part.
-        return retval;
+        return builder.GetCommittedObjects(); // Get the resulting replacement part.
       }
       finally
       {

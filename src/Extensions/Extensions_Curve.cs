@@ -13,10 +13,7 @@ namespace TalvaZa.Extensions
         /// </summary>
         public static Position _OriginCenter(this Conic conic)
         {
-            var origin = new Point3d();
-            var xAxis = new Vector3d();
-            var yAxis = new Vector3d();
-            conic.GetOrientation(out origin, out xAxis, out yAxis);
+            conic.GetOrientation(out Point3d origin, out _, out _);
             return new Position(origin);
         }
 

@@ -19,7 +19,7 @@ namespace TalvaZa.Extensions
         //extrude._ExtrudeBuilder()
         public static ExtrudeBuilder _ExtrudeBuilder(this Extrude extrude)
         {
-            var part = ((Part)extrude.OwningPart);
+            var part = (Part)extrude.OwningPart;
             return part.Features.CreateExtrudeBuilder(extrude);
         }
         public static NXOpen.GeometricUtilities.BooleanOperation _BooleanOperation(this Extrude extrude)

@@ -103,8 +103,7 @@ namespace TalvaZa.Extensions
             {
                 // Only extrudes whose boolean type is Create are allowed; any other boolean type
                 // throws.
-                bool isBooleanOp = (builder.BooleanOperation.Type != NXOpen.GeometricUtilities.BooleanOperation.BooleanType.Create);
-                if (isBooleanOp)
+                if (builder.BooleanOperation.Type != NXOpen.GeometricUtilities.BooleanOperation.BooleanType.Create)
                 {
                     throw new Exception("You cannot ask for the edge curves of an extrusion that has a boolean operation attached to it.");
                 }

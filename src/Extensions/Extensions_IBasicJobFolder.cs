@@ -108,8 +108,7 @@ namespace TalvaZa.Extensions
         /// Lists only the top-level folders under the job path.
         /// </summary>
         public static IEnumerable<string> _Directories(this IBasicJobFolder jobFolder) =>
-                Directory.GetDirectories( jobFolder.JobPath)
-                         .Select(directory => directory);
+                Directory.GetDirectories(jobFolder.JobPath);
 
         /// <summary>
         /// Keeps folders named JobNumber-&lt;integer&gt;. The text after the last dash must parse

@@ -22,13 +22,12 @@ namespace TalvaZa.Extensions
 			Position inputOrigin, Orientation inputOrientation,
 			Position outputOrigin, Orientation outputOrientation)
 		{
-			Position initialOrigin = inputOrigin;
 			Vector initialX = inputOrientation.AxisX;
 			Vector initialY = inputOrientation.AxisY;
 			Vector initialZ = inputOrientation.AxisZ;
 
 			Vector point =
-				initialOrigin +
+				inputOrigin +
 				position.X * initialX +
 				position.Y * initialY +
 				position.Z * initialZ -

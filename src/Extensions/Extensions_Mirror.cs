@@ -33,14 +33,13 @@ namespace TalvaZa.Extensions
 		public static CurveDumbRule _Mirror(this CurveDumbRule original, Plane plane)
 		{
 			original.GetData(out Curve[] dumbCurves);
-			Curve[] mirrorCurves = new Curve[dumbCurves.Length];
 
 			// Mirrors made so far are kept so they can be deleted if a later curve fails.
-			System.Collections.Generic.IList<global::NXOpen.Curve> mirrorCurveAttempts = new System.Collections.Generic.List<global::NXOpen.Curve>();
+			IList<Curve> mirrorCurveAttempts = new List<Curve>();
 			try
 			{
 				// Copy curves
-				for (int i = 0; i < mirrorCurves.Length; i++)
+				for (int i = 0; i < dumbCurves.Length; i++)
 					switch (dumbCurves[i])
 					{
 						case NXOpen.Line line:
@@ -61,7 +60,7 @@ namespace TalvaZa.Extensions
 			catch
 			{
 				foreach (var attempt in mirrorCurveAttempts)
-					Snap.NX.NXObject.Delete((Snap.NX.NXObject)attempt);
+					Snap.NX.NXObject.Delete(attempt);
 				throw;
 			}
 		}

@@ -50,7 +50,7 @@ namespace TalvaZa.Extensions
     {
       // The attribute title is matched ignoring case, and the material value is upper-cased
       // before it is compared, so only its spacing must match one of the cases exactly.
-      var material = ((NXObject)part)._GetAttributeValueOrNull("MATERIAL", StringComparison.OrdinalIgnoreCase);
+      var material = part._GetAttributeValueOrNull("MATERIAL", StringComparison.OrdinalIgnoreCase);
       switch(material?.ToUpper())
       {
         case "HRS PLT":
@@ -64,12 +64,7 @@ namespace TalvaZa.Extensions
 
     public static bool _IsInJobFolder(this Part part)
     {
-      var folder = GFolder.CreateOrNull(part);
-
-      if (folder == null)
-        return false;
-
-      return true;
+      return GFolder.CreateOrNull(part) != null;
     }
 
     public static bool _IsSee3DData(this Part part)
@@ -78,10 +73,10 @@ namespace TalvaZa.Extensions
       // upper-cased before matching.
       var regex = new Regex(@"SEE(-|_| )3D(-|_| )DATA");
 
-      if (!((NXObject)part).HasUserAttribute("DESCRIPTION", NXObject.AttributeType.String, -1))
+      if (!part.HasUserAttribute("DESCRIPTION", NXObject.AttributeType.String, -1))
         return false;
 
-      var description = ((NXObject)part).GetUserAttributeAsString("DESCRIPTION", NXObject.AttributeType.String, -1);
+      var description = part.GetUserAttributeAsString("DESCRIPTION", NXObject.AttributeType.String, -1);
 
       return description != null && regex.IsMatch(description.ToUpper());
     }
@@ -237,7 +232,7 @@ namespace TalvaZa.Extensions
 
         // The folder is rebuilt without a trailing separator. For a part in "U:\A\B\12-x\..." with
         // job 12, the folder is "U:\A\B" and the name is "12-x".
-        var folder = (pathSplit[0] ?? "");
+        var folder = pathSplit[0];
         for (var j = 1; j < i; j++)
           folder += $@"\{pathSplit[j]}";
 
@@ -374,7 +369,7 @@ namespace TalvaZa.Extensions
                                               throw new Exception($@"Could not find reference set with title ""{refsetTitle}"" in part ""{nxPart.Leaf}"".");
 
     public static IEnumerable<DrawingSheet> _DrawingSheets(this Part nxPart) =>
-      nxPart.DrawingSheets.OfType<DrawingSheet>().Select(sheet => sheet);
+      nxPart.DrawingSheets.OfType<DrawingSheet>();
 
     public static Expression _FindExpressionOrNull(this Part part, string expressionName) =>
       part._FindExpressionOrNull(expressionName, StringComparison.OrdinalIgnoreCase);
@@ -506,15 +501,15 @@ namespace TalvaZa.Extensions
 
       var partLoadStatus2 = default(PartLoadStatus);
       // Both screws use the "SHORT-TAP" reference set and go on layer 98.
-      var component = ((BasePart)Globals._WorkPart).ComponentAssembly
+      var component = Globals._WorkPart.ComponentAssembly
                                            .AddComponent(shcsPart, "SHORT-TAP", "8mm-shcs-020", origin1, orientation, 98, out partLoadStatus2);
       partLoadStatus2.Dispose();
 
-      var component2 = ((BasePart)Globals._WorkPart).ComponentAssembly
+      var component2 = Globals._WorkPart.ComponentAssembly
                                             .AddComponent(shcsPart, "SHORT-TAP", "8mm-shcs-020", origin2, orientation, 98, out partLoadStatus2);
       partLoadStatus2.Dispose();
 
-      ((BasePart)Globals._DisplayPart).WCS.Rotate(WCS.Axis.XAxis, -90);
+      Globals._DisplayPart.WCS.Rotate(WCS.Axis.XAxis, -90);
       // The "subtract" instance attribute marks each tap component for WIRE_TAP handling
       // elsewhere.
       component.SetInstanceUserAttribute("subtract", -1, "WIRE_TAP", Update.Option.Now);
@@ -546,7 +541,7 @@ namespace TalvaZa.Extensions
 
     public static IEnumerable<Feature> _Features(this Part part)
     {
-      return part.Features.OfType<Feature>().Select(feature => feature);
+      return part.Features.OfType<Feature>();
     }
 
     public static Block _CreateBlock(this Part part, Position origin, Orientation orientation, double length, double width, double height)
@@ -766,8 +761,7 @@ namespace TalvaZa.Extensions
 
       // Get CSYS component from CSYS feature
       Globals.TheUFSession.Modl.AskDatumCsysComponents(datumCsysFeatureOrNull.Tag, out var datumCsysTag, out _, out _, out _);
-      var datumCsys = (CoordinateSystem)Globals.TheSession.GetObjectManager().GetTaggedObject(datumCsysTag);
-      return datumCsys;
+      return (CoordinateSystem)Globals.TheSession.GetObjectManager().GetTaggedObject(datumCsysTag);
     }
 
     public static DatumPlane _DatumPlaneXY0(this Part part)
@@ -1115,8 +1109,6 @@ namespace TalvaZa.Extensions
         drawingSheet._UpdateOutOfDateViews();
 
       var session = Session.GetSession();
-      var workPart = session.Parts.Work;
-      var displayPart = session.Parts.Display;
       // Undo marks are set around the export and renamed; only the visible "Start" mark stays
       // after the export.
       var markId1 = session.SetUndoMark(Session.MarkVisibility.Visible, "Start");
@@ -1136,7 +1128,6 @@ namespace TalvaZa.Extensions
       // unflattened.
       dxfdwgCreator1.FlattenAssembly = false;
       dxfdwgCreator1.InputFile = part.FullPath;
-      dxfdwgCreator1.InputFile = part.FullPath;
       session.SetUndoMarkName(markId1, "AutoCAD DXF/DWG Export Wizard  Dialog");
       var markId2 = session.SetUndoMark(Session.MarkVisibility.Invisible, "AutoCAD DXF/DWG Export Wizard ");
       session.DeleteUndoMark(markId2, null);
@@ -1145,7 +1136,7 @@ namespace TalvaZa.Extensions
       // Layers 1 to 256 are exported, and only the named sheet is included.
       dxfdwgCreator1.LayerMask = "1-256";
       dxfdwgCreator1.DrawingList = drawingSheetName;
-      var nxObject = dxfdwgCreator1.Commit();
+      dxfdwgCreator1.Commit();
       session.DeleteUndoMark(markId3, null);
       session.SetUndoMarkName(markId1, "AutoCAD DXF/DWG Export Wizard ");
       dxfdwgCreator1.Destroy();

@@ -40,8 +40,7 @@ namespace TalvaZa.Extensions
             {
                 owner._RightClickOpen();
             }
-            bool assemblyFullyLoaded = owner._IsAssemblyFullyLoaded();
-            return assemblyFullyLoaded;
+            return owner._IsAssemblyFullyLoaded();
         }
 
         /// <summary>

@@ -148,13 +148,12 @@ namespace TalvaZa.Extensions
         
         public static IEnumerable<string> _GetFiles(this string directory, string searchPattern, SearchOption searchOption)
         {
-            return Directory
-                .EnumerateFiles(directory, searchPattern, searchOption).Cast<string>().Select(file => file);
+            return Directory.EnumerateFiles(directory, searchPattern, searchOption);
         }
 
         public static IEnumerable<string> _GetFiles(this string directory)
         {
-            return Directory.EnumerateFiles(directory).Cast<string>().Select(file => file);
+            return Directory.EnumerateFiles(directory);
         }
     }
 }

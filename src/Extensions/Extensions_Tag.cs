@@ -67,7 +67,7 @@ namespace TalvaZa.Extensions
         {
             // A null tag gives null without calling the object manager. An object of another type
             // also gives null, through "as".
-            return tag == Tag.Null ? null : NXObjectManager.Get(tag) as TSource ?? null;
+            return tag == Tag.Null ? null : NXObjectManager.Get(tag) as TSource;
         }
         
         public static ReferenceSet _ToReferenceSet(this Tag tag) => tag._ToNXObject<ReferenceSet>();

@@ -61,7 +61,7 @@ namespace TalvaZa.Extensions
                 if (Path.GetFileName(file).Contains($"{c}")) return false;
             return true;
         }
-        public static bool _IsNullEmptyOrWhitespace(this string str) => string.IsNullOrEmpty(str) || string.IsNullOrWhiteSpace(str);
+        public static bool _IsNullEmptyOrWhitespace(this string str) => string.IsNullOrWhiteSpace(str);
         public static bool _ExistsAsFile (this string file) => File.Exists(file);
         public static bool _ExistsAsDirectory(this string directory) => Directory.Exists(directory);
         /// <summary>
