@@ -612,7 +612,7 @@ namespace TalvaZa.Extensions
 
         /// <summary>Returns a string that is the general NX stocklist folder.</summary>
         public static string _NXStocklistFolder(this WelbeLia folder)
-            => _NXStocklistFolder(folder, @"G:\WELVANIX\junk\0Ufunc Testing\GFolder_Stocklist.txt");
+            => _NXStocklistFolder(folder, ParentDirectory + @"\GFolder_Stocklist.txt");
 
         /// <summary>Returns a string that is the general NX stocklist folder.</summary>
         public static string _NXStocklistFolder(this WelbeLia folder, string file)
@@ -620,7 +620,7 @@ namespace TalvaZa.Extensions
 
         /// <summary>Returns a string that is the general design information folder.</summary>
         public static string _DesignInformationFolder(this WelbeLia folder)
-            => _DesignInformationFolder(folder, @"G:\WELVANIX\junk\0Ufunc Testing\GFolder_DesignInformation.txt");
+            => _DesignInformationFolder(folder, ParentDirectory + @"\GFolder_DesignInformation.txt");
 
         /// <summary>Returns a string that is the general design information folder.</summary>
         public static string _DesignInformationFolder(this WelbeLia folder, string file)
@@ -628,7 +628,7 @@ namespace TalvaZa.Extensions
 
         /// <summary>Returns a string that is the general outgoing folder.</summary>
         public static string _OutgoingFolder(this WelbeLia folder)
-            => _OutgoingFolder(folder, @"G:\WELVANIX\junk\0Ufunc Testing\GFolder_Outgoing.txt");
+            => _OutgoingFolder(folder, ParentDirectory + @"\GFolder_Outgoing.txt");
 
         /// <summary>Returns a string that is the general outgoing folder.</summary>
         public static string _OutgoingFolder(this WelbeLia folder, string file)
@@ -636,7 +636,7 @@ namespace TalvaZa.Extensions
 
         /// <summary>Returns a string that is the general excel mathdata folder.</summary>
         public static string _MathdataFolder(this WelbeLia folder)
-            => _MathdataFolder(folder, @"G:\WELVANIX\junk\0Ufunc Testing\GFolder_Mathdata.txt");
+            => _MathdataFolder(folder, ParentDirectory + @"\GFolder_Mathdata.txt");
 
         /// <summary>Returns a string that is the general excel mathdata folder.</summary>
         public static string _MathdataFolder(this WelbeLia folder, string file)
@@ -644,7 +644,7 @@ namespace TalvaZa.Extensions
 
         /// <summary>Returns a string that is the general grippers folder.</summary>
         public static string _GrippersFolder(this WelbeLia folder)
-            => _GrippersFolder(folder, @"G:\WELVANIX\junk\0Ufunc Testing\GFolder_Grippers.txt");
+            => _GrippersFolder(folder, ParentDirectory + @"\GFolder_Grippers.txt");
 
         /// <summary>Returns a string that is the general grippers folder.</summary>
         public static string _GrippersFolder(this WelbeLia folder, string file)

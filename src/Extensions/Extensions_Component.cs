@@ -754,7 +754,7 @@ namespace TalvaZa.Extensions
     {
       // UG access is locked while the interactive pick runs, and the finally block below always
       // unlocks it, even when the pick throws.
-      NXOpen.UF.UFSession.GetUFSession().Ui.LockUgAccess(1);
+      NXOpen.UF.UFSession.GetUFSession().Ui.LockUgAccess(UFConstants.UF_UI_FROM_CUSTOM);
       try
       {
         // The component is pinned in a GCHandle only to pass it through the native client-data
@@ -772,7 +772,7 @@ namespace TalvaZa.Extensions
       }
       finally
       {
-        NXOpen.UF.UFSession.GetUFSession().Ui.UnlockUgAccess(1);
+        NXOpen.UF.UFSession.GetUFSession().Ui.UnlockUgAccess(UFConstants.UF_UI_FROM_CUSTOM);
       }
       
       // This runs on every mouse motion and builds a fresh positioning network each time, so no

@@ -23,10 +23,9 @@ namespace TalvaZa.Extensions
 		/// </summary>
 		public static void _Ui_SetSelMask(this IntPtr select_, params UFUi.Mask[] maskTriples) => _Ui_SetSelMask(select_, UFUi.SelMaskAction.SelMaskAllAndDisableSpecific, maskTriples);
 		/// <summary>
-		/// Subtype and solid type 0 pair with the component type for a single mask triple; every
-		/// other type is cleared, so only components can be selected.
+		/// Every other type is cleared, so only components can be selected.
 		/// </summary>
-		public static void _Ui_SetSelMask_Component(this IntPtr select_) => _Ui_SetSelMask(select_, UFUi.SelMaskAction.SelMaskClearAndEnableSpecific, new UFUi.Mask() { object_type = (int)NXOpen.UF.UFConstants.UF_component_type, object_subtype = 0, solid_type = 0 });
+		public static void _Ui_SetSelMask_Component(this IntPtr select_) => _Ui_SetSelMask(select_, UFUi.SelMaskAction.SelMaskClearAndEnableSpecific, Constants.Mask_Component);
 		/// <summary>
 		/// Throws for null or empty arrays, and the count passed on is always the array length.
 		/// </summary>

@@ -639,9 +639,8 @@ namespace TalvaZa.Extensions
       if (!match.Success)
         return false;
 
-      // Group 3 is detailNum, so for leaf "1234-010-995" this gives 995. The range 990 to 1000
-      // includes both ends.
-      var detailNum = int.Parse(match.Groups[3].Value);
+      // For leaf "1234-010-995" this gives 995. The range 990 to 1000 includes both ends.
+      var detailNum = int.Parse(match.Groups["detailNum"].Value);
       return detailNum >= 990 && detailNum <= 1000;
     }
 

@@ -108,22 +108,22 @@ namespace TalvaZa.Extensions
         }
 
         /// <summary>
-        /// Maps raw response codes 4, 3, 2, 7 and 8. Any other code becomes an NXException rather
-        /// than a default response.
+        /// Maps the raw response codes of Back, Cancel, Ok, ObjectSelected and ObjectSelectedByName.
+        /// Any other code becomes an NXException rather than a default response.
         /// </summary>
         public static SelectionResponse _ToSelectionResponse(this int response)
         {
             switch (response)
             {
-                case 4:
+                case (int)SelectionResponse.Back:
                     return SelectionResponse.Back;
-                case 3:
+                case (int)SelectionResponse.Cancel:
                     return SelectionResponse.Cancel;
-                case 2:
+                case (int)SelectionResponse.Ok:
                     return SelectionResponse.Ok;
-                case 7:
+                case (int)SelectionResponse.ObjectSelected:
                     return SelectionResponse.ObjectSelected;
-                case 8:
+                case (int)SelectionResponse.ObjectSelectedByName:
                     return SelectionResponse.ObjectSelectedByName;
                 default:
                     throw NXException.Create(response);
