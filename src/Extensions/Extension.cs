@@ -19,7 +19,7 @@ namespace TalvaZa.Extensions
         #region Folders on disk
 
         /// <summary>Returns all assembly "-000" part files in the current job folder.</summary>
-        public static IEnumerable<string> _Assembly000S(this WelbeLia folder)
+        public static IEnumerable<string> _Assembly000S(this IGFolder folder)
             => from c in
                    from directory in _AssemblyFolders(folder)
                    from partFile in Directory.GetFiles(directory, "*.prt", SearchOption.TopDirectoryOnly)
@@ -28,7 +28,7 @@ namespace TalvaZa.Extensions
                select c.partFile;
 
         /// <summary>Returns all part files from layout folders in the current job folder.</summary>
-        public static IEnumerable<string> _LayoutFiles(this WelbeLia folder)
+        public static IEnumerable<string> _LayoutFiles(this IGFolder folder)
         {
             // Only direct subfolders of the job folder are examined; a layout folder nested deeper
             // is not found.
@@ -45,7 +45,7 @@ namespace TalvaZa.Extensions
         }
 
         /// <summary>Returns all assembly folders in the current job folder.</summary>
-        public static IEnumerable<string> _AssemblyFolders(this WelbeLia folder)
+        public static IEnumerable<string> _AssemblyFolders(this IGFolder folder)
             => from c in from directory in Directory.GetDirectories(folder.JobFolder)
                          select new
                          {
@@ -62,13 +62,13 @@ namespace TalvaZa.Extensions
         #region JobFolderPaths
 
         /// <summary>Returns a path to the given detail number, op number, and file type in the specified job folder.</summary>
-        public static string _LowerPlatePath(this WelbeLia folder, string op)
+        public static string _LowerPlatePath(this IGFolder folder, string op)
         {
             return folder.Detail(op, "lwrplate");
         }
 
         /// <summary>Returns all cad files in the specified layout folder.</summary>
-        public static IEnumerable<string> _LayoutFolderPartFiles(this WelbeLia folder)
+        public static IEnumerable<string> _LayoutFolderPartFiles(this IGFolder folder)
         {
             // Top level only; _SimulationFolderPartFiles also searches the subfolders.
             foreach (string file in Directory.GetFiles(folder.LayoutFolder, "*.prt", SearchOption.TopDirectoryOnly))
@@ -76,14 +76,14 @@ namespace TalvaZa.Extensions
         }
 
         /// <summary>Returns all cad file names in the specified layout folder.</summary>
-        public static IEnumerable<string> _LayoutFolderPartLeaves(this WelbeLia folder)
+        public static IEnumerable<string> _LayoutFolderPartLeaves(this IGFolder folder)
         {
             foreach (string file in _LayoutFolderPartFiles(folder))
                 yield return Path.GetFileNameWithoutExtension(file);
         }
 
         /// <summary>Returns all cad files in the layout folder and its subfolders.</summary>
-        public static IEnumerable<string> _SimulationFolderPartFiles(this WelbeLia folder)
+        public static IEnumerable<string> _SimulationFolderPartFiles(this IGFolder folder)
         {
             // Searches all subfolders, unlike _LayoutFolderPartFiles, which stops at the top
             // level.
@@ -92,28 +92,28 @@ namespace TalvaZa.Extensions
         }
 
         /// <summary>Returns all cad file names in the layout folder and its subfolders.</summary>
-        public static IEnumerable<string> _SimulationFolderPartLeaves(this WelbeLia folder)
+        public static IEnumerable<string> _SimulationFolderPartLeaves(this IGFolder folder)
         {
             foreach (string file in _SimulationFolderPartFiles(folder))
                 yield return Path.GetFileNameWithoutExtension(file);
         }
 
         /// <summary>Returns all cad files in the math data folder and its subfolders.</summary>
-        public static IEnumerable<string> _MathdataFolderPartFiles(this WelbeLia folder)
+        public static IEnumerable<string> _MathdataFolderPartFiles(this IGFolder folder)
         {
             foreach (string file in Directory.GetFiles(folder.MathDataFolder, "*.prt", SearchOption.AllDirectories))
                 yield return file;
         }
 
         /// <summary>Returns all cad file names in the math data folder and its subfolders.</summary>
-        public static IEnumerable<string> _MathdataFolderPartLeaves(this WelbeLia folder)
+        public static IEnumerable<string> _MathdataFolderPartLeaves(this IGFolder folder)
         {
             foreach (string file in _MathdataFolderPartFiles(folder))
                 yield return Path.GetFileNameWithoutExtension(file);
         }
 
         /// <summary>Returns all cad files in the given op folder.</summary>
-        public static IEnumerable<string> _FolderOpPartFiles(this WelbeLia folder, string op)
+        public static IEnumerable<string> _FolderOpPartFiles(this IGFolder folder, string op)
         {
             // Top level of the op folder only.
             foreach (string file in Directory.GetFiles(folder.FolderOp(op), "*.prt", SearchOption.TopDirectoryOnly))
@@ -121,50 +121,50 @@ namespace TalvaZa.Extensions
         }
 
         /// <summary>Returns all cad file names in the given op folder.</summary>
-        public static IEnumerable<string> _FolderOpPartLeaves(this WelbeLia folder, string op)
+        public static IEnumerable<string> _FolderOpPartLeaves(this IGFolder folder, string op)
         {
             foreach (string file in _FolderOpPartFiles(folder, op))
                 yield return Path.GetFileNameWithoutExtension(file);
         }
 
         /// <summary>Returns the path to the specified upper plate in the specified op folder.</summary>
-        public static string _UpperPlatePath(this WelbeLia folder, string op)
+        public static string _UpperPlatePath(this IGFolder folder, string op)
         {
             return folder.Detail(op, "uprplate");
         }
 
         /// <summary>Returns a path to the given detail number, op number, and file type in the specified job folder.</summary>
-        public static string _LowerPath(this WelbeLia folder, string op)
+        public static string _LowerPath(this IGFolder folder, string op)
         {
             return folder.Detail(op, "lwr");
         }
 
         /// <summary>Returns a path to the 900 folder in the specified job folder.</summary>
-        public static string _Op900Folder(this WelbeLia folder)
+        public static string _Op900Folder(this IGFolder folder)
         {
             return folder.FolderOp("900");
         }
 
         /// <summary>Returns a path to the given detail number, op number, and file type in the specified job folder.</summary>
-        public static string _UpperPath(this WelbeLia folder, string op)
+        public static string _UpperPath(this IGFolder folder, string op)
         {
             return folder.Detail(op, "upr");
         }
 
         /// <summary>Returns a path to the given detail number, op number, and file type in the specified job folder.</summary>
-        public static string _LshPath(this WelbeLia folder, string op)
+        public static string _LshPath(this IGFolder folder, string op)
         {
             return folder.Detail(op, "lsh");
         }
 
         /// <summary>Returns a path to the given detail number, op number, and file type in the specified job folder.</summary>
-        public static string _UshPath(this WelbeLia folder, string op)
+        public static string _UshPath(this IGFolder folder, string op)
         {
             return folder.Detail(op, "ush");
         }
 
         /// <summary>Returns a path to the given detail number, op number, and file type in the specified job folder.</summary>
-        public static string _Op000(this WelbeLia folder, string op)
+        public static string _Op000(this IGFolder folder, string op)
         {
             // Detail "000" names the same "-000.prt" files that _Assembly000S treats as
             // assemblies.
@@ -172,47 +172,47 @@ namespace TalvaZa.Extensions
         }
 
         /// <summary>Returns a path to the given detail number and op number in the specified job folder.</summary>
-        public static string _Op000(this WelbeLia folder)
+        public static string _Op000(this IGFolder folder)
             => _Op000(folder, "010");
 
         /// <summary>Returns a path to the given detail number and op number in the specified job folder.</summary>
-        public static string _Op900(this WelbeLia folder)
+        public static string _Op900(this IGFolder folder)
         {
             return folder.Detail("900", "000");
         }
 
         /// <summary>Returns a path to the strip produced from op 010 in the specified job folder.</summary>
-        public static string _Strip010(this WelbeLia folder)
+        public static string _Strip010(this IGFolder folder)
         {
             return folder.Strip("010");
         }
 
         /// <summary>Returns a path to the strip produced from op 900 in the specified job folder.</summary>
-        public static string _Strip900(this WelbeLia folder)
+        public static string _Strip900(this IGFolder folder)
         {
             return folder.Strip("900");
         }
 
         /// <summary>Returns a path to op 10's layout curves in the specified job folder.</summary>
-        public static string _Op10Layout(this WelbeLia folder)
+        public static string _Op10Layout(this IGFolder folder)
         {
             return folder.Layout("010");
         }
 
         /// <summary>Returns a path to the op 10 blank in the specified job folder.</summary>
-        public static string _Op10Blank(this WelbeLia folder)
+        public static string _Op10Blank(this IGFolder folder)
         {
             return folder.Blank("010");
         }
 
         /// <summary>Returns whether the strip produced from op 010 exists in the specified job folder.</summary>
-        public static bool _ExistsStrip010(this WelbeLia folder)
+        public static bool _ExistsStrip010(this IGFolder folder)
         {
             return File.Exists(_Strip010(folder));
         }
 
         /// <summary>Returns whether the strip produced from op 900 exists in the specified job folder.</summary>
-        public static bool _ExistsStrip900(this WelbeLia folder)
+        public static bool _ExistsStrip900(this IGFolder folder)
         {
             return File.Exists(_Strip900(folder));
         }
@@ -223,19 +223,19 @@ namespace TalvaZa.Extensions
         #region Detail number
 
         /// <summary>Returns the next detail leaf for the specified op using the same assembly.</summary>
-        public static string _GetNextDetailLeaf(this WelbeLia folder, string op, Constants.AssemblyUprLwr uprLwr)
+        public static string _GetNextDetailLeaf(this IGFolder folder, string op, Constants.AssemblyUprLwr uprLwr)
             => folder._GetNextDetailLeaves(op, _GetDetailNumberIndex(folder.IsProgDie, op, uprLwr), 1, uprLwr)[0];
 
         /// <summary>Returns the next detail number for the specified op using the same assembly and the results as a string.</summary>
-        public static string _GetNextDetailNumberAsString(this WelbeLia folder, string op, Constants.AssemblyUprLwr uprLwr)
+        public static string _GetNextDetailNumberAsString(this IGFolder folder, string op, Constants.AssemblyUprLwr uprLwr)
             => folder._GetNextDetailNumbersAsStrings(op, _GetDetailNumberIndex(folder.IsProgDie, op, uprLwr), 1, uprLwr)[0];
 
         /// <summary>Returns the next detail number for the specified op using the same assembly and the results.</summary>
-        public static int _GetNextDetailNumber(this WelbeLia folder, string op, Constants.AssemblyUprLwr uprLwr)
+        public static int _GetNextDetailNumber(this IGFolder folder, string op, Constants.AssemblyUprLwr uprLwr)
             => folder._GetNextDetailNumbers(op, _GetDetailNumberIndex(folder.IsProgDie, op, uprLwr), 1, uprLwr)[0];
 
         /// <summary>Returns the next detail leaves for the specified op, starting at the given number.</summary>
-        public static string[] _GetNextDetailLeaves(this WelbeLia folder, string op, int startingDetail, int numberOfDetails, Constants.AssemblyUprLwr uprLwr)
+        public static string[] _GetNextDetailLeaves(this IGFolder folder, string op, int startingDetail, int numberOfDetails, Constants.AssemblyUprLwr uprLwr)
         {
             // Leaves come from the same search as the paths, so they are the free detail names
             // without folder or extension.
@@ -248,11 +248,11 @@ namespace TalvaZa.Extensions
         }
 
         /// <summary>Returns the next detail leaves for the specified op using the same assembly.</summary>
-        public static string[] _GetNextDetailLeaves(this WelbeLia folder, string op, int numberOfDetails, Constants.AssemblyUprLwr uprLwr)
+        public static string[] _GetNextDetailLeaves(this IGFolder folder, string op, int numberOfDetails, Constants.AssemblyUprLwr uprLwr)
             => folder._GetNextDetailLeaves(op, _GetDetailNumberIndex(folder.IsProgDie, op, uprLwr), numberOfDetails, uprLwr);
 
         /// <summary>Returns the available detail numbers of the specified op, staring at the given number, such that the number of files in a row is less than or equal to the specified number, and the results are strings.</summary>
-        public static string[] _GetNextDetailNumbersAsStrings(this WelbeLia folder, string op, int startingDetail, int numberOfDetails, Constants.AssemblyUprLwr uprLwr)
+        public static string[] _GetNextDetailNumbersAsStrings(this IGFolder folder, string op, int startingDetail, int numberOfDetails, Constants.AssemblyUprLwr uprLwr)
         {
             // The path search picks the numbers; this only reads them back out of the paths.
             var paths = _GetNextDetailPaths(folder, op, startingDetail, numberOfDetails, uprLwr);
@@ -265,11 +265,11 @@ namespace TalvaZa.Extensions
 
         /// <summary>Returns the available detail numbers of the specified op, staring at the given number, such that the number of files in a row is less than or equal to the specified number, and the results are strings.</summary>
         /// <exception cref="TimeoutException">end of detail numbers were reached</exception>
-        public static string[] _GetNextDetailNumbersAsStrings(this WelbeLia folder, string op, int numberOfDetails, Constants.AssemblyUprLwr uprLwr)
+        public static string[] _GetNextDetailNumbersAsStrings(this IGFolder folder, string op, int numberOfDetails, Constants.AssemblyUprLwr uprLwr)
             => folder._GetNextDetailNumbersAsStrings(op, _GetDetailNumberIndex(folder.IsProgDie, op, uprLwr), numberOfDetails, uprLwr);
 
         /// <summary>Returns the available detail numbers of the specified op, staring at the given number, such that the number of files in a row is less than or equal to the specified number.</summary>
-        public static int[] _GetNextDetailNumbers(this WelbeLia folder, string op, int startingDetail, int numberOfDetails, Constants.AssemblyUprLwr uprLwr)
+        public static int[] _GetNextDetailNumbers(this IGFolder folder, string op, int startingDetail, int numberOfDetails, Constants.AssemblyUprLwr uprLwr)
         {
             var asStrings = folder._GetNextDetailNumbersAsStrings(op, startingDetail, numberOfDetails, uprLwr);
             int count = asStrings.Length;
@@ -282,7 +282,7 @@ namespace TalvaZa.Extensions
         /// <summary>
         /// Returns the upper footed trailers.
         /// </summary>
-        public static IEnumerable<string> _UpperFootedParallelFilePaths(this WelbeLia folder, string op)
+        public static IEnumerable<string> _UpperFootedParallelFilePaths(this IGFolder folder, string op)
         {
             // Trailer numbers are fixed, not searched. Upper footed 502-505 and non-footed 512-516
             // are lower footed 002-005 and non-footed 012-016 plus 500. Paths are returned whether
@@ -296,7 +296,7 @@ namespace TalvaZa.Extensions
         /// <summary>
         /// Returns the upper non-footed trailers.
         /// </summary>
-        public static IEnumerable<string> _UpperNonFootedParallelFilePaths(this WelbeLia folder, string op)
+        public static IEnumerable<string> _UpperNonFootedParallelFilePaths(this IGFolder folder, string op)
         {
             yield return folder.Detail(op, "512");
             yield return folder.Detail(op, "513");
@@ -308,7 +308,7 @@ namespace TalvaZa.Extensions
         /// <summary>
         /// Returns the lower footed trailers.
         /// </summary>
-        public static IEnumerable<string> _LowerFootedParallelFilePaths(this WelbeLia folder, string op)
+        public static IEnumerable<string> _LowerFootedParallelFilePaths(this IGFolder folder, string op)
         {
             yield return folder.Detail(op, "002");
             yield return folder.Detail(op, "003");
@@ -319,7 +319,7 @@ namespace TalvaZa.Extensions
         /// <summary>
         /// Returns the lower non-footed trailers.
         /// </summary>
-        public static IEnumerable<string> _LowerNonFootedParallelFilePaths(this WelbeLia folder, string op)
+        public static IEnumerable<string> _LowerNonFootedParallelFilePaths(this IGFolder folder, string op)
         {
             yield return folder.Detail(op, "012");
             yield return folder.Detail(op, "013");
@@ -331,7 +331,7 @@ namespace TalvaZa.Extensions
         /// <summary>
         /// Returns the footed trailers.
         /// </summary>
-        public static IEnumerable<string> _FootedParallelFilePaths(this WelbeLia folder, string op)
+        public static IEnumerable<string> _FootedParallelFilePaths(this IGFolder folder, string op)
         {
             // Upper paths come before lower ones.
             foreach (string filePath in folder._UpperFootedParallelFilePaths(op))
@@ -343,7 +343,7 @@ namespace TalvaZa.Extensions
         /// <summary>
         /// Returns the non-footed trailers.
         /// </summary>
-        public static IEnumerable<string> _NonFootedParallelFilePaths(this WelbeLia folder, string op)
+        public static IEnumerable<string> _NonFootedParallelFilePaths(this IGFolder folder, string op)
         {
             foreach (string filePath in folder._UpperNonFootedParallelFilePaths(op))
                 yield return filePath;
@@ -354,7 +354,7 @@ namespace TalvaZa.Extensions
         /// <summary>
         /// Returns all trailers.
         /// </summary>
-        public static IEnumerable<string> _ParallelFilePaths(this WelbeLia folder, string op)
+        public static IEnumerable<string> _ParallelFilePaths(this IGFolder folder, string op)
         {
             // The full order is upper footed, lower footed, upper non-footed, lower non-footed, 18
             // paths in all.
@@ -367,26 +367,26 @@ namespace TalvaZa.Extensions
         /// <summary>
         /// Returns the available detail numbers of the specified op, starting at the op's default detail number, such that the number of files in a row is less than or equal to the specified number.
         /// </summary>
-        public static int[] _GetNextDetailNumbers(this WelbeLia folder, string op, int numberOfDetails, Constants.AssemblyUprLwr uprLwr)
+        public static int[] _GetNextDetailNumbers(this IGFolder folder, string op, int numberOfDetails, Constants.AssemblyUprLwr uprLwr)
             => folder._GetNextDetailNumbers(op, _GetDetailNumberIndex(folder.IsProgDie, op, uprLwr), numberOfDetails, uprLwr);
 
         /// <summary>
         /// Returns the next detail path for the specified op using the same assembly.
         /// </summary>
-        public static string _GetNextDetailPath(this WelbeLia folder, string op, Constants.AssemblyUprLwr uprLwr)
+        public static string _GetNextDetailPath(this IGFolder folder, string op, Constants.AssemblyUprLwr uprLwr)
             => folder._GetNextDetailPaths(op, _GetDetailNumberIndex(folder.IsProgDie, op, uprLwr), 1, uprLwr)[0];
 
         /// <summary>
         /// Returns the next detail paths for the specified op using the same assembly.
         /// </summary>
-        public static string[] _GetNextDetailPaths(this WelbeLia folder, string op, int numberOfDetails, Constants.AssemblyUprLwr uprLwr)
+        public static string[] _GetNextDetailPaths(this IGFolder folder, string op, int numberOfDetails, Constants.AssemblyUprLwr uprLwr)
             => folder._GetNextDetailPaths(op, _GetDetailNumberIndex(folder.IsProgDie, op, uprLwr), numberOfDetails, uprLwr);
 
         /// <summary>
         /// Returns the next available detail paths, starting at the given number.
         /// </summary>
         /// <exception cref="TimeoutException">end of detail numbers were reached</exception>
-        public static string[] _GetNextDetailPaths(this WelbeLia folder, string op, int startingDetail, int numberOfDetails, Constants.AssemblyUprLwr uprLwr)
+        public static string[] _GetNextDetailPaths(this IGFolder folder, string op, int startingDetail, int numberOfDetails, Constants.AssemblyUprLwr uprLwr)
         {
             // Detail numbers are three digits, so the search is bounded to 0-999.
             if (startingDetail < 0 || startingDetail > 999)
@@ -595,7 +595,7 @@ namespace TalvaZa.Extensions
         }
 
         /// <summary>Reads the given file path and returns the first folder that exists off of the current job' folder.</summary>
-        private static string Read(WelbeLia folder, string path)
+        private static string Read(IGFolder folder, string path)
         {
             foreach (string line in Read(path))
             {
@@ -611,43 +611,43 @@ namespace TalvaZa.Extensions
         }
 
         /// <summary>Returns a string that is the general NX stocklist folder.</summary>
-        public static string _NXStocklistFolder(this WelbeLia folder)
+        public static string _NXStocklistFolder(this IGFolder folder)
             => _NXStocklistFolder(folder, ParentDirectory + @"\GFolder_Stocklist.txt");
 
         /// <summary>Returns a string that is the general NX stocklist folder.</summary>
-        public static string _NXStocklistFolder(this WelbeLia folder, string file)
+        public static string _NXStocklistFolder(this IGFolder folder, string file)
             => Read(folder, file);
 
         /// <summary>Returns a string that is the general design information folder.</summary>
-        public static string _DesignInformationFolder(this WelbeLia folder)
+        public static string _DesignInformationFolder(this IGFolder folder)
             => _DesignInformationFolder(folder, ParentDirectory + @"\GFolder_DesignInformation.txt");
 
         /// <summary>Returns a string that is the general design information folder.</summary>
-        public static string _DesignInformationFolder(this WelbeLia folder, string file)
+        public static string _DesignInformationFolder(this IGFolder folder, string file)
             => Read(folder, file);
 
         /// <summary>Returns a string that is the general outgoing folder.</summary>
-        public static string _OutgoingFolder(this WelbeLia folder)
+        public static string _OutgoingFolder(this IGFolder folder)
             => _OutgoingFolder(folder, ParentDirectory + @"\GFolder_Outgoing.txt");
 
         /// <summary>Returns a string that is the general outgoing folder.</summary>
-        public static string _OutgoingFolder(this WelbeLia folder, string file)
+        public static string _OutgoingFolder(this IGFolder folder, string file)
             => Read(folder, file);
 
         /// <summary>Returns a string that is the general excel mathdata folder.</summary>
-        public static string _MathdataFolder(this WelbeLia folder)
+        public static string _MathdataFolder(this IGFolder folder)
             => _MathdataFolder(folder, ParentDirectory + @"\GFolder_Mathdata.txt");
 
         /// <summary>Returns a string that is the general excel mathdata folder.</summary>
-        public static string _MathdataFolder(this WelbeLia folder, string file)
+        public static string _MathdataFolder(this IGFolder folder, string file)
             => Read(folder, file);
 
         /// <summary>Returns a string that is the general grippers folder.</summary>
-        public static string _GrippersFolder(this WelbeLia folder)
+        public static string _GrippersFolder(this IGFolder folder)
             => _GrippersFolder(folder, ParentDirectory + @"\GFolder_Grippers.txt");
 
         /// <summary>Returns a string that is the general grippers folder.</summary>
-        public static string _GrippersFolder(this WelbeLia folder, string file)
+        public static string _GrippersFolder(this IGFolder folder, string file)
             => Read(folder, file);
 
         #endregion
@@ -712,7 +712,7 @@ namespace TalvaZa.Extensions
         /// Returns an IEnumerable<string> of all op folders in the job folder.
         /// </summary>
         [DebuggerStepThrough]
-        public static IEnumerable<string> _OpFolders(this WelbeLia folder)
+        public static IEnumerable<string> _OpFolders(this IGFolder folder)
             => from c in from directory in Directory.GetDirectories(folder.JobFolder, "*", SearchOption.TopDirectoryOnly)
                          select new { directory, directoryName = Path.GetFileNameWithoutExtension(directory) }
                where Regex.IsMatch(c.directoryName, "^[0-9]+-[0-9]+$")

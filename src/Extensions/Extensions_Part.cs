@@ -1141,7 +1141,7 @@ namespace TalvaZa.Extensions
       dxfdwgCreator1.Destroy();
     }
 
-    public static void _ExportPdf4View(this Part part, WelbeLia folder, bool overwrite)
+    public static void _ExportPdf4View(this Part part, IGFolder folder, bool overwrite)
     {
       var op = part._AskOpOrNull();
       if (op == null)

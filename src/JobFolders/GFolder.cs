@@ -7,7 +7,7 @@ using TalvaZa.Extensions;
 
 namespace TalvaZa.JobFolders
 {
-  public class GFolder : WelbeLia
+  public class GFolder : IGFolder
   {
     /// <summary>
     /// For example, "G:\ATS\1234 (ABC-56)\x.prt" gives drive "G:\ATS", welvanixNumber "1234",
@@ -22,12 +22,12 @@ namespace TalvaZa.JobFolders
     public const string NewStructureWithTagRegex1 =
       @"^(?<drive>[A-Za-z]:)\\(?<customer>ATS|WELVANIX|DTS|ETS|HTS|RTS|TSG)\\(?<job>[0-9]{6})(?<jobTag>[ _-]{1}.+)?";
 
-    public static WelbeLia CreateOrNull(Part part)
+    public static IGFolder CreateOrNull(Part part)
     {
       return CreateOrNull(part.FullPath);
     }
 
-    public static WelbeLia CreateOrNull(string partPath)
+    public static IGFolder CreateOrNull(string partPath)
     {
       // The old layout is tried first, so a path matching both patterns yields an OldGFolder.
       Match m = Regex.Match(partPath, OldStructureRegex);
@@ -73,12 +73,12 @@ namespace TalvaZa.JobFolders
       JobFolder = jobFolder;
     }
 
-    public static WelbeLia Create(Part part)
+    public static IGFolder Create(Part part)
     {
       return Create(part.FullPath);
     }
 
-    public static WelbeLia Create(string partPath)
+    public static IGFolder Create(string partPath)
     {
       // Same as CreateOrNull, but throws when neither folder pattern matches.
       return CreateOrNull(partPath) ?? throw new InvalidOperationException(
@@ -176,7 +176,7 @@ namespace TalvaZa.JobFolders
     }
 
     public virtual string JobFolder { get; }
-    public string DesignInFormationFolder => Extension._DesignInformationFolder(this);
+    public string DesignInformationFolder => Extension._DesignInformationFolder(this);
     public string ProcessSimDataDesign
     {
       get

@@ -10,7 +10,7 @@ namespace TalvaZa.JobFolders
     /// Resolves a job folder from a part path. Every path below is built by joining onto JobFolder
     /// with backslashes.
     /// </summary>
-    public class GFolder1 : WelbeLia1
+    public class GFolder1 : IGFolder1
     {
         private const string GFolderSettingsPath = @"G:\WELVANIX\junk\0Ufunc Testing\GFolderPaths";
 
@@ -19,7 +19,7 @@ namespace TalvaZa.JobFolders
         /// The first segment and pattern that match decide the result. A missing settings file or
         /// an invalid pattern throws.
         /// </summary>
-        public static bool TryCreate(string partPath, out WelbeLia1 folder)
+        public static bool TryCreate(string partPath, out IGFolder1 folder)
         {
             var gFolderRegexes = File.ReadAllLines(GFolderSettingsPath);
 
@@ -63,12 +63,12 @@ namespace TalvaZa.JobFolders
             return false;
         }
 
-        public static WelbeLia1 CreateOrNull(string partPath) => TryCreate(partPath, out var folder) ? folder : null;
+        public static IGFolder1 CreateOrNull(string partPath) => TryCreate(partPath, out var folder) ? folder : null;
 
         /// <summary>
         /// Throws ArgumentException when no segment matches any pattern.
         /// </summary>
-        public static WelbeLia1 Create(string partPath) =>
+        public static IGFolder1 Create(string partPath) =>
             CreateOrNull(partPath) ??
             throw new ArgumentException("Part path was not in a GFolder.");
 
@@ -167,7 +167,7 @@ namespace TalvaZa.JobFolders
         }
     }
 
-    public class GFolderWithWelvanixNumber : GFolder1, WelbeLiaWithWelvanixNumber
+    public class GFolderWithWelvanixNumber : GFolder1, IGFolderWithWelvanixNumber
     {
         public GFolderWithWelvanixNumber(string jobPath, string welvanixNumber, string customer, string jobNumber) :
             base(jobPath, jobNumber)

@@ -157,7 +157,7 @@ namespace TalvaZa.JobFolders
             if (string.IsNullOrWhiteSpace(path))
                 throw new System.ArgumentException($"{nameof(System.String)} containing path was whitespace.", nameof(path));
 
-            if (GFolder.CreateOrNull(path) is WelbeLia gFolder)
+            if (GFolder.CreateOrNull(path) is IGFolder gFolder)
                 return new StaticGFolder(gFolder.JobFolder, gFolder.CustomerNumber);
 
             if (path.Length < 3)
@@ -236,7 +236,7 @@ namespace TalvaZa.JobFolders
             return CreateFolderOrNull(restOfPath, directoryLeaves);
         }
 
-        public static IBasicGFolder CreateFolderOrNull(WelbeLia folder)
+        public static IBasicGFolder CreateFolderOrNull(IGFolder folder)
         {
             // A null folder throws NullReferenceException.
             return new StaticGFolder(folder.JobFolder, folder.CustomerNumber);

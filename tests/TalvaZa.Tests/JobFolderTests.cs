@@ -10,13 +10,13 @@ namespace TalvaZa.Tests
         [Fact]
         public void GFolder_ReadsTheJobFromEitherLayoutAndBuildsItsPaths()
         {
-            WelbeLia folder = GFolder.CreateOrNull(@"G:\ATS\123456-Rev\Layout\x.prt");
+            IGFolder folder = GFolder.CreateOrNull(@"G:\ATS\123456-Rev\Layout\x.prt");
             Assert.Equal(@"G:\ATS\123456-Rev", folder.JobFolder);
             Assert.Equal("123456", folder.CustomerNumber);
             Assert.Equal(@"G:\ATS\123456-Rev\123456-010\123456-010-005.prt", folder.Detail("010", 5));
             Assert.Equal(@"G:\ATS\123456-Rev\layout\123456-900-strip.prt", folder.Strip("900"));
 
-            WelbeLia old = GFolder.CreateOrNull(@"G:\ATS\1234 (ABC-56)\x.prt");
+            IGFolder old = GFolder.CreateOrNull(@"G:\ATS\1234 (ABC-56)\x.prt");
             Assert.Equal(@"G:\ATS\1234 (ABC-56)", old.JobFolder);
             Assert.Equal("56", old.CustomerNumber);
 
@@ -28,7 +28,7 @@ namespace TalvaZa.Tests
         {
             Write(@"G:\WELVANIX\junk\0Ufunc Testing\GFolder_Mathdata.txt", @"\Math Data", @"\mathdata");
             Directory.CreateDirectory(OnDisk(@"G:\ATS\123456\mathdata"));
-            WelbeLia folder = GFolder.Create(@"G:\ATS\123456\Layout\123456-010-strip.prt");
+            IGFolder folder = GFolder.Create(@"G:\ATS\123456\Layout\123456-010-strip.prt");
 
             Assert.Equal(@"G:\ATS\123456\mathdata", folder.MathDataFolder);
             Assert.Equal(@"G:\ATS\123456\mathdata\123456-Master.prt", folder.Master);
@@ -49,7 +49,7 @@ namespace TalvaZa.Tests
             // No 900 strip: a progressive die, whose details all go in the 010 folder; op 5 lower starts at 150.
             Write(@"G:\ATS\123456\123456-010\123456-010-150.prt");
             Write(@"G:\ATS\123456\123456-010\123456-010-152.prt");
-            WelbeLia folder = GFolder.Create(@"G:\ATS\123456\Layout\x.prt");
+            IGFolder folder = GFolder.Create(@"G:\ATS\123456\Layout\x.prt");
 
             Assert.Equal(new[] { 151, 153 }, folder._GetNextDetailNumbers("005", 2, Constants.AssemblyUprLwr.Lower));
             Assert.Equal(@"G:\ATS\123456\123456-010\123456-010-151.prt", folder._GetNextDetailPath("005", Constants.AssemblyUprLwr.Lower));

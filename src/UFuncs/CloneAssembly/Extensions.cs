@@ -318,7 +318,7 @@ namespace TalvaZa.UFuncs.CloneAssembly
         /// SuppressPress&lt;op&gt; in the job's strip-control part. opNumString must parse as an
         /// integer; int.Parse throws otherwise.
         /// </summary>
-        public static void ConstrainPress1(this Part assembly000, WelbeLia folder, string layoutFile, string opNumString)
+        public static void ConstrainPress1(this Part assembly000, IGFolder folder, string layoutFile, string opNumString)
         {
             var opNumInt = int.Parse(opNumString);
 

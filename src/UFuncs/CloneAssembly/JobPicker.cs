@@ -39,7 +39,7 @@ namespace TalvaZa.UFuncs.CloneAssembly
         }
 
         public bool IsJobSelected { get; private set; }
-        public WelbeLia SelectedJob { get; private set; }
+        public IGFolder SelectedJob { get; private set; }
 
         private void BtnSelect_Click(object sender
                                    , EventArgs e)
@@ -84,13 +84,13 @@ namespace TalvaZa.UFuncs.CloneAssembly
                                                           , searchPattern: "*"
                                                           , searchOption: SearchOption.TopDirectoryOnly)
                   select customer;
-            List<WelbeLia> folders = new List<WelbeLia>();
+            List<IGFolder> folders = new List<IGFolder>();
 
             foreach(string dir in dirs)
             {
                 // Directories that CreateOrNull rejects are left out. Its patterns want '\' between
                 // the folder and the name.
-                WelbeLia folder = GFolder.CreateOrNull(partPath: dir.Replace('/', '\\'));
+                IGFolder folder = GFolder.CreateOrNull(partPath: dir.Replace('/', '\\'));
 
                 switch(folder)
                 {
@@ -100,11 +100,11 @@ namespace TalvaZa.UFuncs.CloneAssembly
                 }
             }
 
-            List<WelbeLia> sort = new List<WelbeLia>();
+            List<IGFolder> sort = new List<IGFolder>();
 
 
             // Case-sensitive substring match; empty text matches every folder.
-            foreach(WelbeLia folder in folders)
+            foreach(IGFolder folder in folders)
                 if(folder.JobFolder.Contains(value: txtJob.Text))
                     sort.Add(item: folder);
 

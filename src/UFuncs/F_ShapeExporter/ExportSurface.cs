@@ -28,7 +28,7 @@ namespace TalvaZa.UFuncs.F_ShapeExporter
             }
             // Can be null by its name; FShape.FullPath dereferences this folder, so a null here
             // surfaces later as an exception caught below.
-            JobFolders.WelbeLia job = JobFolders.GFolder.CreateOrNull(Globals._WorkPart);
+            JobFolders.IGFolder job = JobFolders.GFolder.CreateOrNull(Globals._WorkPart);
             string answer;
             using (var form = new MainForm1())
             {
@@ -241,12 +241,12 @@ namespace TalvaZa.UFuncs.F_ShapeExporter
 
             public DisplayableObject[] Curves { get; }
 
-            readonly JobFolders.WelbeLia _folder;
+            readonly JobFolders.IGFolder _folder;
             public string FullPath => $"{_folder.SurfacesFolder}\\{ComponentName}.prt";
 
             public int Layer { get; }
 
-            public FShape(string refsetName, string compName, int layer, JobFolders.WelbeLia folder, params DisplayableObject[] objects)
+            public FShape(string refsetName, string compName, int layer, JobFolders.IGFolder folder, params DisplayableObject[] objects)
             {
                 ReferenceSetName = refsetName;
                 ComponentName = compName;

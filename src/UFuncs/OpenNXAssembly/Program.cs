@@ -74,7 +74,7 @@ namespace TalvaZa.UFuncs.OpenNXAssembly
             }
 
             // A path outside a job folder gives null, and then nothing is opened.
-            WelbeLia folder = GFolder.CreateOrNull(path);
+            IGFolder folder = GFolder.CreateOrNull(path);
             if (folder == null)
             {
                 InfoWindow.WriteLine($"The selected file path \"{path}\" does not reside within a Job Folder.");

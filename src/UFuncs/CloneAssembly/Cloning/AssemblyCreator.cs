@@ -13,7 +13,7 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
         public abstract IEnumerable<string> PartsToHideLayer255 { get; }
         public abstract IEnumerable<string> PartsToHideLayer256 { get; }
 
-        protected AssemblyCreator(WelbeLia folder, bool isExternal) : base(folder, isExternal)
+        protected AssemblyCreator(IGFolder folder, bool isExternal) : base(folder, isExternal)
         {
         }
     }

@@ -17,12 +17,12 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
         /// </summary>
         public const string AssemblyHolderRegex = @"^\d+-(?<opNum>\d+)-(?<assembly>lwr|upr)$";
 
-        private readonly WelbeLia ug;
+        private readonly IGFolder ug;
         protected Process _process = null;
 
-        public WelbeLia Folder { get { return ug; } }
+        public IGFolder Folder { get { return ug; } }
 
-        protected Cloning(WelbeLia folder, bool isExternal)
+        protected Cloning(IGFolder folder, bool isExternal)
         {
             ug = folder;
 
@@ -61,7 +61,7 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
         /// </summary>
         public bool HasExited => _process?.HasExited ?? true;
 
-        public static Process CreateTransferOp000WithProcess(WelbeLia Folder, string op)
+        public static Process CreateTransferOp000WithProcess(IGFolder Folder, string op)
         {
             // The arguments are: the quoted path of this assembly, the method name to run, the
             // quoted job folder, then the op. The method name has to match the entry that
@@ -78,7 +78,7 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
             };
         }
 
-        public static void CreateTransferOp000(WelbeLia Folder, string op)
+        public static void CreateTransferOp000(IGFolder Folder, string op)
         {
             // The usp/lsp parts must exist before the 000 part can add them as components below.
             CreateTransferOpUspLsp(Folder, op, Constants.AssemblyUprLwr.Lower);
@@ -131,7 +131,7 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
             part._Save();
         }
 
-        public static void CreateTransferOpUspLsp(WelbeLia Folder, string op, Constants.AssemblyUprLwr assemblyUprLwr)
+        public static void CreateTransferOpUspLsp(IGFolder Folder, string op, Constants.AssemblyUprLwr assemblyUprLwr)
         {
             if (!System.IO.Directory.Exists(Folder.FolderOp(op))) System.IO.Directory.CreateDirectory(Folder.FolderOp(op));
 
@@ -165,7 +165,7 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
             part._Save();
         }
 
-        public static Process CreateTransferHolderUprLwrWithProcess(WelbeLia Folder, Constants.AssemblyUprLwr _assemblyUprLwr, string shoeOp, string[] ops)
+        public static Process CreateTransferHolderUprLwrWithProcess(IGFolder Folder, Constants.AssemblyUprLwr _assemblyUprLwr, string shoeOp, string[] ops)
         {
             // Ops are joined with single spaces and then quoted as one argument, e.g. "010 020",
             // so the receiving side has to split that argument again.
@@ -184,7 +184,7 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
             };
         }
 
-        public static void CreateTransferHolderUprLwr(WelbeLia Folder, Constants.AssemblyUprLwr _assemblyUprLwr, string shoeOp, string[] ops)
+        public static void CreateTransferHolderUprLwr(IGFolder Folder, Constants.AssemblyUprLwr _assemblyUprLwr, string shoeOp, string[] ops)
         {
             // Keeps only the first two characters of each op, so ops "010","020" give "0102".
             // Every op must be at least two characters long, or the indexing throws.
@@ -271,7 +271,7 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
             Globals._DisplayPart._Save();
         }
 
-        public static Process CreateTransferHolder000WithProcess(WelbeLia Folder, string opString, string shoeKey, string[] ops)
+        public static Process CreateTransferHolder000WithProcess(IGFolder Folder, string opString, string shoeKey, string[] ops)
         {
             // Same space-joined, quoted op list as in CreateTransferHolderUprLwrWithProcess.
             var opString2 = ops.Aggregate("", (current, op) => current + (op + " ")).TrimEnd(' ');
@@ -290,7 +290,7 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
             };
         }
 
-        public static void CreateTransferHolder000(WelbeLia Folder, string opString)
+        public static void CreateTransferHolder000(IGFolder Folder, string opString)
         {
             var fileName = Folder.FolderOp("900") + System.IO.Path.DirectorySeparatorChar + Folder.CustomerNumber + "-" + opString+ @"-000.prt";
             var dir = fileName._Directory();
@@ -398,7 +398,7 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
             holder._Save();
         }
 
-        public static void CreateTransfer900(WelbeLia Folder)
+        public static void CreateTransfer900(IGFolder Folder)
         {
             // This is the 900 assembly, which collects every holder found in its folder regardless
             // of op string.
@@ -490,7 +490,7 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
             holder._Save();
         }
 
-        public static void CreateTransferShoe(WelbeLia Folder, string op)
+        public static void CreateTransferShoe(IGFolder Folder, string op)
         {
             var fileName = Folder.Detail(op, "000");
             if (!System.IO.File.Exists(fileName))

@@ -18,7 +18,7 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
     /// </summary>
     public class Progressive000Creator : Cloning
     {
-        public Progressive000Creator(WelbeLia folder, Part.Units unit, bool isExternal) : base(folder, isExternal)
+        public Progressive000Creator(IGFolder folder, Part.Units unit, bool isExternal) : base(folder, isExternal)
         {
             Unit = unit;
         }

@@ -15,7 +15,7 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
     public class ProgressiveAssemblyCreator : Cloning
     {
 
-        public ProgressiveAssemblyCreator(WelbeLia folder, Part.Units unit, Constants.AssemblyUprLwr assemblyUprLwr, bool external) : base(folder, external)
+        public ProgressiveAssemblyCreator(IGFolder folder, Part.Units unit, Constants.AssemblyUprLwr assemblyUprLwr, bool external) : base(folder, external)
         {
             Unit = unit;
             AssemblyUprLwr = assemblyUprLwr;

@@ -24,13 +24,13 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
         /// <param name="unit">The unit to use in the newly cloned parts.</param>
         /// <param name="assemblyUprLwr">Either upper or lower shoe.</param>
         /// <param name="op">The op of the upper or lower shoe.</param>
-        public ShoeAssemblyCreator(WelbeLia folder, Part.Units unit, Constants.AssemblyUprLwr assemblyUprLwr, string op, bool isExternal) : base(folder, isExternal)
+        public ShoeAssemblyCreator(IGFolder folder, Part.Units unit, Constants.AssemblyUprLwr assemblyUprLwr, string op, bool isExternal) : base(folder, isExternal)
         {
             Unit = unit;
             Op = op;
         }
 
-        public ShoeAssemblyCreator(WelbeLia folder, Part.Units unit, string op) : base(folder, false)
+        public ShoeAssemblyCreator(IGFolder folder, Part.Units unit, string op) : base(folder, false)
         {
             Unit = unit;
             Op = op;

@@ -16,8 +16,8 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
     /// </summary>
     public class Strip010Creator : Cloning
     {
-        public Strip010Creator(WelbeLia folder, bool isExternal) : base(folder, isExternal) { }
-        public Strip010Creator(WelbeLia folder) : this(folder, false) { }
+        public Strip010Creator(IGFolder folder, bool isExternal) : base(folder, isExternal) { }
+        public Strip010Creator(IGFolder folder) : this(folder, false) { }
 
         /// <summary>
         /// Display names searched in the seed strip; "XXXX" is replaced by the customer number when

@@ -14,8 +14,8 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
     /// </summary>
     public class Strip900Creator : Strip010Creator
     {
-        public Strip900Creator(WelbeLia folder, bool isExternal) : base(folder, isExternal) { }
-        public Strip900Creator(WelbeLia folder) : this(folder, false) { }
+        public Strip900Creator(IGFolder folder, bool isExternal) : base(folder, isExternal) { }
+        public Strip900Creator(IGFolder folder) : this(folder, false) { }
 
         protected override string JobStrip => Folder.Strip("900");
         /// <summary>

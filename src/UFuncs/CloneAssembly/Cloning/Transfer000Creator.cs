@@ -16,7 +16,7 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
         private readonly Part.Units _unit;
         private readonly IDictionary<string, string[]> _shoeOps;
 
-        public Transfer000Creator(WelbeLia folder, IDictionary<string, string[]> shoeOps, Part.Units unit, bool isExternal) : base(folder, isExternal)
+        public Transfer000Creator(IGFolder folder, IDictionary<string, string[]> shoeOps, Part.Units unit, bool isExternal) : base(folder, isExternal)
         {
             _shoeOps = shoeOps;
             _unit = unit;

@@ -26,7 +26,7 @@ namespace TalvaZa.UFuncs.DesignCheck.Validators
         public IEnumerable<DesignCheckResult> Validate(Part part)
         {
             // A part that resolves to a job folder passes without the prefix checks below.
-            WelbeLia folder = GFolder.CreateOrNull(part);
+            IGFolder folder = GFolder.CreateOrNull(part);
             if (folder != null)
             {
                 // valid folder, return pass

@@ -10,7 +10,7 @@ namespace TalvaZa.UFuncs.DesignCheck.Validators
     [Regex("INTERPART_EXPRESSIONS_GFOLDER_REGEX_MATCH", CheckType.PreCheck)]
     public class InterpartExpressions : _SingleNXObjectValidator<Expression>
     {
-        private WelbeLia Folder { get; }
+        private IGFolder Folder { get; }
         private readonly bool _hasGfolder = true;
         /// <summary>
         /// The folder comes from the work part once, at construction, not from the part later

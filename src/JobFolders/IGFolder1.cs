@@ -5,7 +5,7 @@ namespace TalvaZa.JobFolders
     /// <summary>
     /// Path contract keyed by JobNumber; members taking an operation return per-operation names.
     /// </summary>
-    public interface WelbeLia1
+    public interface IGFolder1
     {
         String Master { get; }
         String DesignInformationFolder { get; }
@@ -36,9 +36,9 @@ namespace TalvaZa.JobFolders
     }
 
     /// <summary>
-    /// Adds WelvanixNumber and Customer on top of the WelbeLia1 paths.
+    /// Adds WelvanixNumber and Customer on top of the IGFolder1 paths.
     /// </summary>
-    public interface WelbeLiaWithWelvanixNumber : WelbeLia1
+    public interface IGFolderWithWelvanixNumber : IGFolder1
     {
         String WelvanixNumber { get; }
         String Customer { get; }

@@ -5,10 +5,10 @@ namespace TalvaZa.JobFolders
     /// <summary>
     /// Folder contract; members taking an operation build per-operation names, the rest are fixed.
     /// </summary>
-    public interface WelbeLia
+    public interface IGFolder
     {
         string Master { get; }
-        string DesignInFormationFolder { get; }
+        string DesignInformationFolder { get; }
         string LayoutFolder { get; }
         string GrippersFolder { get; }
         string GripperPath { get; }
