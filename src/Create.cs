@@ -136,7 +136,7 @@ namespace TalvaZa
             var constraint = positioner.CreateConstraint(true);
             constraint.ConstraintType = Constraint.Type.Distance;
             // The distance is an expression string, so it may be a formula or a reference to
-            // another expression. The double overload formats it with the current culture.
+            // another expression. The double overload formats it in the invariant culture.
             constraint.Expression.RightHandSide = distance;
 
             // Create constraint reference
@@ -526,13 +526,13 @@ namespace TalvaZa
         /// <summary>
         /// Create an Extract Face feature
         /// </summary>
-        public static NXOpen.Features.ExtractFace ExtractFace(Part workPart, ExtractFaceBuilder.ParentPartType parentPartType, ExtractFaceBuilder.ExtractType extractType, ExtractFaceBuilder.FeatureOptionType featureOptionType, bool associtaive, bool fixAtCurrentTimeStamp, params SelectionIntentRule[] rules)
+        public static NXOpen.Features.ExtractFace ExtractFace(Part workPart, ExtractFaceBuilder.ParentPartType parentPartType, ExtractFaceBuilder.ExtractType extractType, ExtractFaceBuilder.FeatureOptionType featureOptionType, bool associative, bool fixAtCurrentTimeStamp, params SelectionIntentRule[] rules)
         {
             // extract face
             var extractFaceBuilder = workPart.Features.CreateExtractFaceBuilder(null);
             using var destroyer = new Utilities.Destroyer(extractFaceBuilder);
             extractFaceBuilder.ParentPart = parentPartType;
-            extractFaceBuilder.Associative = associtaive;
+            extractFaceBuilder.Associative = associative;
             extractFaceBuilder.FixAtCurrentTimestamp = fixAtCurrentTimeStamp;
             extractFaceBuilder.Type = extractType;
             extractFaceBuilder.FeatureOption = featureOptionType;
@@ -906,7 +906,7 @@ namespace TalvaZa
         }
 
         /// <summary>
-        /// Create Curve Dump Rule
+        /// Create Curve Dumb Rule
         /// </summary>
         public static CurveDumbRule CurveDumbRule(Part part, params Curve[] curves) => part.ScRuleFactory.CreateRuleCurveDumb(curves);
 
@@ -943,12 +943,12 @@ namespace TalvaZa
         public static EdgeTangentRule EdgeTangentRule(Part part, Edge startEdge, Edge endEdge=null, bool isFromStart = true, double angleTolerance = 0.5, bool hasSameConvexity = true, bool allowLaminarEdge = false) => part.ScRuleFactory.CreateRuleEdgeTangent(startEdge, endEdge, isFromStart, angleTolerance, hasSameConvexity, allowLaminarEdge);
 
         /// <summary>
-        /// Create Face Dump Rule
+        /// Create Face Dumb Rule
         /// </summary>
         public static FaceDumbRule FaceDumbRule(Part part, params Face[] faces) => part.ScRuleFactory.CreateRuleFaceDumb(faces);
 
         /// <summary>
-        /// Create Body Dump Rule
+        /// Create Body Dumb Rule
         /// </summary>
         public static BodyDumbRule BodyDumbRule(Part part, bool includeSheetBodies, params Body[] bodies) => part.ScRuleFactory.CreateRuleBodyDumb(bodies, includeSheetBodies);
 
@@ -973,7 +973,7 @@ namespace TalvaZa
         public static BodyFeatureRule BodyFeatureRule(Part part, params NXOpen.Features.Feature[] features) => part.ScRuleFactory.CreateRuleBodyFeature(features);
 
         /// <summary>
-        /// Create Body Dump Rule that includes sheet bodies
+        /// Create Body Dumb Rule that includes sheet bodies
         /// </summary>
         public static BodyDumbRule BodyDumbRule(Part part, params Body[] bodies) => BodyDumbRule(part, true, bodies);
 
@@ -1277,9 +1277,6 @@ namespace TalvaZa
 
             try
             {
-                network.MoveObjectsState = true;
-                // MoveObjectsState is set twice to the same value. The second assignment has no
-                // further effect.
                 network.MoveObjectsState = true;
                 componentNetwork.NetworkArrangementsMode = NXOpen.Positioning.ComponentNetwork.ArrangementsMode.Existing;
 

@@ -47,7 +47,6 @@ namespace TalvaZa.JobFolders
         if (!match.Success) continue;
         string jobNumber = match.Groups["jobNumber"].Value;
         string customerName = s[i - 1];
-        string jobTag = match.Groups["jobTag"].Value == string.Empty ? "" : match.Groups["jobTag"].Value;
         string csCode = "";
         // Joins every segment before the customer segment.
         for (int j = 0; j < (i - 1); j++)

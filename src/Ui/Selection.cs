@@ -4,7 +4,7 @@ using NXOpen.UF;
 using Snap.UI;
 using System;
 using System.Linq;
-using Assembly = NXOpen.Assemblies.Component;
+using Component = NXOpen.Assemblies.Component;
 using Dialog = Snap.UI.Selection.Dialog;
 using Result = Snap.UI.Selection.Result;
 using ObjectTypes = Snap.NX.ObjectTypes;
@@ -136,11 +136,11 @@ namespace TalvaZa.Ui
         /// Selects a component part from the NX canvas.
         /// </summary>
         /// <returns>returns an assigned value to the component.</returns>
-        public static Assembly SelectComponent()
+        public static Component SelectComponent()
         {
             // The cast lets a null result through, so cancelling gives null. A returned object
             // that is not a Component would throw InvalidCastException here.
-            return (Assembly)SelectTaggedObject(
+            return (Component)SelectTaggedObject(
                 title: "Select Component",
                 cue: "Select Component",
                 scope: Dialog.SelectionScope.AnyInAssembly,
@@ -152,7 +152,7 @@ namespace TalvaZa.Ui
         /// Selects component parts from the NX canvas.
         /// </summary>
         /// <returns>returns an array of assigned values to the components.</returns>
-        public static Assembly[] SelectComponents()
+        public static Component[] SelectComponents()
         {
             // Cancelling gives an empty Component array, never null.
             return SelectTaggedObjects(
@@ -162,7 +162,7 @@ namespace TalvaZa.Ui
                 includeFeatures: false,
                 keepHighlighted: false,
                 new ObjectTypes.TypeCombo(ObjectTypes.Type.Component))
-                .Select(taggedObject => (Assembly)taggedObject).ToArray();
+                .Select(taggedObject => (Component)taggedObject).ToArray();
         }
         /// <summary>
         /// Selects a curve from the NX canvas.
@@ -509,11 +509,11 @@ namespace TalvaZa.Ui
         partial class SingleSelector<TSource> where TSource : TaggedObject
         {
             /// <summary>
-            /// Maps TSource to a UF selection mask. Only Component, used through the Assembly
-            /// alias, and Edge are supported. Any other type throws when this property is read,
-            /// which happens inside InitializeProc. That catch turns it into a 0 init status.
+            /// Maps TSource to a UF selection mask. Only Component and Edge are supported. Any other
+            /// type throws when this property is read, which happens inside InitializeProc. That
+            /// catch turns it into a 0 init status.
             /// </summary>
-            static UFUi.Mask SourceMask => typeof(TSource) == typeof(Assembly) ? Constants.Mask_Component :
+            static UFUi.Mask SourceMask => typeof(TSource) == typeof(Component) ? Constants.Mask_Component :
                 typeof(TSource) == typeof(Edge) ? Constants.Mask_Edge :
                 throw new ArgumentOutOfRangeException(nameof(TSource), $"Type \"{typeof(TSource).Name}\" is not implemented for TSource selection.");
 

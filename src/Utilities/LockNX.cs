@@ -9,7 +9,7 @@ namespace TalvaZa.Utilities
     /// </summary>
     public class LockNX : IDisposable
     {
-        private readonly UI.Status _startingLockAcces;
+        private readonly UI.Status _startingLockAccess;
         private readonly UI _theUiSession;
 
         /// <summary>
@@ -27,14 +27,14 @@ namespace TalvaZa.Utilities
             _theUiSession = theUiSession;
             // The starting status is kept so that nested locks restore the outer state instead of
             // always unlocking.
-            _startingLockAcces = _theUiSession.AskLockStatus();
+            _startingLockAccess = _theUiSession.AskLockStatus();
             _theUiSession.LockAccess();
         }
         public void Dispose()
         {
             // Locked at start stays locked, Unlocked at start is unlocked, and any other status
             // returns and leaves access locked.
-            switch (_startingLockAcces)
+            switch (_startingLockAccess)
             {
                 case UI.Status.Locked:
                     _theUiSession.LockAccess();
