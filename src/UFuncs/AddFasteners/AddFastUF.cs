@@ -144,8 +144,7 @@ namespace TalvaZa.UFuncs.AddFasteners
                 {
                     partChanged = true;
                     // FullRegister saves the display part, work part and work component so that
-                    // FullUnregister on 134 can restore them once the display part has been
-                    // changed.
+                    // FullUnregister can restore them once the display part has been changed.
                     FullRegister();
                     Globals._DisplayPart = (Part)Snap.Globals.WorkPart; //a subtraction Body is not valid unless it's in the Display Part.
                 }
@@ -248,7 +247,7 @@ namespace TalvaZa.UFuncs.AddFasteners
             Globals._DisplayPart.WCS.Rotate(WCS.Axis.XAxis, -90);
             component1.SetInstanceUserAttribute("subtract", -1, "WIRE_TAP", Update.Option.Now);
             component2.SetInstanceUserAttribute("subtract", -1, "WIRE_TAP", Update.Option.Now);
-            Snap.NX.NXObject.Delete((Snap.NX.NXObject)(NXOpen.NXObject)saveWcs);
+            Snap.NX.NXObject.Delete(saveWcs);
         }
 
         public bool WaveOut(Component nxComponent)
@@ -289,10 +288,10 @@ namespace TalvaZa.UFuncs.AddFasteners
             var linkedBodies = GetFastenerLinkedBodies();
             foreach (var linkedBody in linkedBodies)
             {
-                var throwAway = WaveLink.GetComponent(linkedBody.NxExtractFace);
+                var linkedComponent = WaveLink.GetComponent(linkedBody.NxExtractFace);
                 // Components are matched by JournalIdentifier rather than by reference, because
                 // the linked body reports its source component as its own object.
-                if (throwAway.JournalIdentifier != nxComponent.JournalIdentifier) continue;
+                if (linkedComponent.JournalIdentifier != nxComponent.JournalIdentifier) continue;
                 nxExtractFace = linkedBody.NxExtractFace;
                 return true;
             }
@@ -448,7 +447,7 @@ namespace TalvaZa.UFuncs.AddFasteners
         {
             try
             {
-                var nxObject = Globals._WorkPart.Tag == Globals._DisplayPart.Tag ? (Snap.NX.NXObject)(NXOpen.NXObject)Globals._WorkPart._DynamicBlock().GetBodies()[0] : Snap.NX.NXObject.Wrap(Globals._WorkComponent.Tag);
+                var nxObject = Globals._WorkPart.Tag == Globals._DisplayPart.Tag ? (Snap.NX.NXObject)Globals._WorkPart._DynamicBlock().GetBodies()[0] : Snap.NX.NXObject.Wrap(Globals._WorkComponent.Tag);
                 if (makeTranslucent)
                 {
                     // Returning early when the object is already at 75 keeps the value saved
@@ -617,7 +616,7 @@ namespace TalvaZa.UFuncs.AddFasteners
 
         #region Move Fastener
         /// <summary>
-        /// Called for each cursor motion. It drags the component held in _snapComponent by the
+        /// Called for each cursor motion. It drags the component held in _movingComponent by the
         /// offset from its origin to the cursor and then removes the temporary network and
         /// constraints so none build up between calls.
         /// </summary>
@@ -627,9 +626,9 @@ namespace TalvaZa.UFuncs.AddFasteners
             componentPositioner.ClearNetwork();
             componentPositioner.BeginMoveComponent();
             var componentNetwork = (ComponentNetwork)componentPositioner.EstablishNetwork();
-            componentNetwork.SetMovingGroup(new NXOpen.NXObject[] { _snapComponent });
+            componentNetwork.SetMovingGroup(new NXOpen.NXObject[] { _movingComponent });
             componentNetwork.BeginDrag();
-            var position = (Position)positionArray - _snapComponent._Origin();
+            var position = (Position)positionArray - _movingComponent._Origin();
             componentNetwork.DragByTranslation(position);
             componentNetwork.EndDrag();
             componentNetwork.ResetDisplay();
@@ -641,11 +640,11 @@ namespace TalvaZa.UFuncs.AddFasteners
             componentPositioner.EndMoveComponent();
         }
 
-        public static int MoveComponentWithMouse(Component snapComponent)
+        public static int MoveComponentWithMouse(Component component)
         {
             // The callback cannot receive the component directly, so it is passed through this
             // static field. This means only one move can run at a time.
-            _snapComponent = snapComponent;
+            _movingComponent = component;
             Globals.LockUgAccess();
             var positionArray = new double[3];
             Tag motionCallbackTag;
@@ -665,8 +664,7 @@ namespace TalvaZa.UFuncs.AddFasteners
             if (Session.GetSession().IsBatch) throw new BadImageFormatException(@"You can't run this method when your NX Session is in batch mode.");
             Snap.NX.Component finalComponent = null;
 
-            var position1 = position;
-            var comp = Snap.NX.Component.Wrap(AddSingleFastener((Part)snapPart, referenceSet, subtractAttribute, position1).Tag);
+            var comp = Snap.NX.Component.Wrap(AddSingleFastener((Part)snapPart, referenceSet, subtractAttribute, position).Tag);
             var result = MoveComponentWithMouse((Component)comp);
             // Only a response of 1 keeps the placed component. Any other response deletes it, and
             // the method returns null.
@@ -775,8 +773,7 @@ namespace TalvaZa.UFuncs.AddFasteners
                 // that every prototype has in common.
                 if (fastenerList.TrueForAll(component => Fastener.GetFastenerType(component) == FastenerEnum.Shcs))
                 {
-                    var test = MergeStrings(fastenerList);
-                    var tempList = test.ToList();
+                    var tempList = MergeStrings(fastenerList).ToList();
                     tempList.Add("HANDLING");
                     tempList.Remove("BODY");
                     tempList.Remove("GRID");
@@ -785,8 +782,7 @@ namespace TalvaZa.UFuncs.AddFasteners
                 }
                 else if (fastenerList.TrueForAll(component => Fastener.GetFastenerType(component) == FastenerEnum.Dowel))
                 {
-                    var test = MergeStrings(fastenerList);
-                    var tempList = test.ToList();
+                    var tempList = MergeStrings(fastenerList).ToList();
                     tempList.Add("TOOLING");
                     tempList.Remove("BODY");
                     tempList.Remove("GRID");
@@ -820,14 +816,13 @@ namespace TalvaZa.UFuncs.AddFasteners
             if (snapComponents == null) throw new ArgumentNullException("snapComponents");
             var snapComponentArray = snapComponents.ToArray();
             if (!snapComponentArray.Any() || snapComponentArray.Any(snapComp => snapComp == null || snapComp.NXOpenComponent == null)) throw new ArgumentOutOfRangeException("snapComponents");
-            var snapComponentArray1 = snapComponentArray.ToArray();
             // Starts with the first prototype's reference set names and intersects them with each
             // other prototype's names. The result can be empty.
-            IEnumerable<string> refSetNameList = snapComponentArray1[0].Prototype.NXOpenPart.GetAllReferenceSets().Select(str => str.Name);
-            for (var i = 1; i < snapComponentArray1.Length; i++)
+            IEnumerable<string> refSetNameList = snapComponentArray[0].Prototype.NXOpenPart.GetAllReferenceSets().Select(set => set.Name);
+            for (var i = 1; i < snapComponentArray.Length; i++)
             {
-                var otherReferenceSetNames = snapComponentArray1[i].Prototype.NXOpenPart.GetAllReferenceSets().Select(str => str.Name).ToList();
-                refSetNameList = refSetNameList.Select(x => x).Intersect(otherReferenceSetNames).ToList();
+                var otherReferenceSetNames = snapComponentArray[i].Prototype.NXOpenPart.GetAllReferenceSets().Select(set => set.Name).ToList();
+                refSetNameList = refSetNameList.Intersect(otherReferenceSetNames).ToList();
             }
             return refSetNameList;
         }
@@ -854,7 +849,7 @@ namespace TalvaZa.UFuncs.AddFasteners
 
         private static Part _display, _work;
         private static Component _workComp;
-        private static Component _snapComponent;
+        private static Component _movingComponent;
 
         public static void FullRegister()
         {
@@ -897,7 +892,6 @@ namespace TalvaZa.UFuncs.AddFasteners
         public static void SetWcsToWorkPart()
         {
             var block = Globals._WorkPart._DynamicBlock();
-            var nxOwningPart = block._OwningPart();
 
             Position wcsOrigin;
             Orientation wcsOrientation;
@@ -913,8 +907,7 @@ namespace TalvaZa.UFuncs.AddFasteners
                 // temporary csys is created. Its occurrence in the work component gives the
                 // absolute orientation, and the temporary csys is then deleted.
                 wcsOrigin = MapWorkToAbsolute(block._Origin());
-                var processed = wcsOrigin;
-                var displaceCsys = Snap.Create.CoordinateSystem(processed, block._Orientation());
+                var displaceCsys = Snap.Create.CoordinateSystem(wcsOrigin, block._Orientation());
                 Tag tempCoordinateSystemTag;
                 var nxObject = Globals._WorkComponent.FindOccurrence((NXOpen.CoordinateSystem)displaceCsys);
                 CartesianCoordinateSystem nxCsys;
@@ -930,10 +923,10 @@ namespace TalvaZa.UFuncs.AddFasteners
         public static NXOpen.Body GetCurrentBody(Snap.NX.Component snapComponent)
         {
             if (snapComponent == null || snapComponent.NXOpenComponent == null) throw new ArgumentNullException("snapComponent");
-            // Type 70 with subtype 0 is matched as a solid body, and the occurrence's entities are
-            // cycled until the first match. Null is returned if there is none.
-            const int type = 70;
-            const int subType = 0;
+            // The occurrence's entities are cycled until the first solid body. Null is returned if
+            // there is none.
+            const int type = UFConstants.UF_solid_type;
+            const int subType = UFConstants.UF_solid_body_subtype;
             Tag bodyTag;
             var entityTag = Tag.Null;
             do

@@ -55,8 +55,7 @@ namespace TalvaZa.UFuncs.AddFasteners
             // afterwards.
             try
             {
-                NXObject nxbuilder = builder.Commit();
-                return nxbuilder;
+                return builder.Commit();
             }
             finally
             {
@@ -83,12 +82,12 @@ namespace TalvaZa.UFuncs.AddFasteners
 
             // When the work part is the displayed part, its own tag is the context. Otherwise the
             // work component's tag is used.
-            Tag _workPartTag = (Globals._WorkPart.Tag == Globals._DisplayPart.Tag) ? Globals._WorkPart.Tag : Globals._WorkComponent.Tag;
+            Tag contextTag = (Globals._WorkPart.Tag == Globals._DisplayPart.Tag) ? Globals._WorkPart.Tag : Globals._WorkComponent.Tag;
             ListingWindow window = Globals.TheSession.ListingWindow;
             window.Open();
             Tag associatedComponentTag;
             // A null tag means the link transform has no part occurrence in that context.
-            Globals.TheUFSession.So.AskAssyCtxtPartOcc(wavelinkMatrixTag, _workPartTag,
+            Globals.TheUFSession.So.AskAssyCtxtPartOcc(wavelinkMatrixTag, contextTag,
                                                        out associatedComponentTag);
             return associatedComponentTag != Tag.Null;
         }

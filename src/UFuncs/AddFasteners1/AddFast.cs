@@ -42,7 +42,6 @@ namespace TalvaZa.src.UFuncs.AddFasteners1
                     extractFaceBuilder.FaceOption = ExtractFaceBuilder.FaceOptionType.FaceChain;
                     waveLinkBuilder.Type = WaveLinkBuilder.Types.BodyLink;
 
-                    extractFaceBuilder.FaceOption = ExtractFaceBuilder.FaceOptionType.FaceChain;
                     extractFaceBuilder.AngleTolerance = 45.0;
 
                     waveLinkBuilder.CopyThreads = false;
@@ -101,15 +100,13 @@ namespace TalvaZa.src.UFuncs.AddFasteners1
 
             using (new Destroyer(booleanBuilder))
             {
-                var scCollector2 = booleanBuilder.ToolBodyCollector;
-
                 var brs = booleanBuilder.BooleanRegionSelect;
 
                 booleanBuilder.Tolerance = 0.0004;
                 booleanBuilder.Operation = Feature.BooleanType.Subtract;
 
                 var targetBody = solidBodyLayer1;
-                var added = booleanBuilder.Targets.Add(targetBody);
+                booleanBuilder.Targets.Add(targetBody);
 
                 brs.AssignTargets(new TaggedObject[] { targetBody });
 

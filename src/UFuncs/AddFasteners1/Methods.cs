@@ -462,11 +462,11 @@ namespace TalvaZa.UFuncs.AddFasteners1
             // NX calls this method for each mouse motion while SpecifyScreenPosition is active.
             // Each call builds a fresh component network, drags the stored component to the
             // cursor, and tears the network down again.
-            ComponentPositioner test = Globals._WorkPart.ComponentAssembly.Positioner;
-            test.ClearNetwork();
-            test.BeginMoveComponent();
+            ComponentPositioner positioner = Globals._WorkPart.ComponentAssembly.Positioner;
+            positioner.ClearNetwork();
+            positioner.BeginMoveComponent();
             
-            ComponentNetwork network = (ComponentNetwork)test.EstablishNetwork();
+            ComponentNetwork network = (ComponentNetwork)positioner.EstablishNetwork();
 
             network.SetMovingGroup(new NXObject[] { (Component)_snapComponent });
 
@@ -482,25 +482,25 @@ namespace TalvaZa.UFuncs.AddFasteners1
             network.ResetDisplay();
             network.ApplyToModel();
             network.Solve();
-            test.ClearNetwork();
+            positioner.ClearNetwork();
 
             // Dispose
             Snap.NX.NXObject.Wrap(network.Tag).Delete();
             // The network is deleted and the temporary constraints are cleared before
             // EndMoveComponent, so nothing from the drag is left in the part.
-            test.DeleteNonPersistentConstraints();
-            test.EndMoveComponent();
+            positioner.DeleteNonPersistentConstraints();
+            positioner.EndMoveComponent();
 
         }
 
-        public static int MoveComponentWithMouse(Component snapComponent)
+        public static int MoveComponentWithMouse(Component component)
         {
             // The component is kept in a static field because the native motion callback receives
             // only IntPtr.Zero as client data. Only one move can be in progress at a time.
-            _snapComponent = (Snap.NX.Component)snapComponent;
+            _snapComponent = (Snap.NX.Component)component;
             // Interactive NX access is locked around the screen-position prompt and unlocked
             // afterwards. An exception thrown in between skips the unlock.
-            Globals.TheUFSession.Ui.LockUgAccess(1);
+            Globals.TheUFSession.Ui.LockUgAccess(UFConstants.UF_UI_FROM_CUSTOM);
 
             double[] viewCenter = new double[3];
 
@@ -508,7 +508,7 @@ namespace TalvaZa.UFuncs.AddFasteners1
             int responseInt;
             Globals.TheUFSession.Ui.SpecifyScreenPosition("Move Object", MotionCallback, IntPtr.Zero, viewCenter, out viewTag, out responseInt);
 
-            Globals.TheUFSession.Ui.UnlockUgAccess(1);
+            Globals.TheUFSession.Ui.UnlockUgAccess(UFConstants.UF_UI_FROM_CUSTOM);
 
             // This returns the NX UI response code from the position prompt, which the caller uses
             // to tell the selection from cancel or back.
@@ -738,9 +738,9 @@ namespace TalvaZa.UFuncs.AddFasteners1
                 Snap.Globals.WorkPart = part;
         }
 
-        static Snap.NX.Part _displayDisplay;
-        static Snap.NX.Part _workDisplay;
-        static Snap.NX.Component _workCompDisplay;
+        static Snap.NX.Part _display;
+        static Snap.NX.Part _work;
+        static Snap.NX.Component _workComp;
 
         public static void FullRegister()
         {
@@ -748,14 +748,14 @@ namespace TalvaZa.UFuncs.AddFasteners1
             // FullUnregister can restore it. FullRegister then makes the saved work part the
             // displayed part.
             HalfRegister();
-            SetDisplayPart(_workDisplay, true);
+            SetDisplayPart(_work, true);
         }
 
         public static void HalfRegister()
         {
-            _displayDisplay = Snap.Globals.DisplayPart;
-            _workDisplay = Snap.Globals.WorkPart;
-            _workCompDisplay = (Snap.NX.Component)Globals.TheSession.Parts.WorkComponent;
+            _display = Snap.Globals.DisplayPart;
+            _work = Snap.Globals.WorkPart;
+            _workComp = (Snap.NX.Component)Globals.TheSession.Parts.WorkComponent;
         }
 
         public static void FullUnregister()
@@ -763,11 +763,11 @@ namespace TalvaZa.UFuncs.AddFasteners1
             // The saved display part is restored first. After that, either the work component or
             // the work part is restored, depending on whether a work component was active when the
             // state was saved.
-            SetDisplayPart(_displayDisplay, true);
-            if (_workCompDisplay == null)
-                Globals._WorkPart = _workDisplay;
+            SetDisplayPart(_display, true);
+            if (_workComp == null)
+                Globals._WorkPart = _work;
             else
-                Globals._WorkComponent = _workCompDisplay;
+                Globals._WorkComponent = _workComp;
 
             // The saved state is cleared once it has been restored, so a second unregister finds
             // nothing left to restore.
@@ -776,9 +776,9 @@ namespace TalvaZa.UFuncs.AddFasteners1
 
         public static void HalfUnregister()
         {
-            _displayDisplay = null;
-            _workDisplay = null;
-            _workCompDisplay = null;
+            _display = null;
+            _work = null;
+            _workComp = null;
         }
 
         public static List<T> TypeMulti<T>(Predicate<T> predicate = null, Scope scope = Scope.UseDefault, bool keepHighlighted = false, string prompt = "Select", params UFUi.Mask[] masks) where T : NXOpen.DisplayableObject
@@ -918,35 +918,35 @@ namespace TalvaZa.UFuncs.AddFasteners1
                 if (!Globals._WorkPart._HasDynamicBlock())
                     return;
 
-                Snap.NX.Block test = (Snap.NX.Block)Globals._WorkPart._DynamicBlock();
+                Snap.NX.Block dynamicBlock = (Snap.NX.Block)Globals._WorkPart._DynamicBlock();
                 // When no translucency has been saved, the value 75 is treated as the highlighted
                 // state and reset to 0. A saved value is restored once and then cleared.
                 if (_translucency == -1)
                 {
 
-                    if (test.Translucency == 75)
-                        test.Translucency = 0;
+                    if (dynamicBlock.Translucency == 75)
+                        dynamicBlock.Translucency = 0;
                 }
 
                 else
                 {
-                    test.Translucency = _translucency;
+                    dynamicBlock.Translucency = _translucency;
                     _translucency = -1;
                 }
             }
             else
             {
-                Snap.NX.Component test = Snap.NX.Component.Wrap(Session.GetSession().Parts.WorkComponent.Tag);
+                Snap.NX.Component workComponent = Snap.NX.Component.Wrap(Session.GetSession().Parts.WorkComponent.Tag);
                 if (_translucency == -1)
                 {
 
-                    if (test.Translucency == 75)
-                        test.Translucency = 0;
+                    if (workComponent.Translucency == 75)
+                        workComponent.Translucency = 0;
                 }
 
                 else
                 {
-                    test.Translucency = _translucency;
+                    workComponent.Translucency = _translucency;
                     _translucency = -1;
                 }
             }

@@ -39,14 +39,14 @@ namespace TalvaZa.UFuncs.AssemblyWavelink
         {
             try
             {
-                Body[] snapTargetBodies = this.SelectTargets().ToArray();
-                Component[] snapToolComponents = this.SelectTools(snapTargetBodies).ToArray();
+                Body[] targetBodies = this.SelectTargets().ToArray();
+                Component[] toolComponents = this.SelectTools(targetBodies).ToArray();
                 // Snapshots each tool's current reference set so it can be put back after the
                 // boolean has run with the chosen one.
-                var referenceSetCounts = snapToolComponents
-                    .Select(snapComponent => new { snapComponent, snapComponent.ReferenceSet })
+                var originalReferenceSets = toolComponents
+                    .Select(component => new { component, component.ReferenceSet })
                     .ToList();
-                using var rsForm = new RefSetForm(snapToolComponents);
+                using var rsForm = new RefSetForm(toolComponents);
                 // BODY is offered only for Create; every other boolean type hides it from the
                 // choice.
                 if (booleanType != BooleanOperation.BooleanType.Create)
@@ -64,17 +64,17 @@ namespace TalvaZa.UFuncs.AssemblyWavelink
 
                 // Tools must show the chosen reference set before Perform, because the boolean
                 // links whatever the set currently exposes.
-                Globals._DisplayPart.ComponentAssembly.ReplaceReferenceSetInOwners(refsetName, snapToolComponents.Select(x => x).ToArray());
+                Globals._DisplayPart.ComponentAssembly.ReplaceReferenceSetInOwners(refsetName, toolComponents);
                 try
                 {
-                    this.Perform(booleanType, snapTargetBodies, snapToolComponents);
+                    this.Perform(booleanType, targetBodies, toolComponents);
                 }
                 finally
                 {
                     // The restore runs whether or not Perform throws.
-                    foreach (var component in referenceSetCounts)
+                    foreach (var original in originalReferenceSets)
                     {
-                        component.snapComponent.DirectOwner.ReplaceReferenceSet(component.snapComponent, component.ReferenceSet);
+                        original.component.DirectOwner.ReplaceReferenceSet(original.component, original.ReferenceSet);
                     }
                 }
 
@@ -100,12 +100,12 @@ namespace TalvaZa.UFuncs.AssemblyWavelink
         protected internal static IEnumerable<string> MergeStrings(IEnumerable<Snap.NX.Component> snapComponents)
         {
             Snap.NX.Component[] components = snapComponents.ToArray();
-            var referenceSetNames = components[0].Prototype.NXOpenPart.GetAllReferenceSets().Select(str => str.Name);
+            var referenceSetNames = components[0].Prototype.NXOpenPart.GetAllReferenceSets().Select(set => set.Name);
             for (int i = 1; i < components.Length; i++)
             {
                 List<string> refSets = components[i].Prototype.NXOpenPart.GetAllReferenceSets()
-                    .Select(str => str.Name).ToList();
-                referenceSetNames = referenceSetNames.Select(x => x).Intersect(refSets).ToList();
+                    .Select(set => set.Name).ToList();
+                referenceSetNames = referenceSetNames.Intersect(refSets).ToList();
             }
 
             return referenceSetNames;

@@ -39,13 +39,13 @@ namespace TalvaZa.UFuncs.AssemblyWavelink
         /// layer, load, suppression and reference set membership are read at each enumeration, not
         /// at the call.
         /// </summary>
-        public IEnumerable<Component> GetValidFastenerChildren(params Component[] snapComponents)
+        public IEnumerable<Component> GetValidFastenerChildren(params Component[] components)
         {
-            return from snapComponent in snapComponents
-                from child in snapComponent.GetChildren()
+            return from component in components
+                from child in component.GetChildren()
                 select new
                 {
-                    snapComponent,
+                    component,
                     child
                 }
                 into c
@@ -54,15 +54,15 @@ namespace TalvaZa.UFuncs.AssemblyWavelink
                 where c.child._Loaded()
                 where !c.child.IsSuppressed
                 where ValidFastenerType.Any(s => c.child.DisplayName.Contains(s))
-                where Methods.IsInReferenceSet(c.snapComponent.ReferenceSet, c.child)
+                where Methods.IsInReferenceSet(c.component.ReferenceSet, c.child)
                 select c.child;
         }
 
-        public void ReplaceFastenersPreRefset(string screwRefset, string dowelRefset, params Component[] snapToolComponents)
+        public void ReplaceFastenersPreRefset(string screwRefset, string dowelRefset, params Component[] toolComponents)
         {
             // Materialised once so both replacements act on components found before any reference
             // set changes: the dowels ("dwl") take the dowel set and the rest the screw set.
-            Component[] screws = this.GetValidFastenerChildren(snapToolComponents).Select(screw => screw).ToArray();
+            Component[] screws = this.GetValidFastenerChildren(toolComponents).ToArray();
             // A null or empty name leaves these components on their current reference set.
             if (!String.IsNullOrEmpty(screwRefset))
             {
@@ -83,26 +83,25 @@ namespace TalvaZa.UFuncs.AssemblyWavelink
         {
             try
             {
-                Body[] snapTargetBodies = this.SelectTargets().ToArray();
-                Component[] snapToolComponents = this.SelectTools(snapTargetBodies).ToArray();
+                Body[] targetBodies = this.SelectTargets().ToArray();
+                Component[] toolComponents = this.SelectTools(targetBodies).ToArray();
                 string screwRefset, dowelRefset;
                 ButtonFastenerPressed(buttonFastener, out screwRefset, out dowelRefset);
                 var fastenerTypes = GetValidFastenerTypes(buttonFastener);
                 // Must be assigned before ReplaceFastenersPreRefset, which reads it through
                 // GetValidFastenerChildren.
                 this.ValidFastenerType = fastenerTypes;
-                //Swapps Refsets for all the pre-found Components Before the Boolean
+                //Swaps Refsets for all the pre-found Components Before the Boolean
                 this.ReplaceFastenersPreRefset(
                                                screwRefset, dowelRefset,
-                                               snapToolComponents.ToArray()
+                                               toolComponents
                                               );
                 // Always Subtract, whatever button was pressed.
-                this.Perform(BooleanOperation.BooleanType.Subtract, snapTargetBodies, snapToolComponents);
+                this.Perform(BooleanOperation.BooleanType.Subtract, targetBodies, toolComponents);
                 // Re-runs the lazy filter against the state after the boolean rather than reusing
                 // the earlier array.
-                Component[] screws = this.GetValidFastenerChildren(snapToolComponents)
-                    .Select(component => component).ToArray();
-                //Swapps Refsets for all the new Children Screws after the Boolean.
+                Component[] screws = this.GetValidFastenerChildren(toolComponents).ToArray();
+                //Swaps Refsets for all the new Children Screws after the Boolean.
                 Globals._DisplayPart.ComponentAssembly.ReplaceReferenceSetInOwners("BODY", screws);
 
                 return true;
@@ -119,13 +118,12 @@ namespace TalvaZa.UFuncs.AssemblyWavelink
         /// children, and the targets are materialised once for all tools.
         /// </summary>
         protected override void Perform(BooleanOperation.BooleanType booleanType,
-            IEnumerable<Body> snapTargetBodies, IEnumerable<Component> snapToolComponents)
+            IEnumerable<Body> targetBodies, IEnumerable<Component> toolComponents)
         {
-            Body[] bodies = snapTargetBodies.ToArray();
-            foreach (Component snapToolComponent in snapToolComponents)
+            Body[] bodies = targetBodies.ToArray();
+            foreach (Component toolComponent in toolComponents)
             {
-                var snapToolComp = (Snap.NX.Component) snapToolComponent;
-                IEnumerable<Component> validFasteners = this.GetValidFastenerChildren(snapToolComp);
+                IEnumerable<Component> validFasteners = this.GetValidFastenerChildren(toolComponent);
                 base.Perform(BooleanOperation.BooleanType.Subtract, bodies, validFasteners);
             }
         }
@@ -203,10 +201,10 @@ namespace TalvaZa.UFuncs.AssemblyWavelink
             }
         }
 
-        protected override void BlankTools(IEnumerable<Component> snapTools)
+        protected override void BlankTools(IEnumerable<Component> tools)
         {
             // Blanks the owning component of each tool, not the tool itself.
-            foreach (Component tool in snapTools) tool.OwningComponent.Blank();
+            foreach (Component tool in tools) tool.OwningComponent.Blank();
         }
 
         public enum ButtonsFasteners

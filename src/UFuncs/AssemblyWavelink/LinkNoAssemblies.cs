@@ -18,7 +18,7 @@ namespace TalvaZa.UFuncs.AssemblyWavelink
         /// A component is treated as a holder when its display name ends in one of the suffixes
         /// checked below.
         /// </summary>
-        protected readonly Predicate<Component> IsNotAssemblyHolder = snapComponent => !IsAssemblyHolderOverride(snapComponent);
+        protected readonly Predicate<Component> IsNotAssemblyHolder = component => !IsAssemblyHolderOverride(component);
 
         /// <summary>
         /// Targets must be occurrence bodies with an owning component, so bodies in the work part
@@ -32,22 +32,22 @@ namespace TalvaZa.UFuncs.AssemblyWavelink
         /// <summary>
         /// Returns true if the component displayName after its last dash matches any of the assembly holder strings
         /// </summary>
-        /// <param name="snapComponent"></param>
+        /// <param name="component"></param>
         /// <returns></returns>
-        private static bool IsAssemblyHolderOverride(Component snapComponent)
+        private static bool IsAssemblyHolderOverride(Component component)
         {
             // Any exception here returns false, so the component is treated as not a holder and
             // stays selectable.
             try
             {
-                int lastDashIndex = snapComponent.DisplayName.LastIndexOf('-');
+                int lastDashIndex = component.DisplayName.LastIndexOf('-');
 
                 if (lastDashIndex < 0)
                     return false;
 
                 // The suffix keeps the dash, so "Plate-lwr" gives "-lwr" and "Base-000" gives
                 // "-000". Matching is case-sensitive, so "-LWR" does not match.
-                string suffix = snapComponent.DisplayName.Substring(lastDashIndex);
+                string suffix = component.DisplayName.Substring(lastDashIndex);
 
                 string[] suffixesToExclude = { "lwr", "upr", "lsh", "ush", "000" };
                 // These match anywhere after the last dash, so "-lsp2" is also excluded.

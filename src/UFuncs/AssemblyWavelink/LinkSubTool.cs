@@ -27,21 +27,21 @@ namespace TalvaZa.UFuncs.AssemblyWavelink
         /// </summary>
         protected override Predicate<NXOpen.Assemblies.Component> ToolFilter => component => IsNotAssemblyHolder(component) && HasSubToolRefset(component);
 
-        protected static bool HasSubToolRefset(NXOpen.Assemblies.Component snapComp)
+        protected static bool HasSubToolRefset(NXOpen.Assemblies.Component component)
         {
             // Checks the reference sets of the prototype part, not the occurrence. Names must
             // match one of SubToolNames exactly, including case.
-            return Extensions_Component._Prototype(snapComp).GetAllReferenceSets().Any(referenceSet => SubToolNames.Contains(referenceSet.Name));
+            return Extensions_Component._Prototype(component).GetAllReferenceSets().Any(referenceSet => SubToolNames.Contains(referenceSet.Name));
         }
         /// <summary>
         /// A new array is built on each access. The four spellings are treated as equivalent.
         /// </summary>
         public static IEnumerable<string> SubToolNames => new []{"SUBTOOL", "SUB_TOOL", "SUB TOOL", "SUB-TOOL"};
 
-        public void ReplaceInitialSubtoolRefset(IEnumerable<NXOpen.Assemblies.Component> snapComponents)
+        public void ReplaceInitialSubtoolRefset(IEnumerable<NXOpen.Assemblies.Component> components)
         {
-            if (snapComponents == null) throw new ArgumentNullException(nameof(snapComponents));
-            var nxComponents = snapComponents.Select(component => component).ToArray();
+            if (components == null) throw new ArgumentNullException(nameof(components));
+            var nxComponents = components.ToArray();
             // Each spelling is tried in turn on the same components.
             SubToolNames.ToList().ForEach(name => Globals._WorkPart.ComponentAssembly.ReplaceReferenceSetInOwners(name, nxComponents));
         }
@@ -62,7 +62,7 @@ namespace TalvaZa.UFuncs.AssemblyWavelink
 				finally
 				{
 					// The tools go back to "BODY" whether or not the subtract succeeds.
-					Globals._WorkPart.ComponentAssembly.ReplaceReferenceSetInOwners("BODY", tools.Select(component => component).ToArray());
+					Globals._WorkPart.ComponentAssembly.ReplaceReferenceSetInOwners("BODY", tools);
 				}
 				return true;
 			}

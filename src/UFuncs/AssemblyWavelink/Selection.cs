@@ -17,20 +17,20 @@ namespace TalvaZa.UFuncs.AssemblyWavelink
 		/// <typeparam name="T">Type of <see cref="DisplayableObject"/> to select</typeparam>
 		/// <param name="predicate"></param>
 		/// <param name="scope"></param>
-		/// <param name="keepHighlighed"></param>
+		/// <param name="keepHighlighted"></param>
 		/// <param name="prompt"></param>
 		/// <param name="masks"></param>
 		/// <returns></returns>
 		public static List<T> TypeMulti<T>(Predicate<T> predicate = null,
 			Scope scope = Scope.UseDefault,
-			bool keepHighlighed = false,
+			bool keepHighlighted = false,
 			string prompt = "Select",
 			params UFUi.Mask[] masks) where T : DisplayableObject =>
-			new SpecialSelection<T>(predicate, scope, keepHighlighed, prompt, masks).SelectMultiple();
+			new SpecialSelection<T>(predicate, scope, keepHighlighted, prompt, masks).SelectMultiple();
 
 		public static List<Snap.NX.Component> ComponentMultiSnap(Predicate<Snap.NX.Component> predicate = null,
 			Scope scope = Scope.UseDefault,
-			bool keepHighlighed = false,
+			bool keepHighlighted = false,
 			string prompt = "Select")
 		{
 			Predicate<NXOpen.Assemblies.Component> nxPredicate = null;
@@ -38,9 +38,9 @@ namespace TalvaZa.UFuncs.AssemblyWavelink
 			// wrapped as a Snap component before it is tested.
 			if (predicate != null) nxPredicate = x => predicate(Snap.NX.Component.Wrap(x.Tag));
 			// The component mask is passed explicitly so that only components can be picked.
-			var nxocmps = TypeMulti<NXOpen.Assemblies.Component>(nxPredicate, scope, keepHighlighed, prompt, Constants.ComponentMask);
+			var components = TypeMulti<NXOpen.Assemblies.Component>(nxPredicate, scope, keepHighlighted, prompt, Constants.ComponentMask);
 			// Results are wrapped again by tag, so the returned objects are new wrappers.
-			return nxocmps.Select(c => Snap.NX.Component.Wrap(c.Tag)).ToList();
+			return components.Select(c => Snap.NX.Component.Wrap(c.Tag)).ToList();
 		}
 
 		/// <summary>
@@ -48,7 +48,7 @@ namespace TalvaZa.UFuncs.AssemblyWavelink
 		/// </summary>
 		public static List<NXOpen.Assemblies.Component> ComponentMultiNXOpen(Predicate<NXOpen.Assemblies.Component> predicate = null,
 			Scope scope = Scope.UseDefault,
-			bool keepHighlighed = false,
-			string prompt = "Select") => TypeMulti(predicate, scope, keepHighlighed, prompt);
+			bool keepHighlighted = false,
+			string prompt = "Select") => TypeMulti(predicate, scope, keepHighlighted, prompt);
 	}
 }

@@ -3,7 +3,7 @@ namespace TalvaZa.UFuncs.AssemblyWavelink
     /// <summary>
     /// Same values as AddFasteners.Interference; 0 is not a member.
     /// </summary>
-    public enum Interferenece
+    public enum Interference
     {
         True = 1,
         False = 2,
