@@ -14,7 +14,7 @@ namespace TalvaZa.UFuncs.AddFasteners
         /// <summary>
         ///     Component Mask.
         /// </summary>
-        public static UFUi.Mask ComponentMask => new UFUi.Mask {object_type = 63, object_subtype = 0, solid_type = 0};
+        public static UFUi.Mask ComponentMask => new UFUi.Mask {object_type = UFConstants.UF_component_type, object_subtype = 0, solid_type = 0};
 
         /// <summary>
         ///     Simple component selection.

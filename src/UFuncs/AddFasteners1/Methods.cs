@@ -960,14 +960,14 @@ namespace TalvaZa.UFuncs.AddFasteners1
             /// </summary>
             public static double MetricCycle;
             public static double EnglishCycle;
-            public double Diamter;
+            public double Diameter;
             public string ShortDowel;
             public string LongDowel;
             public string JackCycle;
-            public CycleAdd(double diamter, string shortDowel, string longDowel, string
+            public CycleAdd(double diameter, string shortDowel, string longDowel, string
             jackCycle)
             {
-                Diamter = diamter;
+                Diameter = diameter;
                 ShortDowel = shortDowel;
                 LongDowel = longDowel;
                 JackCycle = jackCycle;
@@ -1078,7 +1078,7 @@ namespace TalvaZa.UFuncs.AddFasteners1
         const string ShcsStart = ":shcs_start:";
         const string DowelStart = ":dowel_start:", DowelEnd = ":dowel_end:";
         const string JckScrewTsgStart = ":jck-screw-tsg_start:", JckScrewTsgEnd = ":jck-screw-tsg_end:";
-        const string JbJckScrewStart = ":jck-screw_start:", JckScrewEnd = ":jck-screw_end:";
+        const string JckScrewStart = ":jck-screw_start:", JckScrewEnd = ":jck-screw_end:";
 
         private static string GetDelimeters(BasePart.Units unit)
         {

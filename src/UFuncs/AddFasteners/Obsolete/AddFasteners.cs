@@ -47,7 +47,7 @@ namespace TalvaZa.UFuncs.AddFasteners.Obsolete
         private const string JckScrewTsgStart = ":jck-screw-tsg_start:";
         private const string JckScrewTsgEnd = ":jck-screw-tsg_end:";
 
-        private const string JbJckScrewStart = ":jck-screw_start:";
+        private const string JckScrewStart = ":jck-screw_start:";
         private const string JckScrewEnd = ":jck-screw_end:";
 
         private const string English = "English";
@@ -73,7 +73,7 @@ namespace TalvaZa.UFuncs.AddFasteners.Obsolete
 
             public static double EnglishCycle;
 
-            public double Diamter;
+            public double Diameter;
 
             public string ShortDowel;
 
@@ -83,9 +83,9 @@ namespace TalvaZa.UFuncs.AddFasteners.Obsolete
 
             #endregion
 
-            public CycleAdd(double diamter, string shortDowel, string longDowel, string jackCycle) : this()
+            public CycleAdd(double diameter, string shortDowel, string longDowel, string jackCycle) : this()
             {
-                this.Diamter = diamter;
+                this.Diameter = diameter;
                 this.ShortDowel = shortDowel;
                 this.LongDowel = longDowel;
                 this.JackCycle = jackCycle;
