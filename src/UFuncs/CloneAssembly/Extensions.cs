@@ -19,7 +19,7 @@ namespace TalvaZa.UFuncs.CloneAssembly
         /// in the owning assembly, then sets its value from the given expression text. Any existing
         /// network is cleared first so the positioner starts from a known state.
         /// </summary>
-        public static void ConstrainAngle1(this Component child, DisplayableObject object1, DisplayableObject object2, DisplayableObject object3, string distance)
+        public static void ConstrainAngle(this Component child, DisplayableObject object1, DisplayableObject object2, DisplayableObject object3, string angle)
         {
             var componentPositioner = child.OwningPart.ComponentAssembly.Positioner;
 
@@ -36,23 +36,23 @@ namespace TalvaZa.UFuncs.CloneAssembly
 
             var constraint = componentPositioner.CreateConstraint(true);
 
-            var component_constraint = (ComponentConstraint)constraint;
+            var componentConstraint = (ComponentConstraint)constraint;
 
-            component_constraint.ConstraintType = NXOpen.Positioning.Constraint.Type.Angle;
+            componentConstraint.ConstraintType = NXOpen.Positioning.Constraint.Type.Angle;
 
             // The first two references belong to the child, so the child is the side that moves
             // when the network is solved.
-            component_constraint.CreateConstraintReference(child, object1, false, false, false);
-            component_constraint.CreateConstraintReference(child, object2, false, false, false);
+            componentConstraint.CreateConstraintReference(child, object1, false, false, false);
+            componentConstraint.CreateConstraintReference(child, object2, false, false, false);
 
-            var constraintReference2 = component_constraint.CreateConstraintReference(child.OwningPart.ComponentAssembly, object3, false, false, false);
+            var constraintReference2 = componentConstraint.CreateConstraintReference(child.OwningPart.ComponentAssembly, object3, false, false, false);
 
             // The fix hint keeps the assembly-side reference stationary during the solve.
             constraintReference2.SetFixHint(true);
 
             // The expression is captured now so its right-hand side can be set after the
             // constraint is moved into the second network.
-            var expression = component_constraint.Expression;
+            var expression = componentConstraint.Expression;
 
             // The first network only creates the constraint with its solved default value; it is
             // then cleared and queued for deletion before the real value is applied.
@@ -70,9 +70,9 @@ namespace TalvaZa.UFuncs.CloneAssembly
 
             // The same constraint is re-added to a fresh network so that changing its expression
             // below is solved as a move of the child.
-            componentNetwork2.AddConstraint(component_constraint);
+            componentNetwork2.AddConstraint(componentConstraint);
 
-            expression.RightHandSide = distance;
+            expression.RightHandSide = angle;
 
             componentNetwork2.Solve();
             // Without MoveObjectsState the solved positions would not be applied to the
@@ -92,14 +92,14 @@ namespace TalvaZa.UFuncs.CloneAssembly
             componentPositioner.EndAssemblyConstraints();
 
             // The displayed constraint goes to layer 253, out of the working layers.
-            Snap.NX.NXObject.Wrap(component_constraint.GetDisplayedConstraint().Tag).Layer = 253;
+            Snap.NX.NXObject.Wrap(componentConstraint.GetDisplayedConstraint().Tag).Layer = 253;
         }
 
         /// <summary>
-        /// Same two-network sequence as ConstrainAngle1, but for a distance constraint, and the
+        /// Same two-network sequence as ConstrainAngle, but for a distance constraint, and the
         /// constraint is returned to the caller.
         /// </summary>
-        public static ComponentConstraint ConstrainDistance1(Component child, DisplayableObject movableObject, DisplayableObject nonMovableObject, string distance)
+        public static ComponentConstraint ConstrainDistance(Component child, DisplayableObject movableObject, DisplayableObject nonMovableObject, string distance)
         {
             var componentPositioner = child.OwningPart.ComponentAssembly.Positioner;
 
@@ -116,21 +116,21 @@ namespace TalvaZa.UFuncs.CloneAssembly
 
             var constraint = componentPositioner.CreateConstraint(true);
 
-            var component_constraint = (ComponentConstraint)constraint;
+            var componentConstraint = (ComponentConstraint)constraint;
 
-            component_constraint.ConstraintType = NXOpen.Positioning.Constraint.Type.Distance;
+            componentConstraint.ConstraintType = NXOpen.Positioning.Constraint.Type.Distance;
 
-            var constraintReference1 = component_constraint.CreateConstraintReference(child, movableObject, false, false, false);
+            var constraintReference1 = componentConstraint.CreateConstraintReference(child, movableObject, false, false, false);
 
             // The help point picks which side of the non-movable object the distance is measured
             // on.
             constraintReference1.HelpPoint = new Snap.Position(0, 0, 1);
 
-            var constraintReference2 = component_constraint.CreateConstraintReference(child.OwningPart.ComponentAssembly, nonMovableObject, false, false, false);
+            var constraintReference2 = componentConstraint.CreateConstraintReference(child.OwningPart.ComponentAssembly, nonMovableObject, false, false, false);
 
             constraintReference2.SetFixHint(true);
 
-            var expression = component_constraint.Expression;
+            var expression = componentConstraint.Expression;
 
             componentNetwork.Solve();
             componentPositioner.ClearNetwork();
@@ -144,7 +144,7 @@ namespace TalvaZa.UFuncs.CloneAssembly
             componentNetwork2.DisplayComponent = null;
             componentNetwork2.NetworkArrangementsMode = ComponentNetwork.ArrangementsMode.Existing;
 
-            componentNetwork2.AddConstraint(component_constraint);
+            componentNetwork2.AddConstraint(componentConstraint);
 
             expression.RightHandSide = distance;
 
@@ -161,9 +161,9 @@ namespace TalvaZa.UFuncs.CloneAssembly
 
             componentPositioner.EndAssemblyConstraints();
 
-            Snap.NX.NXObject.Wrap(component_constraint.GetDisplayedConstraint().Tag).Layer = 253;
+            Snap.NX.NXObject.Wrap(componentConstraint.GetDisplayedConstraint().Tag).Layer = 253;
 
-            return component_constraint;
+            return componentConstraint;
         }
 
         /// <summary>
@@ -363,7 +363,7 @@ namespace TalvaZa.UFuncs.CloneAssembly
 
             var pressDPXZOccurrence = pressComponent.FindOccurrence(datumPlaneXZ0Prototype._DatumPlaneXZ0()) as DatumPlane;
 
-            pressComponent.ConstrainAngle1(pressDatumAxisZOccurrence, pressDPXZOccurrence, constructionDatumPlane, $@"""{stripControlComponentName}""::Press{opNumInt}Rotate");
+            pressComponent.ConstrainAngle(pressDatumAxisZOccurrence, pressDPXZOccurrence, constructionDatumPlane, $@"""{stripControlComponentName}""::Press{opNumInt}Rotate");
 
             assembly000.ComponentAssembly.SuppressComponents(new[] { pressComponent }, new[] { assembly000.ComponentAssembly.ActiveArrangement }, $@"""{stripControlComponentName}""::SuppressPress{opNumInt}");
 

@@ -17,14 +17,14 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
         /// </summary>
         public const string AssemblyHolderRegex = @"^\d+-(?<opNum>\d+)-(?<assembly>lwr|upr)$";
 
-        private readonly IGFolder ug;
+        private readonly IGFolder _folder;
         protected Process _process = null;
 
-        public IGFolder Folder { get { return ug; } }
+        public IGFolder Folder { get { return _folder; } }
 
         protected Cloning(IGFolder folder, bool isExternal)
         {
-            ug = folder;
+            _folder = folder;
 
             IsExternal = isExternal;
         }
@@ -236,9 +236,9 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
 
                 // Each datum plane pair is held apart by the linked expression, so the component
                 // follows the strip-control X, Y and Z values.
-                Extensions.ConstrainDistance1(componentUprLwr, componentUprLwr._DatumPlaneYZ0(), part._DatumPlaneYZ0(), opXLocationName);
-                Extensions.ConstrainDistance1(componentUprLwr, componentUprLwr._DatumPlaneXZ0(), part._DatumPlaneXZ0(), opYLocationName);
-                Extensions.ConstrainDistance1(componentUprLwr, componentUprLwr._DatumPlaneXY0(), part._DatumPlaneXY0(), opZLocationName);
+                Extensions.ConstrainDistance(componentUprLwr, componentUprLwr._DatumPlaneYZ0(), part._DatumPlaneYZ0(), opXLocationName);
+                Extensions.ConstrainDistance(componentUprLwr, componentUprLwr._DatumPlaneXZ0(), part._DatumPlaneXZ0(), opYLocationName);
+                Extensions.ConstrainDistance(componentUprLwr, componentUprLwr._DatumPlaneXY0(), part._DatumPlaneXY0(), opZLocationName);
 
                 componentUprLwr._ReferenceSet("BODY");
 

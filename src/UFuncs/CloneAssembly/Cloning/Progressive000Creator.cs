@@ -87,7 +87,7 @@ namespace TalvaZa.UFuncs.CloneAssembly.Cloning
             // vertically.
             var liftedStripComponent010 = progressiveAssemblyPart._AddComponent(Extension._Strip010(Folder), "Entire Part", "LIFTED_STRIP", new Snap.Position(0d, 0d, 1d), Snap.Orientation.Identity, 201);
             var workStripComponent010 = progressiveAssemblyPart._AddComponent(Extension._Strip010(Folder), "Entire Part", "WORK_STRIP", 200);
-            var distanceConstraint = Extensions.ConstrainDistance1(liftedStripComponent010, liftedStripComponent010._DatumPlaneXY0(), progressiveAssemblyPart._DatumPlaneXY0(), $"\"{Folder.CustomerNumber}-strip-control\"::a_lift");
+            var distanceConstraint = Extensions.ConstrainDistance(liftedStripComponent010, liftedStripComponent010._DatumPlaneXY0(), progressiveAssemblyPart._DatumPlaneXY0(), $"\"{Folder.CustomerNumber}-strip-control\"::a_lift");
             Create.Align(liftedStripComponent010._DatumPlaneXZ0(), progressiveAssemblyPart._DatumPlaneXZ0());
             Create.Align(liftedStripComponent010._DatumPlaneYZ0(), progressiveAssemblyPart._DatumPlaneYZ0());
             progressiveAssemblyPart._Align(workStripComponent010);
