@@ -43,7 +43,7 @@ namespace TalvaZa.UFuncs.CopyPasteCleanup
                 Snap.Globals.SetUndoMark(Snap.Globals.MarkVisibility.Visible, "Isolate Component");
                 var jobFolder = GFolder.CreateOrNull(Globals._WorkPart);
                 Globals.TheSession.UpdateManager.SetDefaultUpdateFailureAction((FailureOption)5);
-                var components = Ui.Selection.SelectComponents().Select(component => component).ToArray();
+                var components = Ui.Selection.SelectComponents();
                 // An empty selection leaves the parts unchanged; the undo mark has already been
                 // set.
                 if (components.Length == 0) return;
