@@ -48,8 +48,7 @@ namespace TalvaZa.Extensions
                             }
                             // Each call creates a new curve object in the part, so enumerating twice
                             // creates duplicate curves.
-                            NXOpen.UF.UFSession.GetUFSession().Modl.CreateCurveFromEdge(item.Tag, out Tag curveTag);
-                            yield return (Curve)NXObjectManager.Get(curveTag);
+                            yield return edge._ToCurve();
                         }
                     }
                 }
@@ -82,8 +81,7 @@ namespace TalvaZa.Extensions
                             continue;
                         }
 
-                        NXOpen.UF.UFSession.GetUFSession().Modl.CreateCurveFromEdge(item.Tag, out Tag curveTag);
-                        yield return (Curve)NXObjectManager.Get(curveTag);
+                        yield return edge._ToCurve();
                     }
                 }
                 finally
